@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace MainApp
+{
+    public class CreditCard : MonoBehaviour
+    {
+    }
+}

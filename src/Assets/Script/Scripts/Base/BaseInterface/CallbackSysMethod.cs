@@ -1,0 +1,1 @@
+public delegate object CallbackSysMethod(object obj, object[] parameters);

@@ -1,0 +1,7 @@
+public enum Language
+{
+    /// <summary> 中 </summary>
+    Chinese = 0,
+    /// <summary> 英 </summary>
+    English = 1,
+}

@@ -1,0 +1,123 @@
+using UnityEngine;
+using MAINAPP;
+using DG.Tweening;
+using DG.Tweening.Plugins.Options;
+using DG.Tweening.Core;
+using Main;
+
+namespace MainApp
+{
+    public class Ban1 : MonoBehaviour
+    {
+        private bool IsTri;
+        private bool IsRotate;
+        // Start is called before the first frame update
+        void Start()
+        {
+
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+            if (transform.GetChild(0).childCount != 0)
+            {
+                for (int i = 0; i < transform.GetChild(0).childCount; i++)
+                {
+
+                    transform.GetChild(0).GetChild(i).localEulerAngles = new Vector3(0, 0, 0);
+
+                }
+            }
+            if (transform.GetChild(1).childCount != 0)
+            {
+                for (int i = 0; i < transform.GetChild(1).childCount; i++)
+                {
+                   
+                    transform.GetChild(1).GetChild(i).localEulerAngles = new Vector3(0, 0, 0);
+
+                }
+            }
+            if (transform.GetChild(0).childCount != 0 || transform.GetChild(1).childCount != 0)
+            {
+                if (!IsTri)
+                {
+                    IsTri = true;
+                    IsRotate = true;
+                    Util.PlaySoundName("spring lever tighten");  //弾き音
+                    transform.DOLocalRotate(new Vector3(0, 0, -35), 1).SetLoops(4,LoopType.Yoyo).SetEase(Ease.Linear).OnComplete(() =>
+                    {
+                        if (transform.GetChild(0).childCount != 0 && transform.GetChild(1).childCount != 0)
+                        {
+                            if ((transform.GetChild(0).GetChild(0).Find("Anim").GetComponent<KidSpine>() && transform.GetChild(1).GetChild(0).Find("Anim").GetComponent<KidSpine>())
+                                ||(transform.GetChild(0).GetChild(0).Find("Anim").GetComponent<BabySpine>() && transform.GetChild(1).GetChild(0).Find("Anim").GetComponent<BabySpine>())
+                                ||(transform.GetChild(0).GetChild(0).Find("Anim").GetComponent<AdultSpine>() && transform.GetChild(1).GetChild(0).Find("Anim").GetComponent<AdultSpine>()))
+                            {
+
+                                transform.DOLocalRotate(new Vector3(0, 0, -12), 0.5f).SetLoops(0,LoopType.Yoyo).SetEase(Ease.Linear).OnComplete(() =>
+                                {
+                                    IsRotate = false;
+                                });
+                                return;
+                            }
+                            if (transform.GetChild(0).GetChild(0).Find("Anim").GetComponent<AdultSpine>())
+                            {
+                                transform.DOLocalRotate(new Vector3(0, 0, 0), 0.5f).SetLoops(0,LoopType.Yoyo).SetEase(Ease.Linear).OnComplete(() =>
+                                {
+                                    IsRotate = false;
+                                });
+                                return;
+
+                            }
+                            if (transform.GetChild(1).GetChild(0).Find("Anim").GetComponent<AdultSpine>())
+                            {
+                                transform.DOLocalRotate(new Vector3(0, 0, -35), 1).SetLoops(0, LoopType.Yoyo).SetEase(Ease.Linear).OnComplete(() =>
+                                {
+                                    IsRotate = false;
+                                });
+                                return;
+
+                            }
+                        }
+                        else if (transform.GetChild(0).childCount != 0 && transform.GetChild(1).childCount == 0)
+                        {
+
+                            transform.DOLocalRotate(new Vector3(0, 0, 0), 0.5f).SetLoops(0, LoopType.Yoyo).SetEase(Ease.Linear).OnComplete(() =>
+                            {
+                                IsRotate = false;
+                            });
+
+                        }
+                        else if (transform.GetChild(0).childCount == 0 && transform.GetChild(1).childCount != 0)
+                        {
+                            transform.DOLocalRotate(new Vector3(0, 0, -35), 1).SetLoops(0, LoopType.Yoyo).SetEase(Ease.Linear).OnComplete(() =>
+                            {
+                                IsRotate = false;
+                            });
+                        }
+                    });
+
+                }
+
+            }
+            if (transform.GetChild(0).childCount == 0 && transform.GetChild(1).childCount == 0 && IsTri)
+            {
+                IsTri = false;
+                transform.eulerAngles = Vector3.zero;
+                transform.DOKill();
+            }
+            else if (transform.GetChild(0).childCount != 0 && transform.GetChild(1).childCount == 0 && IsTri && !IsRotate)
+            {
+                IsTri = false;
+                transform.eulerAngles = Vector3.zero;
+                transform.DOKill();
+            }
+            else if (transform.GetChild(0).childCount == 0 && transform.GetChild(1).childCount != 0 && IsTri && !IsRotate)
+            {
+                IsTri = false;
+                transform.eulerAngles = new Vector3(0, 0, -35);
+                transform.DOKill();
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Collections;
+using UnityEngine;
+using UGUIParticle.Script.UIParticle;
+
+namespace MainApp.Script.Interact
+{
+    public class ToggleDragInteract : InteractBase
+    {
+        [SerializeField]
+        private UGUIDrag _drag;
+        [SerializeField]
+        private bool _isDraggable;
+        public UGUIDrag Drag { set { _drag = value; } }
+        protected override IEnumerator DoMyInteractLogic()
+        {
+            StartCoroutine(base.DoMyInteractLogic());
+
+            if (_drag != null)
+            {
+                _drag.enabled = _isDraggable;
+            }
+
+            yield break;
+        }
+    }
+}
