@@ -14,7 +14,7 @@ public class BlockLayer : MonoBehaviour
         {
             if (obj != null)
             {
-                GameObject block = obj.LoadAsset<GameObject>("name");
+                GameObject block = obj.LoadAsset<GameObject>(name);
                 if (block != null)
                 {
                     GameObject.Instantiate(block);

@@ -1,11 +1,10 @@
 using DG.Tweening;
-using GameKit;
 using Spine.Unity;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Util = GameKit.Util;
+using Util = global::Util;
 public class ClickEventLevel6 : ClickEvent {
     Transform cont;
     public string currentSound;
@@ -27,7 +26,7 @@ public class ClickEventLevel6 : ClickEvent {
             } else {
                 Util.PlaySoundName("10 - towel（毛巾音效）",1,0, null);
             }
-            GameKit.SQLiteExtension.SQLite.Instance.SetValue(GameKit.uiController.AppId, obj.transform.parent.name, !value);
+            SQLiteExtension.SQLite.Instance.SetValue(uiController.AppId, obj.transform.parent.name, !value);
         }
 
         if (num == "17") {
@@ -98,14 +97,14 @@ public class ClickEventLevel6 : ClickEvent {
                     }
                 }
             }
-            GameKit.SQLiteExtension.SQLite.Instance.SetValue(GameKit.uiController.AppId, obj.transform.parent.name, !value);
+            SQLiteExtension.SQLite.Instance.SetValue(uiController.AppId, obj.transform.parent.name, !value);
         }
 
         if (num == "21") {
             var value = obj.transform.parent.Find("open").gameObject.activeSelf;
             obj.transform.parent.Find("open").gameObject.SetActive(!value);
             obj.transform.parent.Find("1_1").gameObject.SetActive(value);
-            GameKit.SQLiteExtension.SQLite.Instance.SetValue(GameKit.uiController.AppId, obj.transform.parent.name, !value);
+            SQLiteExtension.SQLite.Instance.SetValue(uiController.AppId, obj.transform.parent.name, !value);
         }
         if (num == "21_1") {
             var value = obj.transform.parent.parent.Find("Fire").gameObject.activeSelf;
@@ -149,7 +148,7 @@ public class ClickEventLevel6 : ClickEvent {
                     });
                 }
             }
-            GameKit.SQLiteExtension.SQLite.Instance.SetValue(GameKit.uiController.AppId, obj.transform.parent.name, !value);
+            SQLiteExtension.SQLite.Instance.SetValue(uiController.AppId, obj.transform.parent.name, !value);
         }
 
 
@@ -157,7 +156,7 @@ public class ClickEventLevel6 : ClickEvent {
         if (num == "20") {
             var value = obj.transform.parent.Find("up").gameObject.activeSelf;
             obj.transform.parent.Find("up").gameObject.SetActive(!value);
-            GameKit.SQLiteExtension.SQLite.Instance.SetValue(GameKit.uiController.AppId, obj.transform.parent.name, !value);
+            SQLiteExtension.SQLite.Instance.SetValue(uiController.AppId, obj.transform.parent.name, !value);
         }
 
         if (num == "22") {
@@ -358,7 +357,7 @@ public class ClickEventLevel6 : ClickEvent {
             } else {
                 Util.PlaySoundName("light switch",1,0, null);
             }
-            GameKit.SQLiteExtension.SQLite.Instance.SetValue(GameKit.uiController.AppId, obj.transform.parent.name, !value);
+            SQLiteExtension.SQLite.Instance.SetValue(uiController.AppId, obj.transform.parent.name, !value);
         }
 
         if (num == "149") {
@@ -370,7 +369,7 @@ public class ClickEventLevel6 : ClickEvent {
             } else {
                 Util.PlaySoundName("sliding door",1,0, null);
             }
-            GameKit.SQLiteExtension.SQLite.Instance.SetValue(GameKit.uiController.AppId, obj.transform.parent.name, !value);
+            SQLiteExtension.SQLite.Instance.SetValue(uiController.AppId, obj.transform.parent.name, !value);
         }
 
         if (num == "153") {
@@ -409,7 +408,7 @@ public class ClickEventLevel6 : ClickEvent {
                 obj.transform.parent.Find("mask").Find("right").DOLocalMoveX(150, 0.5f).SetRelative(true).SetEase(Ease.InOutSine).SetLoops(0, LoopType.Yoyo);
                 obj.transform.parent.Find("GameObject").gameObject.SetActive(true);
             }
-            GameKit.SQLiteExtension.SQLite.Instance.SetValue(GameKit.uiController.AppId, obj.transform.parent.name, !value);
+            SQLiteExtension.SQLite.Instance.SetValue(uiController.AppId, obj.transform.parent.name, !value);
         }
 
         if (num == "154") {
@@ -453,7 +452,7 @@ public class ClickEventLevel6 : ClickEvent {
                     obj.transform.parent.parent.Find("153").Find("GameObject").gameObject.SetActive(true);
                 }
             }
-            GameKit.SQLiteExtension.SQLite.Instance.SetValue(GameKit.uiController.AppId, obj.transform.parent.name, !value);
+            SQLiteExtension.SQLite.Instance.SetValue(uiController.AppId, obj.transform.parent.name, !value);
         }
     }
 

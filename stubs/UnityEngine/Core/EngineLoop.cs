@@ -17,6 +17,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static Action physicsStep;
         internal static Action beforeUpdate;
+        internal static Action mediaStep;
 
         internal static void Reset()
         {
@@ -61,7 +62,7 @@ namespace UnityEngine
             foreach (var g in go.EnumerateTree().ToArray())
                 foreach (var c in g.m_Components.ToArray())
                     if (c is MonoBehaviour mb) Refresh(mb);
-                    else if (c is Behaviour b) (b as IActivationListener)?.OnActivationChanged();
+                    else (c as IActivationListener)?.OnActivationChanged();
         }
 
         internal static void RefreshBehaviour(Behaviour b)
@@ -114,6 +115,7 @@ namespace UnityEngine
 
             RunStarts();
             beforeUpdate?.Invoke();
+            mediaStep?.Invoke();
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-6f)
             {
                 Time.fixedTime += Time.fixedDeltaTime;

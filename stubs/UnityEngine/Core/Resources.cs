@@ -49,10 +49,33 @@ namespace UnityEngine
             }
             return null;
         }
+        public bool Contains(string name) { return name != null && m_Assets.ContainsKey(name); }
+        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
+        public AssetBundleRequest LoadAssetAsync(string name, Type type)
+        {
+            var request = new AssetBundleRequest { m_Asset = LoadAsset(name, type) };
+            EngineLoop.AddTimer(0f, request.Complete);
+            return request;
+        }
         public T[] LoadAllAssets<T>() where T : Object { return m_Assets.Values.OfType<T>().ToArray(); }
         public string[] GetAllAssetNames() { return m_Assets.Keys.ToArray(); }
         public void Unload(bool unloadAllLoadedObjects) { }
         public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
+    }
+
+    public class AssetBundleRequest : AsyncOperation
+    {
+        internal Object m_Asset;
+        public Object asset { get { return m_Asset; } }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly string m_Text;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { m_Text = text ?? ""; }
+        public string text { get { return m_Text; } }
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text); } }
     }
 
     public class ScriptableObject : Object

@@ -5,7 +5,7 @@ using DG.Tweening;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Util = CommonScripts.Util;
+using Util = global::Util;
 using SQLiteExtension;
 using UnityEngine.EventSystems;
 

@@ -96,7 +96,7 @@ namespace MAINAPP
         {
             if (collision.name == "bgcollider" && transform.parent.name == "Content")
             {
-                TransformEx.SetLocalPosY(transform, -300);
+                TransformExpand.Set_LocalPosY(transform, -300);
             }
 
             //拍手

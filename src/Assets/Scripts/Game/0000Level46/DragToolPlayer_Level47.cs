@@ -66,7 +66,7 @@ namespace MAINAPP
             {
                 if (transform.parent.name == "Content")
                 {
-                    TransformEx.SetLocalPosY(transform, -300);
+                    TransformExpand.Set_LocalPosY(transform, -300);
                 }
             }
 

@@ -5,6 +5,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using SQLiteExtension;
 using Random = UnityEngine.Random;
 
 public class ClickEventLevel8 : ClickEvent

@@ -1,7 +1,7 @@
 using DG.Tweening;
 using MAINAPP;
 using UnityEngine;
-using Util = MAINAPP.Util;
+using Util = global::Util;
 
 namespace XDPaint
 {
