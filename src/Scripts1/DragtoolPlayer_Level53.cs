@@ -1,5 +1,4 @@
 using UnityEngine;
-using Main;
 namespace MAINAPP
 {
 	public class DragtoolPlayer_Level53 : MonoBehaviour

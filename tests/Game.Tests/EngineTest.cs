@@ -19,6 +19,26 @@ namespace Game.Tests
             try { Directory.Delete(DataFolder, true); } catch (IOException) { }
         }
 
+        // An inactive object, to be filled as the scene file fills it before the scene wakes it up.
+        protected static GameObject Inactive(string name, Transform parent = null)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        // Sets a serialized field (public or [SerializeField]) as the inspector would.
+        protected static void Set(object target, string field, object value)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(target, value); return; }
+            }
+            throw new ArgumentException(field);
+        }
+
         // An object of the scene, as the scene file would hold it.
         protected static T Make<T>(string name, Transform parent = null) where T : Component
         {

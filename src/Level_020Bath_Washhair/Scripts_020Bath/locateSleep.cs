@@ -1,6 +1,4 @@
-using MainApp.Script.Anim;
 using UnityEngine;
-using MainApp.Script.Ana;
 using MainApp.Script.Drag2D;
 
 namespace MAINAPP

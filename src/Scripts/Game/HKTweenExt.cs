@@ -7,7 +7,7 @@ public static class MyTween
     public static MyTimer DoShakeLocalX(this Transform source, float duration = -1f)
     {
         CallbackUData fun = new CallbackUData(HKTools.ShakeXFrameFun, source, source.localPosition);
-        return HKTools.AddFrameTimer(source, "ShakeClock", AddSameTimerOperateType.Restart, 0f, fun, duration);
+        return HKTools.AddFrameTimer(source, "ShakeClock", AddSameTimerOperateType.Restart, 0f, fun, duration, null);
     }
     public static MyTimer DoDelay(this Transform source, string timerName, float duration, CallbackU endFun, params object[] param)
     {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using UI.Extensions;
+using UnityEngine.UI.Extensions;
 using UnityEngine;
 
 public class RopeCtrl : MonoBehaviour

@@ -10,4 +10,5 @@ public enum DebugType
     DebugEditor,
     /// <summary> 在手机上面 </summary>
     DebugRelease,
+    Disable,
 }
