@@ -3,12 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GameKit;
 using System;
 using Spine.Unity;
-using ExtensionMethods;
 using UnityEngine.EventSystems;
-using XD;
 using XDPaint.Core;
 using SQLiteExtension;
 

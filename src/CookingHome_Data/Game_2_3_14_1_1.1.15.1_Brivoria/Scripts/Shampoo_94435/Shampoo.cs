@@ -2,7 +2,6 @@ using MainApp.Script.Drag2D;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using PluginEffect.XDPaint;
 
 
 namespace MainApp

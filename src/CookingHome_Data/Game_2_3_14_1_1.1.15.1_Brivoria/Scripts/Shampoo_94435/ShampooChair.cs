@@ -3,7 +3,6 @@ using DG.Tweening;
 using HotFix.Common;
 using MainApp.Script.Drag2D;
 using MainApp.Script.Interact;
-using PluginEffect.XDPaint;
 using UnityEngine;
 using UnityEngine.UI;
 

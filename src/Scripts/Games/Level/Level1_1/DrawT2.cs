@@ -1,4 +1,3 @@
-using Main;
 using UnityEngine;
 using XDPaint;
 using XDPaint.Tools.Raycast;

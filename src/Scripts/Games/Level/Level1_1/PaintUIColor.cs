@@ -2,7 +2,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using System;
 using DG.Tweening;
-using Tools.UI;
 
 public class PaintUIColor : MonoBehaviour
 {

@@ -3,13 +3,8 @@ using XDPaint;
 using System.Collections;
 using UnityEngine.EventSystems;
 using XDPaint.Core;
-using XDPaint.Demos.Common;
-using XDPaint.Demos.Paint2DSprite;
 using XDPaint.Tools;
-using XDPaint.Tools.Image;
 using XDPaint.Tools.Raycast;
-using XDPaint.Tools.Symmetry;
-using XDPaint.Tools.Symmetry.Data;
 
 public class DrawPen2 : DragToolLevel38
 {
