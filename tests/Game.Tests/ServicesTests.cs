@@ -1,0 +1,94 @@
+using MAINAPP;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue 4: project classes that load their art from asset bundles through AssetBundleManager.
+    public class ServicesTests : EngineTest
+    {
+        const string HairBundle = "level17/level17_person_texture.unity3d";
+        static string HairAsset(int index, string part) { return $"Assets/ElsaDex/Level17/Texture/CreatePerson/hairmale/adult/{index}/{part}.png"; }
+
+        // Level 17's hair sample: four hair images, room 17.
+        static HairSample Sample(out Image[] images)
+        {
+            var go = Inactive("HairSample");
+            images = new Image[4];
+            string[] fields = { "_hair0", "_hair1", "_hairb0", "_hairb1" };
+            var sample = go.AddComponent<HairSample>();
+            for (int i = 0; i < 4; i++)
+            {
+                images[i] = Make<Image>(fields[i], go.transform);
+                Set(sample, fields[i], images[i]);
+            }
+            Set(sample, "_roomID", 17);
+            go.SetActive(true);
+            return sample;
+        }
+
+        [Fact]
+        public void HairSampleLoadsItsHairSpritesFromTheBundle()
+        {
+            EngineHost.RegisterBundleAsset(HairBundle, HairAsset(3, "hair_0"), EngineHost.Sprite("hair3_0", 200, 300));
+            EngineHost.RegisterBundleAsset(HairBundle, HairAsset(3, "hair_1"), EngineHost.Sprite("hair3_1", 200, 300));
+            EngineHost.RegisterBundleAsset(HairBundle, HairAsset(3, "hair_b_0"), EngineHost.Sprite("hair3_b_0", 200, 300));
+            var sample = Sample(out var images);
+            bool loaded = false;
+
+            sample.StartCoroutine(sample.LoadFromAssetBundleAsync(3, () => loaded = true));
+            Assert.True(EngineHost.Until(() => loaded, 2f));
+            sample.ChangeHairVisual(3);
+            Assert.Equal(3, sample.CurrentHairIndex);
+            Assert.Equal("hair3_0", images[0].sprite.name);
+            Assert.Equal("hair3_1", images[1].sprite.name);
+            Assert.Equal("hair3_b_0", images[2].sprite.name);
+            Assert.False(images[3].gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void HairSampleHasNoHairWhenItsBundleIsMissing()
+        {
+            var sample = Sample(out var images);
+            bool loaded = false;
+
+            sample.StartCoroutine(sample.LoadFromAssetBundleAsync(3, () => loaded = true));
+            EngineHost.Seconds(1f);
+            sample.ChangeHairVisual(3);
+            Assert.False(loaded);
+            Assert.Equal(0, sample.CurrentHairIndex);
+            Assert.Null(images[0].sprite);
+            Assert.Contains(EngineHost.Lines, l => l.Contains("bundle not found") && l.Contains("level17_person_texture"));
+        }
+
+        [Fact]
+        public void ClosingPopUpPutsUpTheBlockLayerFromItsBundleUntilItIsGone()
+        {
+            var blockPrefab = EngineHost.Prefab("BlockLayer", null, typeof(RectTransform), typeof(Image), typeof(BlockLayer));
+            EngineHost.RegisterBundleAsset("mainapp/mainapp_block.unity3d", "BlockLayer", blockPrefab);
+            var go = Inactive("RatePopUp");
+            ((RectTransform)go.AddComponent<RectTransform>()).sizeDelta = new Vector2(1024f, 760f);
+            var popup = go.AddComponent<BasePopUp>();
+            Set(popup, "mask", Make<Image>("Mask", go.transform));
+            Set(popup, "container", Make<RectTransform>("Container", go.transform));
+            Set(popup, "animDisables", new Graphic[0]);
+            Set(popup, "onStartEvent", new UnityEvent());
+            Set(popup, "onShowEvent", new UnityEvent());
+            Set(popup, "onCloseEvent", new UnityEvent());
+            go.SetActive(true);
+            EngineHost.Seconds(1.5f);
+            Assert.Null(Object.FindObjectOfType<BlockLayer>());
+
+            popup.Close();
+            EngineHost.Seconds(0.1f);
+            var block = Object.FindObjectOfType<BlockLayer>();
+            Assert.NotNull(block);
+            Assert.Equal("BlockLayer(Clone)", block.name);
+            EngineHost.Seconds(1f);
+            Assert.Null(Object.FindObjectOfType<BlockLayer>());
+            Assert.True(popup == null);
+        }
+    }
+}
