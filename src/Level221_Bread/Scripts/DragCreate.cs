@@ -12,7 +12,7 @@ public class DragCreate : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     {
         OnPointerUp(eventData);
         int index = HKTools.GetRan(transform.childCount);
-       GameObject newObj = HKTools.CreateClone(transform.GetChild(index), transform);
+       GameObject newObj = HKTools.CreateClone(transform.GetChild(index), transform, Vector3.zero);
         newObj.transform.localScale = Vector3.one;
         newObj.SetActive(true);
         DragToolLevel46 comp = newObj.GetComponent<DragToolLevel46>();

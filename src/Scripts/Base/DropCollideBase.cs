@@ -56,7 +56,7 @@ public class RoleCollideParam32
                         have = curCollider.GetChild(i).GetComponent<HKDragToolsBase32>();
                         if (have != null)
                         {
-                            if (mReplaceType == SamePosReplaceType.NotAdd) return false;
+                            if (mReplaceType == SamePosReplaceType.NoneAdd) return false;
                             else if (mReplaceType == SamePosReplaceType.Replace)
                             {
                                 have.transform.parent = have.GetCont();

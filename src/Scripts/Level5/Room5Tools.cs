@@ -185,6 +185,7 @@ public class Room5Tools : MonoBehaviour
     public enum TrashType
     {
         None,
+        TrashNull = None,
         Capsule,
         Germ,
         Tube,
@@ -195,6 +196,7 @@ public class Room5Tools : MonoBehaviour
     public enum MaterialType
     {
         None,
+        MaterialNull = None,
         Germ,
         Pill,
 

@@ -54,6 +54,21 @@ namespace UnityEngine
                 .OrderBy(c => c.transform.position.z).ToArray();
         }
 
+        // Colliders overlapping a box (centre, size, z rotation in degrees) in world space, in order of increasing z.
+        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
+        {
+            var q = new Shape();
+            Quaternion r = Quaternion.Euler(0f, 0f, angle);
+            Vector2 h = size * 0.5f;
+            q.p[0] = point + (Vector2)(r * new Vector3(-h.x, -h.y, 0f));
+            q.p[1] = point + (Vector2)(r * new Vector3(h.x, -h.y, 0f));
+            q.p[2] = point + (Vector2)(r * new Vector3(h.x, h.y, 0f));
+            q.p[3] = point + (Vector2)(r * new Vector3(-h.x, h.y, 0f));
+            Bound(q);
+            return Shapes().Where(s => (layerMask & (1 << s.layer)) != 0 && Overlaps(q, Vector2.zero, s, -kSkin))
+                .Select(s => s.col).OrderBy(c => c.transform.position.z).ToArray();
+        }
+
         internal static bool Contains(Vector2[] p, Vector2 pt)
         {
             bool neg = false, pos = false;

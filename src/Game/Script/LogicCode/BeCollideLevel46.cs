@@ -19,7 +19,7 @@ public class BeCollideLevel46 : BeCollide
   {
     if (mID == 5 || mID == 7 || mID == 13)
     {
-      if (mCloseChildrenBoxType == CloseChildrenBoxType.CloseNone)
+      if (mCloseChildrenBoxType == CloseChildrenBoxType.None)
       {
         return true;
       }

@@ -1,4 +1,3 @@
-using UGUIDragAndDrop;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

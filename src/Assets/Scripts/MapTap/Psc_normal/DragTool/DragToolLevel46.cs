@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using DragRetainerNamespace;
 using UnityEngine.UI;
-using UnityWebSocket.MiniJSON;
 using System;
 using System.Collections.Generic;
 
@@ -340,7 +338,7 @@ public class DragToolLevel46 : HKDragTools
                         return;
                     }
                 }
-                if (mEatType!= EatType.EatNone  && colls[i].transform.name == "Head")
+                if (mEatType!= EatType.None  && colls[i].transform.name == "Head")
                 {
                     if (mEatType == EatType.EatChildren && transform.Find("Box/Pos").childCount <1 )
                         return;
@@ -1021,7 +1019,7 @@ public class DragToolLevel46 : HKDragTools
 
     public void ThrowToTrash()
     {
-        if (mDelType == DelType.NoDel)
+        if (mDelType == DelType.None)
         {
             StartFall();
             return;

@@ -303,7 +303,7 @@ public class DragToolLevel32 : HKDragToolsBase32
                         return;
                     }
                 }
-                if (mEatType != EatType32.Get && name == "Head")
+                if (mEatType != EatType32.None && name == "Head")
                 {
                     if (mEatType == EatType32.EatChildren && transform.Find("Box/Pos").childCount < 1)
                     {
@@ -1335,7 +1335,7 @@ public class DragToolLevel32 : HKDragToolsBase32
     //扔进垃圾桶
     public void ThrowToTrash()
     {
-        if (mDelType == DelType.Get)
+        if (mDelType == DelType.None)
         {
             //被拖拽拿起
             StartFall();
