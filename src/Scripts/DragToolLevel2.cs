@@ -5,7 +5,6 @@ using SQLiteExtension;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using XD.Utility;
 
 public class DragToolLevel2 : DragTool
 {
@@ -431,7 +430,7 @@ public class DragToolLevel2 : DragTool
                     var player = colls[i].transform.parent.GetComponent<DragToolPlayer>();
                     bool flag = false;
                     string str1, preData;
-                    preData = PlayerPrefs.GetString(player.transform.name + "_" + DragToolPlayer.playerId.ToString(), "");
+                    preData = PlayerPrefs.GetString(player.transform.name + "_" + ((int)CreatePersonView.BoneEnum.ornaments).ToString(), "");
                     if (!string.IsNullOrEmpty(preData) && preData.Split('-').Length >= 3)
                     {
                         var strs = preData.Split('-');
@@ -456,7 +455,7 @@ public class DragToolLevel2 : DragTool
                     {
                         string[] strList = headData48.Split('-');
                         player.modelSpine.ChangeSlot(strList[0], int.Parse(strList[1]), true, int.Parse(strList[2]));
-                        PlayerPrefs.SetString(player.transform.name + "_" + DragToolPlayer.playerId.ToString(), headData48);
+                        PlayerPrefs.SetString(player.transform.name + "_" + ((int)CreatePersonView.BoneEnum.ornaments).ToString(), headData48);
                         headData48 = preData;
                     }
                     if (!flag)

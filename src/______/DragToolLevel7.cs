@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
 using Spine;
-using SDK;
 using SQLiteExtension;
 
 /// <summary>

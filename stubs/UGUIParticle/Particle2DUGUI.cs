@@ -7,5 +7,5 @@ public class Particle2DUGUI : MonoBehaviour
     public bool isPlaying { get; private set; }
     public void Play() { isPlaying = true; }
     public void Stop() { Stop(false); }
-    public void Stop(bool clear) { isPlaying = false; }
+    public void Stop(bool removeParticles) { isPlaying = false; }
 }

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using SQLiteExtension;
 using UnityEngine.Networking;
-using SuperScrollView;
 
 public class ClickEventLevel18 : ClickEvent
 {

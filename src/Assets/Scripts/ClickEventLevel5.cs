@@ -2,7 +2,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.Events;
-using HighlightPlus;
 using SQLiteExtension;
 
 public class ClickEventLevel5 : ClickEvent

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Util = global::Util;
 public class ClickEventLevel6 : ClickEvent {
     Transform cont;
     public string currentSound;

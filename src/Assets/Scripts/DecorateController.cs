@@ -5,11 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using I2.Loc;
-using MotionFramework.Resource;
-using MotionFramework.Event;
 using SQLiteExtension;
-using SDK;
 
 public class DecorateController : MonoBehaviour
 {

@@ -47,7 +47,7 @@ public class DragToolLevel47 : DragTool
 	private void Start()
 	{
 		uiController = GameObject.Find("GameUI").GetComponent<UIController>();
-		if (SQLite.Instance.GetValue(uiController.AppId, base.transform.name + "_drag"))
+		if (SQLite.Instance.GetValue(uiController.AppId, base.transform.name + "_drag", false))
 		{
 			LoadPosition();
 		}
@@ -541,7 +541,7 @@ public class DragToolLevel47 : DragTool
 					rb.simulated = false;
 					col.enabled = false;
 					drag.enabled = false;
-					component5.PlayEatAnim(play: true);
+					component5.PlayEatAnim(true);
 					if (canEat)
 					{
 						if (!base.transform.Find("water") && base.transform.name != "91" && base.transform.name != "91_1" && base.transform.name != "92" && base.transform.name != "92_1" && base.transform.name != "93" && base.transform.name != "93_1" && base.transform.name != "27" && base.transform.name != "27_1" && base.transform.name != "27_2" && base.transform.name != "27_3" && base.transform.name != "27_4" && base.transform.name != "27_5")
@@ -595,7 +595,7 @@ public class DragToolLevel47 : DragTool
 					{
 						yield return new WaitForSeconds(2f);
 					}
-					component5.PlayEatAnim(play: false);
+					component5.PlayEatAnim(false);
 					if (!string.IsNullOrEmpty(currentSound))
 					{
 						AudioManager.Instance.StopMusicByGUID(currentSound);
@@ -603,7 +603,7 @@ public class DragToolLevel47 : DragTool
 					}
 					if (preParent.name != "CoffeeRoom" && preParent.name != "Outside" && canEat && !base.transform.Find("Jiao") && !base.transform.Find("Change") && preParent.name != "First" && preParent.name != "Second" && preParent.name != "Third" && preParent.name != "Shelf1")
 					{
-						component5.PlayEmoji(1, play: true);
+						component5.PlayEmoji(1, true);
 						yield return new WaitForSeconds(2f);
 						component5.PlayEmoji(0);
 					}
@@ -611,13 +611,13 @@ public class DragToolLevel47 : DragTool
 					{
 						if (!base.transform.Find("Jiao").gameObject.activeSelf)
 						{
-							component5.PlayEmoji(1, play: true);
+							component5.PlayEmoji(1, true);
 							yield return new WaitForSeconds(2f);
 							component5.PlayEmoji(0);
 						}
 						else
 						{
-							component5.PlayEmoji(11, play: true);
+							component5.PlayEmoji(11, true);
 							yield return new WaitForSeconds(2f);
 							component5.PlayEmoji(0);
 						}
@@ -626,13 +626,13 @@ public class DragToolLevel47 : DragTool
 					{
 						if (base.transform.Find("State1").gameObject.activeSelf || base.transform.Find("State2").gameObject.activeSelf)
 						{
-							component5.PlayEmoji(1, play: true);
+							component5.PlayEmoji(1, true);
 							yield return new WaitForSeconds(2f);
 							component5.PlayEmoji(0);
 						}
 						else
 						{
-							component5.PlayEmoji(11, play: true);
+							component5.PlayEmoji(11, true);
 							yield return new WaitForSeconds(2f);
 							component5.PlayEmoji(0);
 						}
@@ -695,7 +695,7 @@ public class DragToolLevel47 : DragTool
 					{
 						if (preParent.name != "First" && preParent.name != "Second" && preParent.name != "Third" && preParent.name != "Shelf1")
 						{
-							component5.PlayEmoji(1, play: true);
+							component5.PlayEmoji(1, true);
 							yield return new WaitForSeconds(2f);
 							component5.PlayEmoji(0);
 						}

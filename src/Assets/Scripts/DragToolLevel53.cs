@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using DG.Tweening;
 using SQLiteExtension;
-using XD;
 using System;
 
 //挂在可拖动的物体上的脚本，用于操作相关逻辑

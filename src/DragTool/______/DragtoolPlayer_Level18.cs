@@ -1,4 +1,3 @@
-using DanielLochner.Assets.SimpleScrollSnap.Tweening.Styles;
 using DG.Tweening;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;

@@ -152,7 +152,7 @@ public class ClickBtnHKLevel46 : BaseClickBtn
     {
         Transform pos = transform.Find("Pos");
         Vector3 localPos = pos.localPosition;
-        Transform paper = HKTools.CreateClone(pos.GetChild(0), pos).transform;
+        Transform paper = HKTools.CreateClone(pos.GetChild(0), pos, Vector3.zero).transform;
         paper.GetComponent<DragToolLevel46>().StartFall();
         paper.gameObject.layer = LayerMask.NameToLayer("DragLayer");
     }
@@ -264,7 +264,7 @@ public class ClickBtnHKLevel46 : BaseClickBtn
         MyDebug.Print("EndShakeCookieMachine " + activeIndex);
         Transform cookie_pos = parent.Find("CookiePos");
         
-        HKTools.CreateClone(cookie_pos.Find("Obj_15_"+activeIndex), cookie_pos).SetActive(true);
+        HKTools.CreateClone(cookie_pos.Find("Obj_15_"+activeIndex), cookie_pos, Vector3.zero).SetActive(true);
         Vector3 pos = parent.localPosition;
         pos.x = x;
         parent.localPosition = pos;

@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using MainApp.Script.Drag2D;
 using UnityEngine.UI;
-using MainApp.Script.Ana;
 
 namespace MAINAPP
 {

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
-using MainApp.ElsaDex.Level15.Scripts;
-using MainApp.Script.Ana;
 using UnityEngine;
 using UnityEngine.UI;
 using MainApp.Script.Drag2D;
 using HotFix.Common;
-using HotFix.Main;
 using DG.Tweening;
 using MainApp.Script.Interact;
 using MainApp.Script;

@@ -5,7 +5,6 @@ using MainApp.Script.Drag2D;
 using UnityEngine.UI;
 using DG.Tweening;
 using MainApp.Script.Interact;
-using MainApp.Script.Ana;
 
 namespace MAINAPP
 {

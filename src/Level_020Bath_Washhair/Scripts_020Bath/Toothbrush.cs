@@ -3,7 +3,6 @@ using DG.Tweening;
 using UnityEngine.UI;
 using MainApp.Script.Interact;
 using UnityEngine.EventSystems;
-using MainApp.Script.Ana;
 using MainApp.Script.Drag2D;
 using HotFix.Common;
 using CharacterController = HotFix.Common.CharacterController;

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using MainApp;
 using UnityEngine;
-using UGUIDragAndDrop;
 
 namespace MainApp
 {

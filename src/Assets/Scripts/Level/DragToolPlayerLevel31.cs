@@ -261,7 +261,7 @@ public class DragToolPlayerLevel31 : DragToolPlayer
             }
             else
             {
-                OpenCols();
+                OpenCols(true);
             }
 
 
@@ -408,7 +408,7 @@ public class DragToolPlayerLevel31 : DragToolPlayer
                 transform.position = new Vector3(transform.position.x, uiController.checkL.position.y + offsetY, transform.position.z);
             }
 
-            OpenCols();
+            OpenCols(true);
             uiController.RefreshPeopleSidebar();
         }
         nowCollider = null;

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using AssetBundles;
-using SDK.Lib;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GameKits.Audio;
 using MainApp.Script.Interact;
 using UnityEngine;
 using UnityEngine.UI;

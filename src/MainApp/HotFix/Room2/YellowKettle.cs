@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GameKits.Audio;
 using MainApp.Script.Drag2D;
 using UnityEngine;
 using UnityEngine.UI;

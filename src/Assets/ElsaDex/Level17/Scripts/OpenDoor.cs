@@ -21,7 +21,7 @@ namespace MAINAPP
         {
             if (_interact != null)
             {
-                _interact.Initialize();
+                _interact.Initialize(null);
             }
         }
         void Start()

@@ -5,7 +5,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Core8;
 using SQLiteExtension;
 
 public class Subscription8_2 : MonoBehaviour

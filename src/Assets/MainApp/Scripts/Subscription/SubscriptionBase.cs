@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using SQLiteExtension;
-using GameKit;
 
 public class SubscriptionBase : MonoBehaviour
 {

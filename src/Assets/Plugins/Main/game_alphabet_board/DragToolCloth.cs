@@ -5,7 +5,6 @@ using DG.Tweening;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Util = global::Util;
 using SQLiteExtension;
 using UnityEngine.EventSystems;
 

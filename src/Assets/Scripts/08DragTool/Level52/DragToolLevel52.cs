@@ -1,14 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using HyperCasualGames;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using SQLiteExtension;
-using EventTracking;
-using UnityEngine.Purchasing.MiniJSON;
 using System;
 
 public class DragToolLevel52 : DragTool

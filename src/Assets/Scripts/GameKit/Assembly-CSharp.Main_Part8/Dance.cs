@@ -1,4 +1,3 @@
-using AudioPlay;
 using UnityEngine;
 
 namespace MainApp

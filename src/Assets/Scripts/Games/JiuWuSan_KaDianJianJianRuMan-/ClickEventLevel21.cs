@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using SQLiteExtension;
 using UnityEngine;
-using UnityEngine.Rendering;
 using UnityEngine.UI;
 
 public class ClickEventLevel21 : ClickEvent

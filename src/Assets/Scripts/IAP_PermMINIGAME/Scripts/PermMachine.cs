@@ -72,7 +72,7 @@ namespace MainApp
 
         private void HandleOnButtonTapEvent()
         {
-            if (_characterController != null && _characterController.GetCurCharacterType() == CharacterController.CharacterType.CHILD)
+            if (_characterController != null && _characterController.GetCurCharacterType() == CharacterController.CharacterType.Kid)
             {
                 StartPerm();
             }
@@ -154,7 +154,7 @@ namespace MainApp
         {
             for(int i = 0; i < _permHairIndex.Count; i++)
             {
-                yield return _hairSample.LoadFromAssetBundleAsync(_permHairIndex[i]);
+                yield return _hairSample.LoadFromAssetBundleAsync(_permHairIndex[i], null);
             }
 
             _hairSample.ChangeHairVisual(_permHairIndex[0]);

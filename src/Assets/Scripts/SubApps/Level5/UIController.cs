@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using mygame;
 using System.Collections;
 using Spine.Unity;
 using UnityEngine.EventSystems;

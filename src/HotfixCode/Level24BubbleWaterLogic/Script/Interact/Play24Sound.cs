@@ -1,8 +1,6 @@
 using System.Collections;
 using MAINAPP;
-using MainApp.Script.Page;
 using UnityEngine;
-using UGUIParticle.Script.UIParticle;
 
 namespace MainApp.Script.Interact
 {

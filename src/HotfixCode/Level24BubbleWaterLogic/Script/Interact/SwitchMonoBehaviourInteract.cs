@@ -1,7 +1,5 @@
 using System.Collections;
-using MainApp.Script.Page;
 using UnityEngine;
-using UGUIParticle.Script.UIParticle;
 
 namespace MainApp.Script.Interact
 {

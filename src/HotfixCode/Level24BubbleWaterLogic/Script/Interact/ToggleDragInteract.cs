@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UGUIParticle.Script.UIParticle;
 
 namespace MainApp.Script.Interact
 {

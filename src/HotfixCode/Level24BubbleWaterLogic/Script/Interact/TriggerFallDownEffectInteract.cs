@@ -3,7 +3,6 @@ using HotFix.Common;
 using MainApp.Script.Drag2D;
 using UnityEngine;
 using UnityEngine.UI;
-using UGUIParticle.Script.UIParticle;
 
 namespace MainApp.Script.Interact
 {

@@ -4,7 +4,6 @@ namespace MAINAPP.ElsaDex.Level41.Scripts
     using MainApp.Script.Drag2D;
     using MainApp.Script.Interact;
     using UnityEngine;
-    using Map.Scripts;
     using HotFix.Room1;
     using UnityEngine.UI;
     

@@ -1,13 +1,6 @@
 using DG.Tweening;
 using MainApp;
 using UnityEngine;
-using UnityEngine.Playables;
-using MainApp.Script.Grid;
-using MainApp.Script.UI;
-using Main.GridEditor;
-using UGUIDragAndDrop;
-using MainApp.Script.Platform8;
-using MainApp.Script.GridEditor;
 using UnityEngine.UI;
 
 namespace MainApp

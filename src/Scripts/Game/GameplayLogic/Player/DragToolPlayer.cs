@@ -725,7 +725,7 @@ public class DragToolPlayer : MonoBehaviour
         }
     }
 
-    public void PlayEatAnim(bool isPlay)
+    public void PlayEatAnim(bool isPlay = true)
     {
         if (isPlay)
         {

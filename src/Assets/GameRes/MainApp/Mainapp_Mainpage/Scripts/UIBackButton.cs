@@ -1,6 +1,4 @@
-using Analytics;
 using MainApp;
-using Sqlitekit;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

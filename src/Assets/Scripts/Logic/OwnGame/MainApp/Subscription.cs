@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using GKit;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using XD;
-using XDay;
 
 public class Subscription : BaseUIPanel
 {

@@ -3,7 +3,6 @@ using MAINAPP;
 using DG.Tweening;
 using DG.Tweening.Plugins.Options;
 using DG.Tweening.Core;
-using Main;
 
 namespace MainApp
 {

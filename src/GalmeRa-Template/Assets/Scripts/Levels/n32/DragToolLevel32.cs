@@ -1,7 +1,4 @@
 using DG.Tweening;
-using EventTriggerEx;
-using HKUI;
-using PathologicalGames;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -922,7 +919,7 @@ public class DragToolLevel32 : HKDragToolsBase32
         mCollidePlayer.transform.GetComponent<UGUIDrag>().enabled = true;
         Transform light = transform.Find("Light");
         light.gameObject.SetActive(false);
-        HKTools.RemoveTimer(light);
+        HKTools.RemoveTimer(light, null);
         HKTools.RemoveTimer(mCollidePlayer, mPlayingMovie);
         mPlayingMovie = null;
         mConnectObjs[0].SetParent(transform);

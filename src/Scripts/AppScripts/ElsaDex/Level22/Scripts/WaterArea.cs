@@ -52,7 +52,7 @@ namespace MAINAPP
                     var waterEffect = Instantiate(_waterWaveEffectPrefab, transform);
                     waterEffect.transform.position = mouthTrs.position;
                     waterEffect.transform.localScale = Vector3.one;
-                    waterEffect.PlayWaterWaveEffect(_waterColor);
+                    waterEffect.PlayWaterWaveEffect(_waterColor, 400f);
                 }
             }
         }

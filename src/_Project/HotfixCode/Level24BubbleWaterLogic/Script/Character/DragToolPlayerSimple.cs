@@ -2,12 +2,9 @@ using System;
 using HotFix.Common;
 using MAINAPP.ElsaDex.Level13.Common.Common;
 using MainApp.Script.Drag2D;
-using MainApp.Script.Page;
 using MAINAPP;
-using UGUIParticle.Script.UIParticle;
 using UnityEngine;
 using DG.Tweening;
-using MainApp.ElsaDex.Level24.BubbleWater;
 using UnityEngine.UI;
 
 namespace MAINAPP

@@ -2,12 +2,9 @@ using System;
 using System.Collections;
 using HotFix.Common;
 using MainApp.Script.Drag2D;
-using MainApp.Script.Page;
-using UI2DSprite;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using UGUIParticle.Script.UIParticle;
 
 namespace MainApp.Script.Common
 {
