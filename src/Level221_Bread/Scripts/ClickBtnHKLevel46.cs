@@ -413,6 +413,6 @@ public class ClickBtnHKLevel46 : BaseClickBtn
     {
         CallbackUData fun = new CallbackUData(frameFun, new object[] {source, cream, startY ,endY ,opposite});
         HKTools.AddFrameTimer(source, "CreamMachineMask", AddSameTimerOperateType.None, 0, fun,
-            Level46Const.CreamMachineShakeSec);
+            Level46Const.CreamMachineShakeSec, null);
     }
 }

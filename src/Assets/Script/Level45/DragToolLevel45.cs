@@ -730,7 +730,7 @@ public class DragToolLevel45 : DragTool
                                     }
                                 }
                                 else
-                                    transform.DOScale(0, 2f).OnComplete(SaveCollider);
+                                    transform.DOScale(0, 2f).OnComplete(SavePosition);
                             }
                             else
                             {
@@ -971,7 +971,7 @@ public class DragToolLevel45 : DragTool
                     nowCollider = colls[i].transform;
                     drag.enabled = false;
                     var seq = DOTween.Sequence();
-                    seq.Append(transform.DOLocalRotate(new Vector3(0, 0, 180), 1)).Join(transform.DOScale(0, 2)).OnComplete(SaveCollider);
+                    seq.Append(transform.DOLocalRotate(new Vector3(0, 0, 180), 1)).Join(transform.DOScale(0, 2)).OnComplete(SavePosition);
                     return;
                 }
                 //可以吃也可以喝的话  所有可以吃喝都应该放进去
@@ -984,7 +984,7 @@ public class DragToolLevel45 : DragTool
                         nowCollider = colls[i].transform;
                         drag.enabled = false;
                         GetComponent<Image>().raycastTarget = false;
-                        transform.DOScale(0, 2f).OnComplete(SaveCollider);
+                        transform.DOScale(0, 2f).OnComplete(SavePosition);
                         return;
                     }
                 }

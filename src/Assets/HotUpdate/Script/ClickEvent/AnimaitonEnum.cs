@@ -1,0 +1,12 @@
+/// <summary> Level 4's gym animations: indices into ModelSpineManager's animation names. </summary>
+public enum AnimaitonEnum
+{
+    StandNormalLoop = 10,
+    StepRightLoop = 23,
+    RunLoop = 24,
+    SearchLoop = 25,
+    MopLoop = 26,
+    RideLoop = 27,
+    Bike = 28,
+    Hold = 19,
+}

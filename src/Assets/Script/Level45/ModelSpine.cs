@@ -1,0 +1,16 @@
+/// <summary> Level 45's holding animations. </summary>
+public class ModelSpine
+{
+    /// <summary> Indices into ModelSpineManager's animation names (11/12/13 stand with left/right/both hands, 14 sit, 15/16/17 sit with left/right/both hands, 19 reset). </summary>
+    public enum AnimName
+    {
+        PutHandFromRightToLeft = 11,
+        PutHandFromLeftToRight = 12,
+        RobOtherHand = 13,
+        SitPutDownBothHands = 14,
+        SitPutHandFromRightToLeft = 15,
+        SitPutHandFromLeftToRight = 16,
+        SitRobOtherHand = 17,
+        PutDownBothHands = 19,
+    }
+}
