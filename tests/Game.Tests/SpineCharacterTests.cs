@@ -3,6 +3,7 @@ using System.Linq;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
+using Game.Tests.Scenes;
 using Xunit;
 
 namespace Game.Tests
@@ -27,21 +28,8 @@ namespace Game.Tests
         // The adult prefab's Anim object: the skeleton file holds the slots that AdultSpine names (each with its setup attachment) and the animations played here.
         static AdultSpine Adult(string modelName)
         {
-            var rig = EngineHost.Prefab("rig", null, typeof(AdultSpine)).GetComponent<AdultSpine>();
-            rig.InitBoneList();
-            var slots = rig.boneList.Select(b => new KeyValuePair<string, string>(b.slotName, b.displayName)).ToList();
-            var data = SkeletonDataAsset.Create("adult", slots, new[] { "default" },
-                new Dictionary<string, float> { { "1dazhaohu", 1.5f }, { "19reset", 0.5f } });
-
-            var go = new GameObject("Anim", typeof(RectTransform));
-            go.SetActive(false);
-            var graphic = go.AddComponent<SkeletonGraphic>();
-            graphic.skeletonDataAsset = data;
-            graphic.separatorSlotNames = slots.Select(s => s.Key).ToArray();
-            var model = go.AddComponent<AdultSpine>();
-            model.modelName = modelName;
-            model.age = "adult";
-            go.SetActive(true);
+            var model = OlderRoom.AdultAnim(modelName);
+            model.gameObject.SetActive(true);
             EngineHost.Frames(3);
             return model;
         }
@@ -131,6 +119,71 @@ namespace Game.Tests
             EngineHost.Frames(2);
             Assert.Equal(Art("eye/adult/0.png"), eye.Attachment.Sprite.name);
             Assert.Equal(1f, eye.A);
+        }
+
+        static string Playing(DragToolPlayer p) { return p.modelSpine.Model.AnimationState.GetCurrent(0)?.Animation.Name; }
+
+        [Fact]
+        public void ACharacterDraggedOntoASeatSitsOnIt()
+        {
+            var room = OlderRoom.Build(5);
+            var seat = OlderRoom.Area("sitroom", room.Content, new Vector2(400f, -200f), new Vector2(200f, 200f));
+            var person = OlderRoom.Adult("create_model_0", room.Content, new Vector2(-400f, 0f));
+            person.gameObject.SetActive(true);
+            room.Open();
+
+            EngineHost.DragObject(person.gameObject, EngineHost.ScreenPoint(seat.gameObject), 8);
+
+            Assert.Equal(seat.transform, person.transform.parent);
+            Assert.Equal("sit", person.state);
+            Assert.Equal("14sit", Playing(person));
+            Assert.Equal(new Vector3(0f, 20f, 0f), person.transform.localPosition);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void AnItemGivenToACharacterIsHeldInItsHand()
+        {
+            var room = OlderRoom.Room5();
+            var person = OlderRoom.Adult("create_model_0", room.Content, new Vector2(-300f, 0f));
+            var cup = OlderRoom.Loaded(OlderRoom.Item("020_cup", room.Content, new Vector2(500f, 200f), new Vector2(80f, 80f)).AddComponent<DragToolLevel5>());
+            cup.ColLayers = "1";
+            cup.canHand = true;
+            person.gameObject.SetActive(true);
+            cup.gameObject.SetActive(true);
+            room.Open();
+
+            EngineHost.DragObject(cup.gameObject, person.handL.position, 8);
+
+            Assert.Equal(person.handL, cup.transform.parent);
+            Assert.Equal(Vector3.zero, cup.transform.localPosition);
+            Assert.Equal(cup.transform, person.getObj);
+            Assert.Equal("11left hand\\stand", Playing(person));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void ACharacterBlinksByItselfUntilItIsPutToBed()
+        {
+            RegisterArt("eye/adult/0.png", "eye/adult/close.png");
+            var room = OlderRoom.Build(5);
+            var bed = OlderRoom.Area("sleeproom", room.Content, new Vector2(400f, -200f), new Vector2(300f, 200f));
+            var person = OlderRoom.Adult("create_model_0", room.Content, new Vector2(-400f, 0f));
+            person.gameObject.SetActive(true);
+            room.Open();
+            var eye = SlotOf(person.modelSpine, "eye");
+            System.Func<bool> closed = () => eye.Attachment.Sprite.name == Art("eye/adult/close.png");
+
+            Assert.True(EngineHost.Until(closed, 6.1f));
+            Assert.True(EngineHost.Until(() => !closed(), 0.3f));
+
+            EngineHost.DragObject(person.gameObject, EngineHost.ScreenPoint(bed.gameObject), 8);
+            Assert.Equal("sleep", person.state);
+            EngineHost.Frame();
+            Assert.True(closed());
+            EngineHost.Seconds(6.1f);
+            Assert.True(closed());
+            Assert.Empty(EngineHost.Errors);
         }
     }
 }
