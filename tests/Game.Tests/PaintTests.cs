@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using MAINAPP;
+using MainApp.Script.Drag2D;
 using UnityEngine;
 using UnityEngine.UI;
 using XDPaint;
@@ -14,10 +15,12 @@ namespace Game.Tests
     {
         static readonly Color Blue = new Color(0, 0, 1, 1);
         static readonly List<float> Sizes = new List<float> { 0.05f, 0.1f, 0.2f };
-        static readonly List<Color> Colors = new List<Color> { new Color(1, 0, 0, 1), Color.green, Blue };
+        static readonly Color Yellow = new Color(1, 1, 0, 1);
+        static readonly List<Color> Colors = new List<Color> { new Color(1, 0, 0, 1), Color.green, Blue, Color.black, Yellow, new Color(0, 1, 1, 1), new Color(1, 0, 1, 1), new Color(1, 0.5f, 0.75f, 1) };
         static readonly Vector2 Centre = new Vector2(600, 500);   // the picture: 256 x 256 pixels around this point
 
         GameObject _root, _picture, _eraser;
+        Transform _content;
         PaintGame1 _game;
         readonly List<GameObject> _sizeButtons = new List<GameObject>(), _colorButtons = new List<GameObject>();
 
@@ -48,11 +51,19 @@ namespace Game.Tests
             return ui;
         }
 
-        void BuildPaintGame()
+        void BuildPaintGame(Color? ground = null)
         {
+            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
             _root = new GameObject("GameUI");
             _root.SetActive(false);
             Make<RectTransform>("DragParent", _root.transform);
+            // The older rooms' room controller (its menus are not built) and scrolling content, which the drag tools find.
+            var room = _root.AddComponent<UIController>();
+            room.enabled = false;
+            room.checkL = Make<RectTransform>("checkL", _root.transform);
+            room.checkR = Make<RectTransform>("checkR", _root.transform);
+            room.checkR.position = new Vector3(2048, 0, 0);
+            _content = Make<RectTransform>("Content", Make<RectTransform>("Viewport", Make<RectTransform>("Scroll View", Make<RectTransform>("BG", _root.transform).transform).transform).transform);
             var board = Make<Able>("Board", _root.transform);
             var controller = Make<PaintController>("PaintController", board.transform);
             var image = Make<RawImage>("Picture", board.transform);
@@ -60,10 +71,11 @@ namespace Game.Tests
             Rect(_picture, Centre, 256);
             var blank = new Texture2D(256, 256, TextureFormat.RGBA32, false) { name = "picture" };
             var white = new Color[256 * 256];
-            for (int i = 0; i < white.Length; i++) white[i] = Color.white;
+            for (int i = 0; i < white.Length; i++) white[i] = ground ?? Color.white;
             blank.SetPixels(white);
             image.texture = blank;
             _picture.AddComponent<PaintManager>();
+            Make<BoxCollider2D>("draw1", _picture.transform).size = new Vector2(256, 256);
 
             var brush = Make<PaintBrush>("PaintBrush", _root.transform);
             Set(brush, "_brushSizeList", Sizes);
@@ -145,6 +157,216 @@ namespace Game.Tests
             EngineHost.Frames(2);
             EngineHost.Drag(Centre + new Vector2(-50, 0), Centre + new Vector2(50, 0));
             Assert.True(SharePainted(_game.ClonePaintTexture()) > 0f);
+        }
+
+        // A crayon of the older drawing rooms (DrawT1/2/10/11, DrawPen1/2 on their room's DragTool): its tip "drawP" paints while it is over the picture's "draw1".
+        T Crayon<T>(string name, Vector2 at, int color = 0) where T : DragTool
+        {
+            var go = Inactive(name, _content);
+            var rt = go.AddComponent<RectTransform>();
+            rt.sizeDelta = new Vector2(40, 120);
+            rt.position = at;
+            go.AddComponent<Image>();
+            go.AddComponent<UGUIDrag>();
+            go.AddComponent<Rigidbody2D>().simulated = false;
+            go.AddComponent<BoxCollider2D>().size = rt.sizeDelta;
+            Make<RectTransform>("drawP", go.transform).localPosition = new Vector3(0, -60, 0);
+            Make<RectTransform>("1", go.transform);   // the crayon's picture, which some rooms turn as it is held
+            var tool = go.AddComponent<T>();
+            tool.ColLayers = "";
+            tool.uiController = _root.GetComponent<UIController>();
+            Set(tool, "_mana", _picture.GetComponent<PaintManager>());
+            Set(tool, "_game", _game);
+            Set(tool, "mask", new GameObject("mask"));
+            if (color != 0) Set(tool, "_color", color);
+            go.SetActive(true);
+            EngineHost.Frame();
+            return tool;
+        }
+
+        // Drags the tool (held 60 above its tip) so that its tip crosses the picture's middle row from left to right.
+        static void DrawAcross(Component tool)
+        {
+            Vector2 grip = new Vector2(0, 60), from = EngineHost.ScreenPoint(tool.gameObject), left = Centre + new Vector2(-110, 0) + grip;
+            EngineHost.PointerDown(from);
+            for (int i = 1; i <= 4; i++) EngineHost.PointerMove(from + (left - from) * (i / 4f));
+            for (int i = 1; i <= 10; i++) EngineHost.PointerMove(left + new Vector2(22 * i, 0));
+            EngineHost.PointerUp(left + new Vector2(220, 0));
+        }
+
+        [Fact]
+        public void ACrayonColoursThePictureInItsColourWhereItsTipPasses()
+        {
+            BuildPaintGame();
+            var crayon = Crayon<DrawT1>("crayon", new Vector2(200, 900), 2);
+            DrawAcross(crayon);
+
+            var picture = _game.ClonePaintTexture();
+            Assert.Equal(Blue, At(picture, -90, 0));
+            Assert.Equal(Blue, At(picture, 0, 0));
+            Assert.Equal(Blue, At(picture, 90, 0));
+            Assert.Equal(Color.white, At(picture, 0, 6));   // a fine line: brush size 0.05
+            Assert.True(crayon.mask.activeSelf);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void TheEraserCrayonWipesAStripeWhite()
+        {
+            BuildPaintGame(Blue);
+            var eraser = Crayon<DrawT2>("eraser", new Vector2(200, 900));
+            DrawAcross(eraser);
+
+            var picture = _game.ClonePaintTexture();
+            Assert.Equal(Color.white, At(picture, -90, 0));
+            Assert.Equal(Color.white, At(picture, 90, 20));
+            Assert.Equal(Blue, At(picture, 0, 40));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void APenPaintsInTheColourItsNameGives()
+        {
+            BuildPaintGame();
+            DrawAcross(Crayon<DrawT10>("pen2", new Vector2(200, 900)));
+            Assert.Equal(Yellow, At(_game.ClonePaintTexture(), 0, 0));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        // A tool of the newer rooms: a DragItem2D (with its UGUIDrag, box and body) whose tip "drawP" paints.
+        static DragItem2D Item2D(string name, Transform parent, Vector2 at)
+        {
+            var go = Inactive(name, parent);
+            var rt = go.AddComponent<RectTransform>();
+            rt.sizeDelta = new Vector2(40, 120);
+            rt.position = at;
+            go.AddComponent<Image>();
+            var item = go.AddComponent<DragItem2D>();
+            go.GetComponent<BoxCollider2D>().size = rt.sizeDelta;
+            go.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            Make<RectTransform>("drawP", go.transform).localPosition = new Vector3(0, -60, 0);
+            return item;
+        }
+
+        [Fact]
+        public void TheWhiteboardEraserWipesTheBoard()
+        {
+            BuildPaintGame(Blue);
+            var item = Item2D("eraser", _content, new Vector2(200, 900));
+            var eraser = item.gameObject.AddComponent<WhiteboardEraser>();
+            eraser.Item2D = item;
+            eraser.uGUI = item.Drag;
+            eraser._mana = _picture.GetComponent<PaintManager>();
+            eraser._game = _game;
+            eraser.mask = new GameObject("mask");
+            item.gameObject.SetActive(true);
+            EngineHost.Frame();
+
+            DrawAcross(item);
+            var board = _game.ClonePaintTexture();
+            Assert.Equal(Color.white, At(board, -90, 0));
+            Assert.Equal(Color.white, At(board, 90, -20));
+            Assert.Equal(Blue, At(board, 0, 40));
+            Assert.True(eraser.mask.activeSelf);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void TheRoomPenDrawsInItsColourOnItsPaper()
+        {
+            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+            var room = Make<RectTransform>("Room1", null);
+            var paper = Make<RawImage>("Paper", room);
+            paper.rectTransform.sizeDelta = new Vector2(256, 256);
+            paper.rectTransform.position = Centre;
+            var manager = paper.gameObject.AddComponent<PaintManager>();
+            var item = Item2D("Pen", room, new Vector2(200, 900));
+            var pen = item.gameObject.AddComponent<HotFix.Room1.Pen>();
+            Set(pen, "_color", Blue);
+            Set(pen, "_dragItem2D", item);
+            Set(pen, "_paintManager", manager);
+            Set(pen, "_paintManagers", new PaintManager[0]);
+            Set(pen, "_brushPoint", item.transform.Find("drawP"));
+            item.gameObject.SetActive(true);
+            EngineHost.Frame();
+
+            DrawAcross(item);
+            var drawn = (Texture2D)paper.texture;
+            Assert.Equal(Blue, drawn.GetPixel(128, 128));
+            Assert.Equal(Blue, drawn.GetPixel(228, 128));
+            Assert.Equal(Color.white, drawn.GetPixel(128, 140));
+            Assert.False(manager.enabled);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void AChildSeatedAtTheBasinIsWashedCleanAndGetsDirtyAgainLater()
+        {
+            var basin = Inactive("WashHair");
+            var wash = basin.AddComponent<WashHair>();
+            var change = Make<Image>("change", basin.transform);
+            change.gameObject.AddComponent<Button>();
+            change.rectTransform.position = new Vector2(300, 300);
+            wash.sitroom = new GameObject("sitroom").transform;
+            wash.sitroom.SetParent(basin.transform, false);
+            wash.pDrop = Inactive("pDrop", basin.transform).transform;
+            basin.SetActive(true);
+            var child = Make<CheckHairClean>("kid", wash.sitroom);
+            EngineHost.Frame();
+
+            EngineHost.Tap(change.gameObject);
+            Assert.True(wash.pDrop.gameObject.activeSelf);
+            Assert.True(child.isClean);
+            child.transform.SetParent(null);
+            EngineHost.Frame();
+            Assert.False(wash.pDrop.gameObject.activeSelf);
+            EngineHost.Seconds(29f);
+            Assert.True(child.isClean);
+            EngineHost.Seconds(1.5f);
+            Assert.False(child.isClean);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void ShampooFoamsOnTheHeadItIsHeldOverAndStopsWhenTakenAway()
+        {
+            const int HoverItem = 24, HoverArea = 25, Hair = 5;
+            EngineHost.SetLayerName(HoverItem, "HoverItem");
+            EngineHost.SetLayerName(HoverArea, "HoverArea");
+            var foam = EngineHost.Prefab("ShampooEffect", null, typeof(RectTransform), typeof(ParticleSystem), typeof(MainApp.ShampooEffect)).GetComponent<MainApp.ShampooEffect>();
+            Set(foam, "_particleSystem", foam.GetComponent<ParticleSystem>());
+            var room = Make<RectTransform>("Room", null);
+            var head = Inactive("Head", room);
+            head.AddComponent<RectTransform>().position = Centre;
+            head.layer = HoverArea;
+            var area = head.AddComponent<HoverArea2D>();
+            var headBox = head.GetComponent<BoxCollider2D>();
+            headBox.size = new Vector2(200, 200);
+            headBox.isTrigger = true;
+            Set(area, "_hoverInteracts", new List<HoverArea2D.HoverInteract> { new HoverArea2D.HoverInteract { Layer = Hair, MaxHoverCount = -1 } });
+            head.SetActive(true);
+            var bottle = Item2D("Shampoo", room, new Vector2(200, 900));
+            var hover = Make<HoverItem2D>("HoverItem", bottle.transform);
+            hover.GetComponent<BoxCollider2D>().size = new Vector2(40, 40);
+            hover.GetComponent<BoxCollider2D>().isTrigger = true;
+            Set(hover, "_colliderLayer", new List<int> { Hair });
+            bottle.HoverItem = hover;
+            var shampoo = bottle.gameObject.AddComponent<MainApp.Shampoo>();
+            Set(shampoo, "_shampooEffectPrefab", foam);
+            Set(shampoo, "_hoverItem2D", hover);
+            bottle.gameObject.SetActive(true);
+            EngineHost.Frame();
+
+            EngineHost.PointerDown(EngineHost.ScreenPoint(bottle.gameObject));
+            for (int i = 1; i <= 6; i++) EngineHost.PointerMove(new Vector2(200, 900) + (Centre - new Vector2(200, 900)) * (i / 6f));
+            EngineHost.Frames(2);
+            var effect = head.GetComponentInChildren<MainApp.ShampooEffect>();
+            Assert.NotNull(effect);
+            Assert.True(effect.GetComponent<ParticleSystem>().isPlaying);
+            EngineHost.PointerMove(new Vector2(200, 900));
+            EngineHost.Frames(2);
+            Assert.False(effect.GetComponent<ParticleSystem>().isPlaying);
+            Assert.Empty(EngineHost.Errors);
         }
 
         [Fact]

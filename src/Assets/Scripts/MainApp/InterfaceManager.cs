@@ -5,7 +5,10 @@ public static class InterfaceManager
 {
     static bool s_UserNotification;
 
-    public static bool netAvailable { get { return false; } }
+    // Test-only switch: the phone has no network unless a test sets this (and resets it itself). Nothing in src/ or player/ sets it.
+    public static bool TestNetAvailable;
+
+    public static bool netAvailable { get { return TestNetAvailable; } }
 
     public static void popAlertDialog(string message) { Debug.Log("[Native] alert: " + message); }
 
