@@ -26,17 +26,27 @@ namespace UnityEngine
             }
         }
 
+        static bool s_Dirty;
+
+        // Written to the file at the end of the frame (or by Save), not at each change: a start that sets thousands of keys stays fast.
         static void Put(string key, object value)
         {
             Values[key] = JsonSerializer.SerializeToElement(value);
-            Save();
+            Changed();
+        }
+        static void Changed()
+        {
+            if (s_Dirty) return;
+            s_Dirty = true;
+            EngineLoop.AddTimer(0f, Save);
         }
 
         public static void Save()
         {
+            s_Dirty = false;
             if (s_Values == null) return;
-            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(s_Values));
+            Directory.CreateDirectory(Path.GetDirectoryName(s_File));
+            File.WriteAllText(s_File, JsonSerializer.Serialize(s_Values));
         }
 
         public static void SetInt(string key, int value) { Put(key, value); }
@@ -58,8 +68,12 @@ namespace UnityEngine
             return Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
         }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
-        internal static void Reset() { s_Values = null; }
+        public static void DeleteKey(string key) { if (Values.Remove(key)) Changed(); }
+        public static void DeleteAll() { Values.Clear(); Changed(); }
+        internal static void Reset()
+        {
+            if (s_Dirty && s_Values != null && Directory.Exists(Path.GetDirectoryName(s_File))) Save();
+            s_Dirty = false; s_Values = null;
+        }
     }
 }
