@@ -171,10 +171,10 @@ namespace Game.Tests
         }
 
         // Room 46's tray: a box (BeCollide, id 1) stacking plates upwards 20 apart, only the top plate's own box left open.
-        static BeCollide Tray(OlderRoom room)
+        static BeCollide Tray(RoomParts room)
         {
-            var tray = OlderRoom.Loaded(OlderRoom.Area("Tray", room.Content, new Vector2(300f, -100f), new Vector2(300f, 100f)).gameObject.AddComponent<BeCollide>());
-            OlderRoom.Rect("Pos", tray.transform, Vector2.zero, Vector2.zero);
+            var tray = RoomParts.Loaded(RoomParts.Area("Tray", room.Content, new Vector2(300f, -100f), new Vector2(300f, 100f)).gameObject.AddComponent<BeCollide>());
+            RoomParts.Rect("Pos", tray.transform, Vector2.zero, Vector2.zero);
             tray.mID = 1;
             tray.mMaxNum = 3;
             tray.mRePlaceType = ReplaceType.Order;
@@ -187,12 +187,12 @@ namespace Game.Tests
         // While dragged it is under the room's DragParent (its UGUIDrag's dragingParent), out of the box it was taken from.
         static DragToolLevel46 Plate(string name, Transform parent, Vector2 pos, bool inBox = false)
         {
-            var go = OlderRoom.Item(name, parent, pos, new Vector2(120f, 40f));
+            var go = RoomParts.Item(name, parent, pos, new Vector2(120f, 40f));
             go.GetComponent<UGUIDrag>().dragingParent = "GameUI/DragParent";
-            OlderRoom.Area("Box", go.transform, Vector2.zero, new Vector2(100f, 20f));
-            var plate = OlderRoom.Loaded(go.AddComponent<DragToolLevel46>());
+            RoomParts.Area("Box", go.transform, Vector2.zero, new Vector2(100f, 20f));
+            var plate = RoomParts.Loaded(go.AddComponent<DragToolLevel46>());
             plate.ColLayers = "1";
-            plate.mDropCollide = OlderRoom.Serialized<DropCollide>(d =>
+            plate.mDropCollide = RoomParts.Serialized<DropCollide>(d =>
             {
                 d.mJudgeBoxIDList = new[] { 1 };
                 d.mHoverSearch.mCollideFuns = new[] { new BoxCollideParam { mBoxID = 1, mFunction = new FunData { mFunName = "SearchBuy" } } };
@@ -208,7 +208,7 @@ namespace Game.Tests
         public void PlateDraggedOverTheTrayIsScannedAndStackedOnTopClosingTheOneBelow()
         {
             EngineHost.RegisterResource(Util.SoundFolder + "Retail scanner1", EngineHost.Clip("Retail scanner1", 1f));
-            var room = OlderRoom.Build(46);
+            var room = RoomParts.Build(46);
             var tray = Tray(room);
             var below = Plate("Obj_21_1", tray.transform.Find("Pos"), Vector2.zero, true);
             var plate = Plate("Obj_21_2", room.Content, new Vector2(-400f, 200f));
@@ -235,11 +235,11 @@ namespace Game.Tests
         [Fact]
         public void PlateTakenOffTheStackFallsToTheFloorAndReopensTheOneBelow()
         {
-            var room = OlderRoom.Build(46);
+            var room = RoomParts.Build(46);
             var tray = Tray(room);
             var below = Plate("Obj_21_1", tray.transform.Find("Pos"), Vector2.zero, true);
             var top = Plate("Obj_21_2", tray.transform.Find("Pos"), new Vector2(0f, 20f), true);
-            var floor = OlderRoom.Area("Floor", room.Content, new Vector2(0f, -450f), new Vector2(2000f, 40f));
+            var floor = RoomParts.Area("Floor", room.Content, new Vector2(0f, -450f), new Vector2(2000f, 40f));
             floor.isTrigger = true;
             floor.gameObject.AddComponent<Collider2DTool>().colLayer = "1";
             room.Open();
@@ -261,10 +261,10 @@ namespace Game.Tests
         // A hat of room 32 (DragToolLevel32): dropped on a character's head it is worn there, knocking off the one worn before.
         static DragToolLevel32 Hat(string name, Transform parent, Vector2 pos)
         {
-            var go = OlderRoom.Item(name, parent, pos, new Vector2(100f, 60f));
-            var hat = OlderRoom.Loaded(go.AddComponent<DragToolLevel32>());
+            var go = RoomParts.Item(name, parent, pos, new Vector2(100f, 60f));
+            var hat = RoomParts.Loaded(go.AddComponent<DragToolLevel32>());
             hat.ColLayers = "1";
-            hat.mDropCollide = OlderRoom.Serialized<DropCollideBase32>(d =>
+            hat.mDropCollide = RoomParts.Serialized<DropCollideBase32>(d =>
             {
                 d.mDropRole.mJudgeRoleAreaNames = new[] { "Head" };
                 d.mDropRole.mReplaceType = SamePosReplaceType.Replace;
@@ -276,8 +276,8 @@ namespace Game.Tests
         [Fact]
         public void HatPutOnAHeadReplacesTheOneWornThere()
         {
-            var room = OlderRoom.Build(32);
-            var person = OlderRoom.Adult("create_model_0", room.Content, new Vector2(-300f, 0f));
+            var room = RoomParts.Build(32);
+            var person = RoomParts.Adult("create_model_0", room.Content, new Vector2(-300f, 0f));
             var head = person.transform.Find("Head");
             var worn = Hat("Obj_60_1", head, Vector2.zero);
             var hat = Hat("Obj_60_2", room.Content, new Vector2(400f, 100f));
@@ -300,9 +300,9 @@ namespace Game.Tests
         [Fact]
         public void ItemPutBackOnItsShelfGoesBackToItsPlace()
         {
-            var room = OlderRoom.Room5();
-            var shelf = OlderRoom.Area("Shelf", room.Content, new Vector2(-300f, 200f), new Vector2(400f, 120f));
-            var cup = OlderRoom.Loaded(OlderRoom.Item("020_cup", shelf.transform, new Vector2(120f, 10f), new Vector2(80f, 80f)).AddComponent<DragToolLevel5>());
+            var room = RoomParts.Room5();
+            var shelf = RoomParts.Area("Shelf", room.Content, new Vector2(-300f, 200f), new Vector2(400f, 120f));
+            var cup = RoomParts.Loaded(RoomParts.Item("020_cup", shelf.transform, new Vector2(120f, 10f), new Vector2(80f, 80f)).AddComponent<DragToolLevel5>());
             cup.ColLayers = "1";
             cup.gameObject.SetActive(true);
             room.Open();
@@ -323,19 +323,19 @@ namespace Game.Tests
         [Fact]
         public void GermThrownInTheBinComesBackToItsShelfTenSecondsLater()
         {
-            var room = OlderRoom.Room5();
-            var shelf = OlderRoom.Rect("Shelf", room.Content, new Vector2(-300f, 200f), new Vector2(400f, 120f));
-            var germ = OlderRoom.Item("086_germ", shelf, new Vector2(100f, 0f), new Vector2(60f, 60f));
-            OlderRoom.Rect("baseImage", germ.transform, Vector2.zero, new Vector2(60f, 60f)).gameObject.AddComponent<Image>();
-            OlderRoom.Loaded(germ.AddComponent<DragToolLevel5>()).ColLayers = "1";
-            OlderRoom.Loaded(germ.AddComponent<Room5Tools>()).trashType = Room5Tools.TrashType.Germ;
-            var trigger = OlderRoom.Loaded(germ.AddComponent<TriggerToolLevel5>());
+            var room = RoomParts.Room5();
+            var shelf = RoomParts.Rect("Shelf", room.Content, new Vector2(-300f, 200f), new Vector2(400f, 120f));
+            var germ = RoomParts.Item("086_germ", shelf, new Vector2(100f, 0f), new Vector2(60f, 60f));
+            RoomParts.Rect("baseImage", germ.transform, Vector2.zero, new Vector2(60f, 60f)).gameObject.AddComponent<Image>();
+            RoomParts.Loaded(germ.AddComponent<DragToolLevel5>()).ColLayers = "1";
+            RoomParts.Loaded(germ.AddComponent<Room5Tools>()).trashType = Room5Tools.TrashType.Germ;
+            var trigger = RoomParts.Loaded(germ.AddComponent<TriggerToolLevel5>());
             trigger.type = 7;
             trigger.gameObjects = new GameObject[1];
             germ.SetActive(true);
-            var bin = OlderRoom.Rect("trash", room.Content, new Vector2(300f, -300f), new Vector2(160f, 200f));
-            OlderRoom.Rect("down", bin, Vector2.zero, new Vector2(160f, 200f)).gameObject.AddComponent<Image>();
-            var pos = OlderRoom.Area("trashCanPos", bin, new Vector2(0f, 40f), new Vector2(120f, 60f));
+            var bin = RoomParts.Rect("trash", room.Content, new Vector2(300f, -300f), new Vector2(160f, 200f));
+            RoomParts.Rect("down", bin, Vector2.zero, new Vector2(160f, 200f)).gameObject.AddComponent<Image>();
+            var pos = RoomParts.Area("trashCanPos", bin, new Vector2(0f, 40f), new Vector2(120f, 60f));
             pos.isTrigger = true;
             room.Open();
             Vector3 home = germ.transform.localPosition;
@@ -357,14 +357,14 @@ namespace Game.Tests
         [Fact]
         public void LampSwitchTapReachesTheRoomsClickEvent()
         {
-            var room = OlderRoom.Room5();
-            var lamp = OlderRoom.Rect("063_lamp", room.Content, new Vector2(200f, 300f), new Vector2(200f, 200f));
-            var light = OlderRoom.Rect("knife", lamp, Vector2.zero, new Vector2(200f, 200f)).gameObject;
+            var room = RoomParts.Room5();
+            var lamp = RoomParts.Rect("063_lamp", room.Content, new Vector2(200f, 300f), new Vector2(200f, 200f));
+            var light = RoomParts.Rect("knife", lamp, Vector2.zero, new Vector2(200f, 200f)).gameObject;
             light.SetActive(false);
-            var button = OlderRoom.Rect("btn_63", lamp, new Vector2(0f, -60f), new Vector2(80f, 80f)).gameObject;
+            var button = RoomParts.Rect("btn_63", lamp, new Vector2(0f, -60f), new Vector2(80f, 80f)).gameObject;
             button.AddComponent<Image>();
             button.AddComponent<Button>();
-            OlderRoom.Loaded(button.AddComponent<ClickBtnHK>());
+            RoomParts.Loaded(button.AddComponent<ClickBtnHK>());
             room.Open();
 
             EngineHost.Tap(button);
@@ -379,17 +379,17 @@ namespace Game.Tests
         public void RadioTapShowsItsNextStateAndPlaysOrStopsItsSound()
         {
             EngineHost.RegisterResource(Util.SoundFolder + "Radio", EngineHost.Clip("Radio", 1f));
-            var room = OlderRoom.Build(46);
-            var radio = OlderRoom.Rect("Obj_70", room.Content, new Vector2(200f, 300f), new Vector2(200f, 200f));
-            var states = OlderRoom.Rect("States", radio, Vector2.zero, Vector2.zero);
-            OlderRoom.Rect("Off", states, Vector2.zero, Vector2.zero);
-            var on = OlderRoom.Rect("On", states, Vector2.zero, Vector2.zero).gameObject;
+            var room = RoomParts.Build(46);
+            var radio = RoomParts.Rect("Obj_70", room.Content, new Vector2(200f, 300f), new Vector2(200f, 200f));
+            var states = RoomParts.Rect("States", radio, Vector2.zero, Vector2.zero);
+            RoomParts.Rect("Off", states, Vector2.zero, Vector2.zero);
+            var on = RoomParts.Rect("On", states, Vector2.zero, Vector2.zero).gameObject;
             on.SetActive(false);
-            var button = OlderRoom.Rect("Btn", radio, Vector2.zero, new Vector2(80f, 80f)).gameObject;
+            var button = RoomParts.Rect("Btn", radio, Vector2.zero, new Vector2(80f, 80f)).gameObject;
             button.AddComponent<Image>();
             button.AddComponent<Button>();
-            var click = OlderRoom.Loaded(button.AddComponent<BaseClickBtn>());
-            click.mPressSoundParams = new[] { OlderRoom.Serialized<PressSoundParam>(p => { p.mActiveName = "On"; p.mSoundParam.mSoundName = "Radio"; p.mSoundParam.mLoop = true; }) };
+            var click = RoomParts.Loaded(button.AddComponent<BaseClickBtn>());
+            click.mPressSoundParams = new[] { RoomParts.Serialized<PressSoundParam>(p => { p.mActiveName = "On"; p.mSoundParam.mSoundName = "Radio"; p.mSoundParam.mLoop = true; }) };
             room.Open();
 
             EngineHost.Tap(button);

@@ -28,7 +28,7 @@ namespace Game.Tests
         // The adult prefab's Anim object: the skeleton file holds the slots that AdultSpine names (each with its setup attachment) and the animations played here.
         static AdultSpine Adult(string modelName)
         {
-            var model = OlderRoom.AdultAnim(modelName);
+            var model = RoomParts.AdultAnim(modelName);
             model.gameObject.SetActive(true);
             EngineHost.Frames(3);
             return model;
@@ -126,9 +126,9 @@ namespace Game.Tests
         [Fact]
         public void ACharacterDraggedOntoASeatSitsOnIt()
         {
-            var room = OlderRoom.Build(5);
-            var seat = OlderRoom.Area("sitroom", room.Content, new Vector2(400f, -200f), new Vector2(200f, 200f));
-            var person = OlderRoom.Adult("create_model_0", room.Content, new Vector2(-400f, 0f));
+            var room = RoomParts.Build(5);
+            var seat = RoomParts.Area("sitroom", room.Content, new Vector2(400f, -200f), new Vector2(200f, 200f));
+            var person = RoomParts.Adult("create_model_0", room.Content, new Vector2(-400f, 0f));
             person.gameObject.SetActive(true);
             room.Open();
 
@@ -144,9 +144,9 @@ namespace Game.Tests
         [Fact]
         public void AnItemGivenToACharacterIsHeldInItsHand()
         {
-            var room = OlderRoom.Room5();
-            var person = OlderRoom.Adult("create_model_0", room.Content, new Vector2(-300f, 0f));
-            var cup = OlderRoom.Loaded(OlderRoom.Item("020_cup", room.Content, new Vector2(500f, 200f), new Vector2(80f, 80f)).AddComponent<DragToolLevel5>());
+            var room = RoomParts.Room5();
+            var person = RoomParts.Adult("create_model_0", room.Content, new Vector2(-300f, 0f));
+            var cup = RoomParts.Loaded(RoomParts.Item("020_cup", room.Content, new Vector2(500f, 200f), new Vector2(80f, 80f)).AddComponent<DragToolLevel5>());
             cup.ColLayers = "1";
             cup.canHand = true;
             person.gameObject.SetActive(true);
@@ -166,9 +166,9 @@ namespace Game.Tests
         public void ACharacterBlinksByItselfUntilItIsPutToBed()
         {
             RegisterArt("eye/adult/0.png", "eye/adult/close.png");
-            var room = OlderRoom.Build(5);
-            var bed = OlderRoom.Area("sleeproom", room.Content, new Vector2(400f, -200f), new Vector2(300f, 200f));
-            var person = OlderRoom.Adult("create_model_0", room.Content, new Vector2(-400f, 0f));
+            var room = RoomParts.Build(5);
+            var bed = RoomParts.Area("sleeproom", room.Content, new Vector2(400f, -200f), new Vector2(300f, 200f));
+            var person = RoomParts.Adult("create_model_0", room.Content, new Vector2(-400f, 0f));
             person.gameObject.SetActive(true);
             room.Open();
             var eye = SlotOf(person.modelSpine, "eye");
