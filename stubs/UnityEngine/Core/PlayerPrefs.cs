@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: kept in a file under Application.persistentDataPath.
+// Stand-in for UnityEngine.PlayerPrefs: kept in a file under Application.persistentDataPath, written on Save and when the player stops (EngineHost.Setup), as Unity does.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -9,6 +9,7 @@ namespace UnityEngine
     {
         static Dictionary<string, JsonElement> s_Values;
         static string s_File;
+        static bool s_Dirty;
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
         static Dictionary<string, JsonElement> Values
@@ -29,14 +30,15 @@ namespace UnityEngine
         static void Put(string key, object value)
         {
             Values[key] = JsonSerializer.SerializeToElement(value);
-            Save();
+            s_Dirty = true;
         }
 
         public static void Save()
         {
-            if (s_Values == null) return;
-            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(s_Values));
+            if (s_Values == null || !s_Dirty) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(s_File));
+            File.WriteAllText(s_File, JsonSerializer.Serialize(s_Values));
+            s_Dirty = false;
         }
 
         public static void SetInt(string key, int value) { Put(key, value); }
@@ -58,8 +60,9 @@ namespace UnityEngine
             return Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
         }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
-        internal static void Reset() { s_Values = null; }
+        public static void DeleteKey(string key) { if (Values.Remove(key)) s_Dirty = true; }
+        public static void DeleteAll() { Values.Clear(); s_Dirty = true; }
+        // The player stops: unsaved values go to their file (unless its folder is gone), and the next read loads the current folder's file.
+        internal static void Reset() { if (s_File != null && Directory.Exists(Path.GetDirectoryName(s_File))) Save(); s_Values = null; s_Dirty = false; }
     }
 }

@@ -13,12 +13,20 @@ public class DetailConfig
     public void Init()
     {
         TextAsset data = Resources.Load<TextAsset>("DetailConfig");
-        if (data == null)
+        string text = data != null ? data.text : Built();
+        if (text == null)
         {
             Debug.LogWarning("DetailConfig: resource DetailConfig not found");
             return;
         }
-        JsonConvert.PopulateObject(data.text, this);
+        JsonConvert.PopulateObject(text, this);
+    }
+
+    // Resources/DetailConfig.json as the build carries it.
+    static string Built()
+    {
+        using (var s = typeof(DetailConfig).Assembly.GetManifestResourceStream("DetailConfig.json"))
+            return s == null ? null : new System.IO.StreamReader(s).ReadToEnd();
     }
 
     public SubAppConfig GetInfoByName(string name)
