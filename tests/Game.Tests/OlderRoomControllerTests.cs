@@ -144,10 +144,10 @@ namespace Game.Tests
                 like.skip = OlderRoom.Rect("skip", like.container, new Vector2(400, -380), new Vector2(200, 80)).gameObject.AddComponent<Text>();
                 like.btnOK = OlderRoom.Button("ok", like.container, new Vector2(0, -300)).GetComponent<Button>();
                 OlderRoom.Rect("label", like.btnOK.transform, Vector2.zero, new Vector2(160, 80)).gameObject.AddComponent<Text>();
-                EngineHost.Wire(like.btnOK.onClick, like.OnClickSubmit);
+                EngineHost.Wire(like.btnOK.onClick, like, "OnClickSubmit");
                 like.starContainer = OlderRoom.Rect("stars", like.container, Vector2.zero, new Vector2(900, 200));
                 for (int i = 0; i < 3; i++)
-                    EngineHost.Wire(OlderRoom.Button("star" + i, like.starContainer, new Vector2(-300 + 300 * i, 0)).GetComponent<Button>().onClick, like.OnCSCall, i + 1);
+                    EngineHost.Wire(OlderRoom.Button("star" + i, like.starContainer, new Vector2(-300 + 300 * i, 0)).GetComponent<Button>().onClick, like, "OnCSCall", i + 1);
                 like.topContainer = OlderRoom.Rect("top", like.container, new Vector2(0, 400), new Vector2(600, 100));
                 like.block = OlderRoom.Image("block", root, new Vector2(Screen.width / 2f, Screen.height / 2f), Screen.width).gameObject;
                 like.sprites = new[] { EngineHost.Sprite("star_off", 128, 128), EngineHost.Sprite("star_on", 128, 128) };
