@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 4: project classes that load their art from asset bundles through AssetBundleManager.
+    // Issue 4: project classes that load their art from asset bundles through AssetBundleManager, and read the app's room list (DetailConfig).
     public class ServicesTests : EngineTest
     {
         const string HairBundle = "level17/level17_person_texture.unity3d";
@@ -89,6 +89,41 @@ namespace Game.Tests
             EngineHost.Seconds(1f);
             Assert.Null(Object.FindObjectOfType<BlockLayer>());
             Assert.True(popup == null);
+        }
+    
+        // A room's back button (UIBackButton, its room number set), tapped on a phone: it goes back to the map and reports the room's lock state.
+        static string BackToMapFrom(int room)
+        {
+            var go = Inactive("BackButton");
+            ((RectTransform)go.AddComponent<RectTransform>()).sizeDelta = new Vector2(120f, 120f);
+            go.transform.position = new Vector3(100f, 1400f, 0f);
+            go.AddComponent<Image>();
+            go.AddComponent<Button>();
+            Set(go.AddComponent<MainApp.UIBackButton>(), "_roomIndex", room);
+            go.SetActive(true);
+            EngineHost.Frame();
+            EngineHost.Lines.Clear();
+
+            EngineHost.Tap(go);
+            EngineHost.Frames(3);
+            Assert.Equal("MainApp_MainPage", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            return Assert.Single(EngineHost.Lines, l => l.StartsWith("[Analytics] subapp_back_to_map"));
+        }
+
+        [Fact]
+        public void BackButtonReportsItsRoomsLockStateFromTheAppsRoomList()
+        {
+            EngineHost.RegisterBundleAsset("mainapp/mainapp_mainpage.unity3d", "MainApp_MainPage", new TextAsset("scene"));
+            EngineHost.RegisterScene("MainApp_MainPage", () => { });
+            var platform = Application.platform;
+            Application.platform = RuntimePlatform.Android;
+            try
+            {
+                Assert.Contains("status=unlocked", BackToMapFrom(5));
+                Assert.Contains("status=locked", BackToMapFrom(6));
+            }
+            finally { Application.platform = platform; }
+            Assert.Empty(EngineHost.Errors);
         }
     }
 }

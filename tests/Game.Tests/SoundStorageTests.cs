@@ -9,9 +9,102 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 3: room objects ask for sounds by name through Util and stop their music through AudioManager.
+    // Issue 3: room objects ask for sounds by name through Util and stop their music through AudioManager,
+    // and keep their state through SQLiteExtension.SQLite.
     public class SoundStorageTests : EngineTest
     {
+        static Transform Node(string name, Transform parent, bool active = true)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent, false);
+            go.SetActive(active);
+            return go.transform;
+        }
+
+        // Room 48 as its scene holds it: GameUI (UIController, ClickEventLevel48) over BG/Scroll View/Viewport/Content,
+        // and the cupboard whose door (ClickButton "68") shuts it (close) or opens it (open1, open2, as the scene starts).
+        static GameObject Room48(out Transform cupboard)
+        {
+            var ui = Inactive("GameUI");
+            var content = (RectTransform)Node("Content", Node("Viewport", Node("Scroll View", Node("BG", ui.transform))));
+            var controller = ui.AddComponent<UIController>();
+            controller.nowLevel = 48;
+            controller.cont = content;
+            ui.AddComponent<ClickEventLevel48>();
+            cupboard = Node("Cupboard", content);
+            cupboard.position = new Vector3(900f, 600f, 0f);
+            Node("close", cupboard, false);
+            Node("open1", cupboard);
+            Node("open2", cupboard);
+            var door = Inactive("Door", cupboard);
+            ((RectTransform)door.AddComponent<RectTransform>()).sizeDelta = new Vector2(200f, 300f);
+            door.AddComponent<Image>();
+            door.AddComponent<Button>();
+            door.AddComponent<ClickButton>().index = "68";
+            door.SetActive(true);
+            ui.SetActive(true);
+            EngineHost.Frames(2);
+            return door;
+        }
+
+        static bool Shut(Transform cupboard)
+        {
+            bool shut = cupboard.Find("close").gameObject.activeSelf;
+            Assert.NotEqual(shut, cupboard.Find("open1").gameObject.activeSelf);
+            return shut;
+        }
+
+        // The map's reset popup, shown, its reset button wired to OnClickBtn(1) as the prefab wires it.
+        static GameObject ResetPopUp()
+        {
+            var go = Inactive("Reset");
+            ((RectTransform)go.AddComponent<RectTransform>()).sizeDelta = new Vector2(1024f, 760f);
+            go.transform.position = new Vector3(1024f, 768f, 0f);
+            var reset = go.AddComponent<ResetController>();
+            Set(reset, "mask", Node("Mask", go.transform).gameObject.AddComponent<Image>());
+            reset.title = Node("Title", go.transform).gameObject.AddComponent<Text>();
+            reset.info = Node("Info", go.transform).gameObject.AddComponent<Text>();
+            Set(reset, "container", (RectTransform)Node("Container", go.transform));
+            Set(reset, "animDisables", new Graphic[0]);
+            Set(reset, "onStartEvent", new UnityEngine.Events.UnityEvent());
+            Set(reset, "onShowEvent", new UnityEngine.Events.UnityEvent());
+            Set(reset, "onCloseEvent", new UnityEngine.Events.UnityEvent());
+            var btn = Node("Btn", reset.container);
+            ((RectTransform)btn).sizeDelta = new Vector2(300f, 120f);
+            btn.gameObject.AddComponent<Image>();
+            btn.gameObject.AddComponent<Button>().onClick.AddListener(() => reset.OnClickBtn(1));
+            reset.btn = btn.gameObject;
+            reset.btnText = Node("Text", btn).gameObject.AddComponent<Text>();
+            reset.closeBtn = Node("Close", reset.container).gameObject;
+            reset.closeBtn.AddComponent<Button>();
+            go.SetActive(true);
+            return btn.gameObject;
+        }
+
+        [Fact]
+        public void ShutCupboardOfRoom48StaysShutAfterARestartUntilTheMapIsReset()
+        {
+            var door = Room48(out var cupboard);
+            Assert.False(Shut(cupboard));
+
+            EngineHost.Tap(door);
+            EngineHost.Frames(2);
+            Assert.True(Shut(cupboard));
+            Assert.True(new SQLiteExtension.SQLite().GetValue("Level48", "Door_click", false));
+
+            EngineHost.Setup(DataFolder);
+            Room48(out cupboard);
+            Assert.True(Shut(cupboard));
+
+            EngineHost.Setup(DataFolder);
+            var reset = ResetPopUp();
+            EngineHost.Seconds(1f);
+            EngineHost.Tap(reset);
+            EngineHost.Frames(2);
+            EngineHost.Setup(DataFolder);
+            Room48(out cupboard);
+            Assert.False(Shut(cupboard));
+        }
         // A tappable room item as the interact rooms hold it: Image + Button + InteractItemInfo, its interact on the same object.
         static T Item<T>(string name, float x, out GameObject go) where T : InteractBase
         {

@@ -133,6 +133,7 @@ namespace UnityEngine
             ResumeCoroutines(Phase.EndOfFrame);
             FlushDestroy();
             SceneManagement.SceneManager.FlushLoad();
+            PlayerPrefs.Flush();
         }
 
         internal static void RunStarts()

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: kept in a file under Application.persistentDataPath.
+// Stand-in for UnityEngine.PlayerPrefs: kept in a file under Application.persistentDataPath, written at Save, at the end of each frame and when the engine is set up again.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -9,6 +9,7 @@ namespace UnityEngine
     {
         static Dictionary<string, JsonElement> s_Values;
         static string s_File;
+        static bool s_Dirty;
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
         static Dictionary<string, JsonElement> Values
@@ -17,6 +18,7 @@ namespace UnityEngine
             {
                 if (s_Values == null || s_File != FilePath)
                 {
+                    Flush();
                     s_File = FilePath;
                     s_Values = File.Exists(s_File)
                         ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(s_File))
@@ -29,14 +31,15 @@ namespace UnityEngine
         static void Put(string key, object value)
         {
             Values[key] = JsonSerializer.SerializeToElement(value);
-            Save();
+            s_Dirty = true;
         }
 
         public static void Save()
         {
             if (s_Values == null) return;
-            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(s_Values));
+            s_Dirty = false;
+            Directory.CreateDirectory(Path.GetDirectoryName(s_File));
+            File.WriteAllText(s_File, JsonSerializer.Serialize(s_Values));
         }
 
         public static void SetInt(string key, int value) { Put(key, value); }
@@ -58,8 +61,13 @@ namespace UnityEngine
             return Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
         }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
-        internal static void Reset() { s_Values = null; }
+        public static void DeleteKey(string key) { if (Values.Remove(key)) s_Dirty = true; }
+        public static void DeleteAll() { Values.Clear(); s_Dirty = true; }
+        internal static void Flush() { if (s_Dirty) Save(); }
+        internal static void Reset()
+        {
+            if (s_File != null && Directory.Exists(Path.GetDirectoryName(s_File))) Flush();
+            s_Values = null; s_Dirty = false;
+        }
     }
 }

@@ -1,4 +1,4 @@
-// The app's list of its rooms and decoration categories, read from the resource "DetailConfig" (Resources/DetailConfig.json).
+// The app's list of its rooms and decoration categories, read from the resource "DetailConfig" (Resources/DetailConfig.json, shipped in the assembly).
 using System;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -13,12 +13,22 @@ public class DetailConfig
     public void Init()
     {
         TextAsset data = Resources.Load<TextAsset>("DetailConfig");
-        if (data == null)
+        string text = data != null ? data.text : Shipped();
+        if (text == null)
         {
             Debug.LogWarning("DetailConfig: resource DetailConfig not found");
             return;
         }
-        JsonConvert.PopulateObject(data.text, this);
+        JsonConvert.PopulateObject(text, this);
+    }
+
+    // The file shipped beside this class (Resources/DetailConfig.json), built into the game's assembly.
+    static string Shipped()
+    {
+        using (var stream = typeof(DetailConfig).Assembly.GetManifestResourceStream("DetailConfig.json"))
+        {
+            return stream == null ? null : new System.IO.StreamReader(stream).ReadToEnd();
+        }
     }
 
     public SubAppConfig GetInfoByName(string name)
