@@ -33,8 +33,6 @@ namespace Game.Tests
             // A fresh start of the app reads its character list again (and saves the default characters into this install).
             typeof(ModelConfig).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             RegisterModels();
-            if (Resources.Load<TextAsset>("DetailConfig") == null)
-                EngineHost.RegisterResource("DetailConfig", new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "DetailConfig.json"))));
             RegisterMenu();
             RegisterLocks();
             EngineHost.RegisterBundleAsset(ParticleBundle, "WaterSurfaceSplash", EngineHost.Prefab("WaterSurfaceSplash", go => go.AddComponent<Particle2DSystem>(), typeof(RectTransform)));
