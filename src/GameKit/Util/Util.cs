@@ -1,9 +1,9 @@
-// The project's own helper class (GameKit's Util): sounds and music by name, the sound on/off setting, random numbers, colours, platform and memory.
+// The project's own helper class (GameKit's Util): sounds and music by name, the sound on/off setting, random numbers, colours, platform, memory and the subscription state.
 using System;
 using System.Globalization;
 using UnityEngine;
 
-public static partial class Util
+public static class Util
 {
     const string AudioKey = "AudioIsOn";
     // Where a sound's clip is found: Resources.Load<AudioClip>(SoundFolder + name).
@@ -69,5 +69,16 @@ public static partial class Util
     {
         Resources.UnloadUnusedAssets();
         GC.Collect();
+    }
+
+    // Subscription state, as MainAppUtil records it.
+    public static bool IsSubscripted() { return MainAppUtil.Instance.isSubscription; }
+
+    // A character outfit bought in the shop (the ".outfit.character." in-app purchases).
+    public static bool IsCharacterSubscripted()
+    {
+        foreach (var iap in MainAppUtil.Instance.iaps)
+            if (iap.id.Contains(".outfit.character.") && iap.isIaped) return true;
+        return false;
     }
 }
