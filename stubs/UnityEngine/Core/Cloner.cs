@@ -65,6 +65,29 @@ namespace UnityEngine
             return copy;
         }
 
+        // What the serializer gives a project component that the scene holds: serialized strings, lists, arrays and
+        // [Serializable] class fields that nothing set are empty, never null.
+        internal static void FillSerialized(object o, int depth)
+        {
+            for (var type = o.GetType(); type != null && type.Assembly != s_Engine && type != typeof(object); type = type.BaseType)
+                foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Serialized(f, false)) continue;
+                    var t = f.FieldType;
+                    object v = f.GetValue(o);
+                    if (v == null)
+                    {
+                        if (t == typeof(string)) v = "";
+                        else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+                        else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
+                        else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && depth < 7 && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) v = Activator.CreateInstance(t, true);
+                        else continue;
+                        f.SetValue(o, v);
+                    }
+                    if (t.IsClass && t != typeof(string) && !t.IsArray && !t.IsGenericType && !typeof(Object).IsAssignableFrom(t) && depth < 7) FillSerialized(v, depth + 1);
+                }
+        }
+
         static bool Serialized(FieldInfo f, bool engine)
         {
             if (f.IsStatic || f.IsLiteral || f.IsNotSerialized) return false;

@@ -25,8 +25,8 @@ namespace UnityEngine
         /// A fresh engine: empty scene, the data folder set, the screen size set.
         public static void Setup(string dataFolder, int screenWidth = 2048, int screenHeight = 1536)
         {
-            foreach (var root in GameObject.s_Roots.ToArray())
-                foreach (var g in root.EnumerateTree().ToArray()) { g.m_Destroyed = true; foreach (var c in g.m_Components) c.m_Destroyed = true; }
+            // The old scene ends as when the player quits: OnDisable and OnDestroy run, so the project lets go of its static listeners.
+            foreach (var root in GameObject.s_Roots.ToArray()) EngineLoop.DestroyNow(root);
             GameObject.s_Roots.Clear();
             EngineLoop.Reset();
             Time.Reset();

@@ -77,6 +77,7 @@ namespace UnityEngine
             foreach (var req in RequireComponent.Of(type))
                 if (req != null && GetComponent(req) == null) AddComponent(req);
             var c = (Component)Activator.CreateInstance(type, true);
+            Cloner.FillSerialized(c, 0);
             c.m_GameObject = this;
             m_Components.Add(c);
             EngineLoop.OnComponentAdded(c);
