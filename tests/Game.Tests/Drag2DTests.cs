@@ -992,5 +992,199 @@ namespace Game.Tests
             Assert.Equal(after, room.Scroll.horizontalNormalizedPosition, 4);
             Assert.Empty(EngineHost.Errors);
         }
+    
+        static Button Press(string name, Transform parent, Vector2 pos)
+        {
+            var rt = Drag2DRoom.Rect(name, parent, pos, new Vector2(80f, 80f));
+            rt.gameObject.AddComponent<Image>();
+            return rt.gameObject.AddComponent<Button>();
+        }
+
+        [Fact]
+        public void ConveyorCarriesTheBoxToTheNextStretchUntilItIsStopped()
+        {
+            var room = Drag2DRoom.Build();
+            var stops = new Transform[4];
+            for (int i = 0; i < 4; i++) stops[i] = Drag2DRoom.Rect("Stop" + i, room.Content, new Vector2(-600f + 400f * i, 0f), Vector2.zero);
+            var stretches = new Transform[3];
+            for (int i = 0; i < 3; i++) stretches[i] = room.DragArea("Stretch" + i, new Vector2(-400f + 400f * i, -50f), new Vector2(400f, 100f), Drag2DRoom.Ground).transform;
+            var beltObject = Drag2DRoom.Rect("Belt", room.Content, new Vector2(0f, 300f), new Vector2(1200f, 100f));
+            var belt = beltObject.gameObject.AddComponent<MAINAPP.BoxObjectMove>();
+            var parcel = room.Item("Parcel", new Vector2(-500f, 0f), ItemSize, parent: stretches[0]);
+            parcel.gameObject.AddComponent<CanvasGroup>();
+            var mover = parcel.gameObject.AddComponent<MAINAPP.GetBoxMove>();
+            mover.dragitem = parcel;
+            mover.Box = belt;
+            var left = Press("Left", beltObject, new Vector2(-200f, 0f));
+            var right = Press("Right", beltObject, new Vector2(200f, 0f));
+            var stop = Press("Stop", beltObject, new Vector2(0f, 0f));
+            belt._Trs = stops;
+            belt._dragArea = stretches;
+            belt.hover = Spot("Entry", room.Content, new Vector2(-600f, 0f), 4);
+            belt.leftBtn = left;
+            belt.rightBtn = right;
+            belt.clickBtn = stop;
+            belt.redLight = Pic("RedLight", beltObject, new Vector2(20f, 20f));
+            belt._speed = 200f;
+            room.Open();
+
+            EngineHost.Tap(right.gameObject);
+            EngineHost.Frames(89);
+            Assert.Equal(stretches[1], parcel.transform.parent);
+            Assert.Equal(-140f, room.Content.InverseTransformPoint(parcel.transform.position).x, 0);
+            EngineHost.Tap(stop.gameObject);
+            float stopped = parcel.transform.position.x;
+            EngineHost.Frames(20);
+
+            Assert.Equal(stopped, parcel.transform.position.x);
+            Assert.Equal(0f, belt.redLight.color.a);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void VeilPutOnTheStandShowsItsFrontPartBeforeTheStandUntilTakenAway()
+        {
+            var room = Drag2DRoom.Build();
+            EngineHost.RegisterBundleAsset("level20/level20_person_texture.unity3d", "Assets/ElsaDex/Level20/Texture/CreatePerson/veil/3.png", EngineHost.Sprite("3", 100, 200));
+            EngineHost.RegisterBundleAsset("level20/level20_person_texture.unity3d", "Assets/ElsaDex/Level20/Texture/CreatePerson/veil/3_1.png", EngineHost.Sprite("3_1", 100, 200));
+            var veil = room.Item("Veil", new Vector2(-500f, Drag2DRoom.FloorTop), new Vector2(100f, 200f), attachLayers: new[] { 16 });
+            var front = Pic("Front", veil.transform, new Vector2(100f, 200f));
+            var back = Pic("Back", veil.transform, new Vector2(100f, 200f));
+            back.rectTransform.anchoredPosition = new Vector2(0f, 20f);
+            var sample = veil.gameObject.AddComponent<MAINAPP.ElsaDex.Level20.Scripts.VeilSample>();
+            Set(sample, "_veil_0", front);
+            Set(sample, "_veil_1", back);
+            Set(sample, "_veilIndex", 3);
+            Set(sample, "_roomID", 20);
+            Set(sample, "_dragItem2D", veil);
+            Set(sample, "_originalSize", new Vector2(100f, 200f));
+            Set(sample, "_originalColliderYOffset", 5f);
+            Set(sample, "_originalDragOffset", veil.Drag.dragOffset);
+            var stand = room.AttachArea("Stand", new Vector2(300f, 0f), new Vector2(200f, 200f), 16);
+            var before = Drag2DRoom.Rect("FrontLayer", room.Content, Vector2.zero, Vector2.zero);
+            var container = stand.gameObject.AddComponent<MAINAPP.ElsaDex.Level20.Scripts.VeilContainer>();
+            Set(container, "_forwardVeilParent", (Transform)before);
+            Set(container, "_attachArea2D", stand);
+            room.Open();
+            Assert.Equal("3", front.sprite.name);
+
+            room.DragTo(veil, new Vector2(300f, 0f));
+            Assert.Equal(stand.GetTargetAttachInteract(16).AttachPoint, veil.transform.parent);
+            Assert.Equal(before, front.transform.parent);
+            room.Hold(veil, new Vector2(-300f, 0f));
+
+            Assert.Equal(veil.transform, front.transform.parent);
+            Assert.Equal(new Vector2(0f, 20f), front.rectTransform.anchoredPosition);
+            room.Drop(veil, new Vector2(-300f, 0f));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void HeightConditionHoldsOnlyInAHolderWithinItsOwnHeightLimit()
+        {
+            var room = Drag2DRoom.Build();
+            var low = room.DragArea("LowShelf", new Vector2(-300f, -200f), new Vector2(300f, 100f), Drag2DRoom.Ground);
+            var tall = room.DragArea("TallShelf", new Vector2(300f, -200f), new Vector2(300f, 300f), Drag2DRoom.Ground);
+            Set(tall, "_heightLimit", 200f);
+            GameObject yes = null, no = null;
+            DragItem2D Lamp(string name, DragArea2D shelf)
+            {
+                var lamp = room.Item(name, (Vector2)room.Content.InverseTransformPoint(shelf.transform.position), ItemSize, parent: shelf.transform);
+                var button = lamp.gameObject.AddComponent<InteractButton>();
+                button.GetComponent<Button>().targetGraphic = lamp.GetComponent<Image>();
+                var condition = lamp.gameObject.AddComponent<MAINAPP.ElsaDex.Level13.Common.Interact.CheckHeightCondition>();
+                Set(condition, "_dragItem2D", lamp);
+                var check = Make<ConditionInteract>("Check", lamp.transform);
+                Set(check, "_condition", condition);
+                yes = Inactive(name + "On", lamp.transform);
+                no = Inactive(name + "TooTall", lamp.transform);
+                Set(check, "_satifiedInteract", Shows(yes, true, lamp.transform));
+                Set(check, "_unsatifiedInteract", Shows(no, true, lamp.transform));
+                Set(button, "_interact", check);
+                return lamp;
+            }
+            var lowLamp = Lamp("LowLamp", low);
+            GameObject lowYes = yes, lowNo = no;
+            var tallLamp = Lamp("TallLamp", tall);
+            room.Open();
+
+            EngineHost.Tap(lowLamp.gameObject);
+            EngineHost.Tap(tallLamp.gameObject);
+            EngineHost.Frames(3);
+
+            Assert.True(lowYes.activeSelf);
+            Assert.False(lowNo.activeSelf);
+            Assert.False(yes.activeSelf);
+            Assert.True(no.activeSelf);
+            Assert.Empty(EngineHost.Errors);
+        }
+    
+        // A paint game's button with its selected and unselected looks (PaintUIBrush, PaintUIColor, PaintEraser).
+        static T PaintButton<T>(string name, Transform parent, Vector2 pos) where T : MonoBehaviour
+        {
+            var ui = Drag2DRoom.Rect(name, parent, pos, new Vector2(60f, 60f)).gameObject.AddComponent<T>();
+            Set(ui, "_button", Press("Button", ui.transform, Vector2.zero));
+            Set(ui, "_selectedVisual", Inactive("Selected", ui.transform));
+            if (ui.GetType().GetField("_unselectedVisual", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null)
+                Set(ui, "_unselectedVisual", Inactive("Unselected", ui.transform));
+            return ui;
+        }
+
+        [Fact]
+        public void WhiteboardEraserWipesTheBoardWhereItPasses()
+        {
+            var room = Drag2DRoom.Build();
+            var board = Drag2DRoom.Rect("Whiteboard", room.Content, new Vector2(0f, 200f), new Vector2(256f, 256f));
+            var picture = Drag2DRoom.Rect("Picture", board, Vector2.zero, new Vector2(256f, 256f)).gameObject.AddComponent<RawImage>();
+            picture.raycastTarget = false;
+            var writing = new Texture2D(256, 256, TextureFormat.RGBA32, false) { name = "writing" };
+            var blue = new Color[256 * 256];
+            for (int i = 0; i < blue.Length; i++) blue[i] = new Color(0f, 0f, 1f, 1f);
+            writing.SetPixels(blue);
+            picture.texture = writing;
+            var manager = picture.gameObject.AddComponent<XDPaint.PaintManager>();
+            var surface = Drag2DRoom.Rect("draw1", board, Vector2.zero, new Vector2(256f, 256f)).gameObject.AddComponent<BoxCollider2D>();
+            surface.size = new Vector2(256f, 256f);
+            surface.isTrigger = true;
+            var brush = Drag2DRoom.Rect("PaintBrush", board, Vector2.zero, Vector2.zero).gameObject.AddComponent<PaintBrush>();
+            Set(brush, "_brushSizeList", new List<float> { 0.05f });
+            Set(brush, "_brushColorList", new List<Color> { new Color(1f, 0f, 0f, 1f) });
+            var sizes = Drag2DRoom.Rect("Sizes", room.Content, Vector2.zero, Vector2.zero).gameObject.AddComponent<PaintUIBrushGroup>();
+            Set(sizes, "_brushList", new List<PaintUIBrush> { PaintButton<PaintUIBrush>("Size0", sizes.transform, new Vector2(-700f, 300f)) });
+            var colors = Drag2DRoom.Rect("Colors", room.Content, Vector2.zero, Vector2.zero).gameObject.AddComponent<PaintUIColorGroup>();
+            Set(colors, "_colorList", new List<PaintUIColor> { PaintButton<PaintUIColor>("Color0", colors.transform, new Vector2(700f, 300f)) });
+            var game = Drag2DRoom.Rect("PaintGame", room.Content, Vector2.zero, Vector2.zero).gameObject.AddComponent<PaintGame1>();
+            Set(game, "_paintBrush", brush);
+            Set(game, "_paintController", Drag2DRoom.Rect("PaintController", board, Vector2.zero, Vector2.zero).gameObject.AddComponent<XDPaint.Controllers.PaintController>());
+            Set(game, "_brushGroup", sizes);
+            Set(game, "_colorGroup", colors);
+            Set(game, "_paintImage", picture);
+            Set(game, "_eraser", PaintButton<PaintEraser>("EraserButton", room.Content, new Vector2(700f, 400f)));
+
+            var sponge = room.Item("Eraser", new Vector2(-500f, Drag2DRoom.FloorTop), new Vector2(100f, 60f));
+            Drag2DRoom.Rect("drawP", sponge.transform, Vector2.zero, Vector2.zero).localPosition = Vector3.zero;
+            var cover = Inactive("Cover", sponge.transform);
+            cover.SetActive(true);
+            var eraser = sponge.gameObject.AddComponent<MAINAPP.WhiteboardEraser>();
+            eraser.Item2D = sponge;
+            eraser.uGUI = sponge.Drag;
+            eraser._mana = manager;
+            eraser._game = game;
+            eraser.mask = cover;
+            room.Open();
+
+            room.Hold(sponge, new Vector2(-150f, 200f));
+            Assert.False(cover.activeSelf);
+            for (int x = -100; x <= 100; x += 25) room.MoveHeld(sponge, new Vector2(x, 200f));
+            room.Drop(sponge, new Vector2(100f, 200f));
+
+            var wiped = game.ClonePaintTexture();
+            Assert.Equal(Color.white, wiped.GetPixel(128, 128));
+            Assert.Equal(Color.white, wiped.GetPixel(128 - 90, 128));
+            Assert.Equal(new Color(0f, 0f, 1f, 1f), wiped.GetPixel(128, 250));
+            Assert.Contains("pencil-lines", AudioManager.Instance.requested);
+            Assert.True(cover.activeSelf);
+            Assert.Empty(EngineHost.Errors);
+        }
     }
 }

@@ -35,6 +35,8 @@ namespace Game.Tests.Scenes
             Layers();
             EngineHost.RegisterResource("LoadingMask", EngineHost.Prefab("LoadingMask", go => go.AddComponent<RectTransform>()));
             var room = new Drag2DRoom();
+            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+            camera.AddComponent<Camera>();
             var ui = room.GameUI = new GameObject("GameUI");
             ui.SetActive(false);
             var canvas = ui.AddComponent<RectTransform>();
