@@ -27,6 +27,8 @@ namespace UnityEngine
         {
             // The old scene ends as when the player quits: OnDisable and OnDestroy run, so the project lets go of its static listeners.
             foreach (var root in GameObject.s_Roots.ToArray()) EngineLoop.DestroyNow(root);
+            foreach (var root in GameObject.s_Roots.ToArray())   // objects made while it ended go too
+                foreach (var g in root.EnumerateTree().ToArray()) { g.m_Destroyed = true; foreach (var c in g.m_Components) c.m_Destroyed = true; }
             GameObject.s_Roots.Clear();
             EngineLoop.Reset();
             Time.Reset();
