@@ -232,7 +232,7 @@ public class ClickBtnHK : ClickButton
         DragToolLevel31 localComp = transform.GetComponent<DragToolLevel31>();
         if (localComp != null)
         {
-            MyReflex.DoMethod(localComp, sType, mFunctionName);
+            MyReflex.DoMethod(localComp, localComp.GetType(), mFunctionName);
         }
         else
         {

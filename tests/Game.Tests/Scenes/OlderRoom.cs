@@ -32,6 +32,8 @@ namespace Game.Tests
         {
             // A fresh start of the app reads its character list again (and saves the default characters into this install).
             typeof(ModelConfig).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // The map saves the room it opens; the controller takes its nowLevel from there (outside the editor).
+            PlayerPrefs.SetInt("last_app_id", level);
             RegisterModels();
             RegisterMenu();
             RegisterLocks();
