@@ -1,0 +1,265 @@
+using System.Collections.Generic;
+using System.Linq;
+using HotFix.Common;
+using MAINAPP.ElsaDex.Level42.Scripts;
+using MainApp;
+using MainApp.Script.Drag2D;
+using MainApp.Script.Interact;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue 18: the Level42 piano and drum, the shared limit of the item generators, the picross decoration board, the screen capture.
+    public class MiniGamesTests : EngineTest
+    {
+        GameObject room;
+
+        public MiniGamesTests() { room = Room(); }
+
+        static GameObject Room()
+        {
+            var room = Inactive("Room");
+            var rt = room.AddComponent<RectTransform>();
+            rt.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+            rt.sizeDelta = new Vector2(Screen.width, Screen.height);
+            return room;
+        }
+
+        void Start()
+        {
+            room.SetActive(true);
+            EngineHost.Frame();
+        }
+
+        GameObject Thing(string name, bool active, Transform parent = null)
+        {
+            var go = new GameObject(name);
+            go.AddComponent<RectTransform>().SetParent(parent != null ? parent : room.transform, false);
+            go.SetActive(active);
+            return go;
+        }
+
+        // A tappable item as the rooms hold it: Image + Button + InteractItemInfo + InteractButton.
+        InteractButton Button(string name, Vector2 pos)
+        {
+            var go = Thing(name, true);
+            var rt = go.GetComponent<RectTransform>();
+            rt.anchoredPosition = pos;
+            rt.sizeDelta = new Vector2(100, 100);
+            var button = go.AddComponent<InteractButton>();
+            go.GetComponent<Button>().targetGraphic = go.GetComponent<Image>();
+            return button;
+        }
+
+        PianoKey Key(string name, Vector2 pos)
+        {
+            var button = Button(name, pos);
+            var key = button.gameObject.AddComponent<PianoKey>();
+            Set(key, "_pressedVisual", Thing("Down", false, button.transform));
+            Set(key, "_unpressedVisual", Thing("Up", true, button.transform));
+            Set(key, "_interactButton", button);
+            Set(key, "_soundName", name);
+            return key;
+        }
+
+        [Fact]
+        public void PianoShowsItsNextPictureOnEachKeyAndWrapsAround()
+        {
+            var c = Key("C4", new Vector2(-200, -300));
+            var d = Key("D4", new Vector2(200, -300));
+            var frames = new List<GameObject> { Thing("Frame0", true), Thing("Frame1", false), Thing("Frame2", false) };
+            var piano = room.AddComponent<Piano>();
+            Set(piano, "_pianoKeys", new List<PianoKey> { c, d });
+            Set(piano, "_pianoAnimFrames", frames);
+            Start();
+
+            EngineHost.Tap(c.gameObject);
+            Assert.Equal(new[] { false, true, false }, frames.ConvertAll(f => f.activeSelf));
+            EngineHost.Tap(d.gameObject);
+            EngineHost.Tap(c.gameObject);
+            Assert.Equal(new[] { true, false, false }, frames.ConvertAll(f => f.activeSelf));
+            Assert.Equal(new[] { "C4", "D4", "C4" }, AudioManager.Instance.requested);
+        }
+
+        [Fact]
+        public void DrumWobblesWhileItHoversOverAHandAndStandsStillWhenTakenAway()
+        {
+            const int HoverItem = 24, HoverArea = 25, Hand = 6;
+            EngineHost.SetLayerName(HoverItem, "HoverItem");
+            EngineHost.SetLayerName(HoverArea, "HoverArea");
+            var hand = Thing("Hand", true);
+            hand.GetComponent<RectTransform>().anchoredPosition = new Vector2(300, 0);
+            hand.layer = HoverArea;
+            var area = hand.AddComponent<HoverArea2D>();
+            var box = hand.GetComponent<BoxCollider2D>();
+            box.size = new Vector2(200, 200);
+            box.isTrigger = true;
+            Set(area, "_hoverInteracts", new List<HoverArea2D.HoverInteract> { new HoverArea2D.HoverInteract { Layer = Hand, MaxHoverCount = -1 } });
+
+            var drumGo = Thing("Drum", true);
+            var rt = drumGo.GetComponent<RectTransform>();
+            rt.anchoredPosition = new Vector2(-500, 0);
+            rt.sizeDelta = new Vector2(150, 150);
+            drumGo.AddComponent<Image>();
+            var item = drumGo.AddComponent<DragItem2D>();
+            drumGo.GetComponent<BoxCollider2D>().size = rt.sizeDelta;
+            drumGo.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            var skin = Thing("Skin", true, drumGo.transform).GetComponent<RectTransform>();
+            var hover = skin.gameObject.AddComponent<HoverItem2D>();
+            hover.GetComponent<BoxCollider2D>().size = new Vector2(60, 60);
+            hover.GetComponent<BoxCollider2D>().isTrigger = true;
+            Set(hover, "_colliderLayer", new List<int> { Hand });
+            item.HoverItem = hover;
+            var drum = drumGo.AddComponent<Drum>();
+            Set(drum, "_hoverItem", hover);
+            Set(drum, "_drum", skin);
+            Start();
+
+            Vector2 from = EngineHost.ScreenPoint(drumGo), to = EngineHost.ScreenPoint(hand);
+            EngineHost.PointerDown(from);
+            for (int i = 1; i <= 6; i++) EngineHost.PointerMove(from + (to - from) * (i / 6f));
+            EngineHost.Frames(2);
+            var angles = new List<float>();
+            for (int i = 0; i < 12; i++) { EngineHost.Frame(); float z = skin.localEulerAngles.z; angles.Add(z > 180f ? z - 360f : z); }
+            Assert.InRange(angles.Min(), -46f, -40f);   // a tenth of a second to -45 degrees and back, again and again
+            Assert.InRange(angles.Max(), -5f, 0.5f);
+
+            EngineHost.PointerMove(from);
+            EngineHost.Frames(2);
+            Assert.Equal(Quaternion.identity, skin.localRotation);
+            EngineHost.Frames(6);
+            Assert.Equal(Quaternion.identity, skin.localRotation);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void GeneratorsOfAManagerShareOneLimitOfItemsAtATime()
+        {
+            var prefab = EngineHost.Prefab("Tissue", go =>
+            {
+                go.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+                go.GetComponent<BoxCollider2D>().isTrigger = true;
+            }, typeof(RectTransform), typeof(Image), typeof(DragItem2D)).GetComponent<DragItem2D>();
+            ItemGenerator Generator(string name, float x)
+            {
+                var box = Thing(name, true).transform;
+                box.localPosition = new Vector3(x, 200, 0);
+                var generator = box.gameObject.AddComponent<ItemGenerator>();
+                Set(generator, "_prefab", prefab);
+                Set(generator, "_parent", box);
+                Set(generator, "_generatedItems", new List<DragItem2D>());
+                Set(generator, "_interactButton", Button(name + "Slot", new Vector2(x, -300)));
+                return generator;
+            }
+            var left = Generator("Left", -300);
+            var right = Generator("Right", 300);
+            var manager = room.AddComponent<ItemGeneratorManager>();
+            Set(manager, "_itemGenerators", new List<ItemGenerator> { left, right });
+            Set(manager, "_maxItemGenerateCount", 2);
+            Start();
+
+            EngineHost.Tap(GameObject.Find("LeftSlot"));
+            EngineHost.Tap(GameObject.Find("RightSlot"));
+            EngineHost.Tap(GameObject.Find("RightSlot"));
+            Assert.Equal(1, left.CurrentGeneratedItemCount);
+            Assert.Equal(1, right.CurrentGeneratedItemCount);
+
+            Object.Destroy(left.GetComponentInChildren<DragItem2D>().gameObject);
+            EngineHost.Frame();
+            EngineHost.Tap(GameObject.Find("RightSlot"));
+            Assert.Equal(2, right.CurrentGeneratedItemCount);
+            Assert.Equal(3, AudioManager.Instance.requested.Count);
+        }
+
+        // A decoration placed on the board, as DecorateController.LoadData builds it, with its ItemMenu child.
+        static ItemMenu Placed(Transform board, int type, int index, Vector3 at)
+        {
+            var go = new GameObject(DataManager.AddNewIndex().ToString());   // the id DragItem takes when dropped from the menu
+            var rt = go.AddComponent<RectTransform>();
+            rt.SetParent(board, false);
+            rt.localPosition = at;
+            go.AddComponent<Image>();
+            var item = go.AddComponent<DragItem>();
+            item.type = type;
+            item.index = index;
+            item.isMenuItem = false;
+            var menu = new GameObject("ItemMenu").AddComponent<ItemMenu>();
+            menu.transform.SetParent(go.transform, false);
+            return menu;
+        }
+
+        [Fact]
+        public void DecorationBoardKeepsFlipsOrderAndDeletionsAcrossARestart()
+        {
+            var content = new GameObject("content").transform;
+            var board = new GameObject("common").transform;
+            board.SetParent(content, false);
+            var bear = Placed(board, 2, 5, new Vector3(-100, -200, 0));
+            var lamp = Placed(board, 3, 1, new Vector3(120, -80, 0));
+            var cup = Placed(board, 1, 4, new Vector3(0, -60, 0));
+
+            lamp.OnClickFlip();   // the menu's buttons call these
+            bear.OnClickTop();
+            cup.OnClickDelete();
+            Assert.Equal(new[] { "2", "1" }, new[] { board.GetChild(0).name, board.GetChild(1).name });
+
+            EngineHost.Setup(DataFolder);   // the player stops and starts again
+            Assert.Equal(3, DataManager.GetLastIndex());
+            Assert.True(DataManager.IsItemExist(1) && DataManager.IsItemExist(2));
+            Assert.False(DataManager.IsItemExist(3));
+            Assert.Equal("common", DataManager.LoadParentName(2));
+            Assert.Equal(3, DataManager.LoadType(2));
+            Assert.Equal(1, DataManager.LoadIndex(2));
+            var again = new GameObject("common").transform;
+            var one = new GameObject("1").transform;
+            var two = new GameObject("2").transform;
+            one.SetParent(again, false);
+            two.SetParent(again, false);
+            DataManager.LoadSibling(again);
+            DataManager.LoadItem(two);
+            Assert.Same(two, again.GetChild(0));
+            Assert.Equal(new Vector3(120, -80, 0), two.localPosition);
+            Assert.Equal(-1f, two.localScale.x);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void ScreenCaptureGivesAPictureOfTheScreenHeightInItsRatioThatFallsFromItsFrame()
+        {
+            EngineHost.Setup(DataFolder, 800, 600);   // a small screen keeps the copied picture small
+            room = Room();
+            var wall = Thing("Wall", true).transform;
+            var floor = Thing("Floor", true).transform;
+            var input = room.AddComponent<InputManager>();
+            Set(input, "_draggingParentNode", Thing("Dragging", true).transform);
+            Set(input, "_releaseParentNode", floor);
+            var photo = EngineHost.Prefab("Photo", go =>
+            {
+                go.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+                var picture = new GameObject("Picture", typeof(RectTransform), typeof(RawImage));
+                picture.transform.SetParent(go.transform, false);
+            }, typeof(RectTransform), typeof(Image), typeof(DragItem2D));
+            var camera = Button("Camera", new Vector2(0, -300));
+            var tool = camera.gameObject.AddComponent<ScreenCaptureTool>();
+            Set(tool, "_texturePrefab", photo);
+            Set(tool, "_widthHeightRatio", new Vector2(3, 4));
+            Set(tool, "_textureParent", wall.GetComponent<RectTransform>());
+            Set(tool, "_interactButton", camera);
+            Set(tool, "_soundName", "Shutter");
+            Start();
+
+            EngineHost.Tap(camera.gameObject);
+            var shot = floor.GetComponentInChildren<DragItem2D>();
+            Assert.NotNull(shot);
+            var texture = shot.GetComponentInChildren<RawImage>().texture;
+            Assert.Equal(Screen.height * 3 / 4, texture.width);
+            Assert.Equal(Screen.height, texture.height);
+            Assert.Equal(wall.position, shot.transform.position);
+            Assert.Equal(RigidbodyType2D.Dynamic, shot.GetComponent<Rigidbody2D>().bodyType);
+            Assert.Equal(new[] { "Shutter" }, AudioManager.Instance.requested);
+            Assert.Empty(EngineHost.Errors);
+        }
+    }
+}
