@@ -5,10 +5,19 @@ using System.Collections.Generic;
 public static class Messenger
 {
     static readonly Dictionary<string, List<Delegate>> s_Listeners = new Dictionary<string, List<Delegate>>();
+    static string s_Folder;
+
+    // A new data folder (a fresh start of the player, EngineHost.Setup) starts with no listeners, as a new process would.
+    static void Fresh()
+    {
+        string folder = UnityEngine.Application.persistentDataPath;
+        if (s_Folder != folder) { s_Folder = folder; s_Listeners.Clear(); }
+    }
 
     static void Add(string eventName, Delegate listener)
     {
         if (listener == null) return;
+        Fresh();
         if (!s_Listeners.TryGetValue(eventName, out var list)) s_Listeners[eventName] = list = new List<Delegate>();
         list.Add(listener);
     }
@@ -20,6 +29,7 @@ public static class Messenger
 
     static Delegate[] Listeners(string eventName)
     {
+        Fresh();
         return s_Listeners.TryGetValue(eventName, out var list) ? list.ToArray() : new Delegate[0];
     }
 

@@ -45,8 +45,8 @@ namespace HotFix.Common
                     _tweener?.Kill();
                     _tweener = item.DragParent.transform.DOScale(Vector3.zero, 1).SetEase(Ease.InOutQuad).OnComplete(() =>
                     {
-                        _attachArea.DoItemExitInteract(_holderItem.AttachItem);
                         Destroy(_holderItem.gameObject);
+                        _attachArea.DoItemExitInteract(_holderItem.AttachItem);
                         _holderItem = null;
                     });
                 }
