@@ -131,7 +131,7 @@ namespace Game.Tests
             var person = PersonOnFloor(room, floor);
             Assert.Equal(art + ".png", hat.ForwardHat.sprite.name);
 
-            DragTo(hat.gameObject, EngineHost.ScreenPoint(person.transform.Find("AdultHolders(Clone)/Head").gameObject));
+            DragTo(hat.gameObject, EngineHost.ScreenPoint(person.transform.Find("Holders(Clone)/Head").gameObject));
             var slot = person.SpineManager.Model.Skeleton.FindSlot("head");
             Assert.Equal(art + ".png", slot.Attachment.Sprite.name);
             Assert.Equal(1f, slot.A);
@@ -164,7 +164,7 @@ namespace Game.Tests
             });
             var person = PersonOnFloor(room, floor);
 
-            Vector2 from = EngineHost.ScreenPoint(brush.gameObject), to = EngineHost.ScreenPoint(person.transform.Find("AdultHolders(Clone)/HeadHover").gameObject);
+            Vector2 from = EngineHost.ScreenPoint(brush.gameObject), to = EngineHost.ScreenPoint(person.transform.Find("Holders(Clone)/HeadHover").gameObject);
             EngineHost.PointerDown(from);
             for (int i = 1; i <= 8; i++) EngineHost.PointerMove(from + (to - from) * (i / 8f));
             EngineHost.Seconds(0.5f);

@@ -16,7 +16,7 @@ namespace Game.Tests
     {
         static Vector2 At(CharacterController person, string holder)
         {
-            return EngineHost.ScreenPoint(person.transform.Find("AdultHolders(Clone)/" + holder).gameObject);
+            return EngineHost.ScreenPoint(person.transform.Find("Holders(Clone)/" + holder).gameObject);
         }
 
         [Fact]
@@ -35,7 +35,7 @@ namespace Game.Tests
                 machine.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(-700, 0);
                 left = Item("LeftPad", floor.transform, new Vector2(-800, 0), LeftChest);
                 right = Item("RightPad", floor.transform, new Vector2(-600, 0), RightChest);
-                button = Make<InteractButton>("Button", machine.transform);
+                button = Button("Button", machine.transform, Vector2.zero);
                 signal = Rect("Signal", machine.transform, new Vector2(-100, 0), new Vector2(10, 10));
                 Set(machine, "_leftElectrode", left.gameObject.AddComponent<Ventilator>());
                 Set(machine, "_rightElectrode", right.gameObject.AddComponent<Ventilator>());
@@ -162,8 +162,8 @@ namespace Game.Tests
                 Set(belt, "_imageScroller", scroller);
                 Set(belt, "_hoverArea2D", HoverZone("OnBelt", belt.transform, new Vector2(0, 150), new Vector2(1000, 300), 1));
                 Set(belt, "_dragArea2D", beltTop);
-                Set(belt, "_rightButton", right = Make<InteractButton>("Right", belt.transform));
-                Set(belt, "_stopButton", stop = Make<InteractButton>("Stop", belt.transform));
+                Set(belt, "_rightButton", right = Button("Right", belt.transform, new Vector2(0, -300)));
+                Set(belt, "_stopButton", stop = Button("Stop", belt.transform, new Vector2(150, -300)));
                 Set(belt, "_speed", 600f);
                 Set(belt, "_sound", "belt");
 
@@ -177,8 +177,6 @@ namespace Game.Tests
                 Set(xray, "_unsafeSound", "alarm");
                 Set(xray, "_conveyorBelt", belt);
             });
-            right.transform.localPosition = new Vector3(0, -300, 0);
-            stop.transform.localPosition = new Vector3(150, -300, 0);
 
             DragTo(knife.gameObject, EngineHost.ScreenPoint(suitcase.gameObject));
             Assert.Equal(suitcase.transform.Find("Inside/Point"), knife.transform.parent);
@@ -195,6 +193,155 @@ namespace Game.Tests
             float x = suitcase.transform.position.x;
             EngineHost.Frames(10);
             Assert.Equal(x, suitcase.transform.position.x);
+            Assert.Empty(EngineHost.Errors);
+        }
+    
+        [Fact]
+        public void APersonDroppedInThePoolFloatsInItsColouredWaterAndSplashes()
+        {
+            var blue = new Color(0.2f, 0.5f, 1f);
+            DragArea2D floor = null, pool = null;
+            Sound("splash");
+            var splash = EngineHost.Prefab("Splash", go =>
+            {
+                var ps = Rect("Drops", go.transform, Vector2.zero, Vector2.zero).gameObject.AddComponent<ParticleSystem>();
+                Set(go.AddComponent<MAINAPP.WaterWaveEffect>(), "_waterWaveEffect", ps);
+            }, typeof(RectTransform)).GetComponent<MAINAPP.WaterWaveEffect>();
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                var rt = Rect("Pool", c, new Vector2(500, -250), new Vector2(600, 200));
+                rt.gameObject.AddComponent<BoxCollider2D>().size = rt.sizeDelta;
+                rt.GetComponent<BoxCollider2D>().isTrigger = true;
+                pool = rt.gameObject.AddComponent<DragArea2D>();
+                Set(pool, "_colliderLayer", new List<int> { 1 });
+                Set(pool, "_priority", 1);
+                var water = rt.gameObject.AddComponent<MAINAPP.ElsaDex.Level22.Scripts.WaterArea>();
+                Set(water, "_dragArea", pool);
+                Set(water, "_waterColor", blue);
+                Set(water, "_waterWaveEffectPrefab", splash);
+                Set(water, "_waterSoundName", "splash");
+            }, go =>
+            {
+                var wave = Rect("Water", go.transform, new Vector2(0, 100), new Vector2(300, 60)).gameObject.AddComponent<MAINAPP.WaterWave>();
+                var surface = Rect("Surface", wave.transform, Vector2.zero, new Vector2(300, 60));
+                Set(wave, "_waterWaveRect", surface);
+                Set(wave, "_waterWaveImage", surface.gameObject.AddComponent<Image>());
+                wave.gameObject.SetActive(false);
+                var floating = go.AddComponent<MAINAPP.ElsaDex.Level22.Scripts.CharacterWaterItem>();
+                Set(floating, "_characterController", go.GetComponent<CharacterController>());
+                Set(floating, "_dragItem", go.GetComponent<DragItem2D>());
+            });
+            var person = AddPerson(room);
+            var body = person.transform.Find("Anim");
+            var water = person.transform.Find("Water");
+
+            DragTo(person.gameObject, (Vector2)pool.transform.position + new Vector2(0, 250));
+            Assert.True(EngineHost.Until(() => person.transform.parent == pool.transform, 2f));
+            Assert.True(water.gameObject.activeSelf);
+            Assert.Equal(blue, water.Find("Surface").GetComponent<Image>().color);
+            Assert.NotNull(pool.transform.Find("Splash(Clone)"));
+            Assert.Contains(EngineHost.Played, p => p.clip == "splash");
+            float y = body.localPosition.y;
+            EngineHost.Seconds(1f);
+            Assert.True(body.localPosition.y > y + 20f);
+
+            DragTo(person.gameObject, (Vector2)floor.transform.position + new Vector2(-400, 300));
+            Assert.False(water.gameObject.activeSelf);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void TheShowerHeldOverAPersonCoversThemInBubblesForAWhile()
+        {
+            DragArea2D floor = null;
+            DragItem2D shower = null;
+            Sound("spray");
+            var foam = new Color(0.9f, 0.8f, 1f);
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                shower = Item("Shower", floor.transform, new Vector2(-600, 0), Hand);
+                shower.HoverItem = HoverPart(shower.transform, new Vector2(40, 40), HeadHover);
+                var washer = shower.gameObject.AddComponent<MAINAPP.ElsaDex.Level40.Scripts.BodyWasher>();
+                Set(washer, "_hoverItem", shower.HoverItem);
+                Set(washer, "_color", foam);
+                Set(washer, "_duration", 1f);
+                Set(washer, "_bubbleEffectPrefab", EngineHost.Prefab("Bubbles", go =>
+                    Set(go.AddComponent<HotFix.Room3.ShowerEffectPlayer>(), "_particle", go.AddComponent<Particle2DUGUI>()), typeof(RectTransform))
+                    .GetComponent<HotFix.Room3.ShowerEffectPlayer>());
+            });
+            var person = PersonOnFloor(room, floor);
+
+            Vector2 from = EngineHost.ScreenPoint(shower.gameObject), to = At(person, "HeadHover");
+            EngineHost.PointerDown(from);
+            for (int i = 1; i <= 8; i++) EngineHost.PointerMove(from + (to - from) * (i / 8f));
+            EngineHost.PointerUp(to);
+            var bubbles = person.transform.Find("Holders(Clone)/HeadHover/Bubbles(Clone)").GetComponent<Particle2DUGUI>();
+            Assert.True(bubbles.isPlaying);
+            Assert.Equal(foam, bubbles.color);
+            Assert.Contains(EngineHost.Played, p => p.clip == "spray");
+            EngineHost.Seconds(1.1f);
+            Assert.False(bubbles.isPlaying);
+            Assert.Empty(EngineHost.Errors);
+        }
+    
+        [Fact]
+        public void ThePermMachineGivesAKidTheHairChosenOnIt()
+        {
+            const string level2 = "level2/level2_person_texture.unity3d", hairs = "Assets/ElsaDex/Level2/Texture/CreatePerson/hairmale/";
+            foreach (var i in new[] { 1, 2 })
+            {
+                Art(level2, hairs + "adult/" + i + "/hair_0.png");
+                Art(level2, hairs + "kid/" + i + "/hair_0.png");
+            }
+            Sound("perm");
+            DragArea2D floor = null;
+            AttachArea2D chair = null;
+            InteractButton perm = null, next = null;
+            RectTransform hood = null;
+            MAINAPP.HairSample sample = null;
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                var machine = Make<MainApp.PermMachine>("PermMachine", c);
+                machine.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(500, 0);
+                chair = Area("Chair", machine.transform, Vector2.zero, new Vector2(200, 300), Stand);
+                hood = Rect("Hood", machine.transform, new Vector2(0, 400), new Vector2(200, 100));
+                sample = Make<MAINAPP.HairSample>("HairSample", machine.transform);
+                foreach (var part in new[] { "_hair0", "_hair1", "_hairb0", "_hairb1" })
+                    Set(sample, part, Rect(part, sample.transform, Vector2.zero, new Vector2(50, 50)).gameObject.AddComponent<Image>());
+                Set(sample, "_roomID", RoomId);
+                Set(machine, "_attachArea2D", chair);
+                Set(machine, "_button", perm = Button("Perm", machine.transform, new Vector2(-300, -300)));
+                Set(machine, "_leftButton", Button("Left", machine.transform, new Vector2(0, -300)));
+                Set(machine, "_rightButton", next = Button("Right", machine.transform, new Vector2(300, -300)));
+                Set(machine, "_machineRectTransform", hood);
+                Set(machine, "_noCharacterPosition", 400f);
+                Set(machine, "_hasCharacterPosition", 200f);
+                Set(machine, "_effect", Make<Particle2DUGUI>("Steam", machine.transform));
+                Set(machine, "_starEffect", Make<ParticleSystem>("Stars", machine.transform));
+                Set(machine, "_permSound", "perm");
+                Set(machine, "_hairSample", sample);
+                Set(machine, "_permHairIndex", new List<int> { 1, 2 });
+            });
+            var kid = PersonOnFloor(room, floor, "kid");
+            Assert.Equal(1, sample.CurrentHairIndex);
+            EngineHost.Tap(next.gameObject);
+            Assert.Equal(2, sample.CurrentHairIndex);
+
+            DragTo(kid.gameObject, chair.transform.position);
+            Assert.Equal(chair.transform.Find("Point"), kid.transform.parent);
+            EngineHost.Tap(perm.gameObject);
+            EngineHost.Seconds(1f);
+            Assert.Equal(200f, hood.anchoredPosition.y, 1);
+            Assert.True(room.Content.Find("PermMachine/Steam").GetComponent<Particle2DUGUI>().isPlaying);
+            EngineHost.Seconds(2f);
+            var hair = kid.SpineManager.Model.Skeleton.FindSlot("hair");
+            Assert.Equal(hairs + "kid/2/hair_0.png", hair.Attachment.Sprite.name);
+            Assert.Equal("hairmale-2-2", PlayerPrefs.GetString("create_model_0_61"));
+            EngineHost.Seconds(0.2f);
+            Assert.Equal(400f, hood.anchoredPosition.y, 1);
             Assert.Empty(EngineHost.Errors);
         }
     }

@@ -4,6 +4,7 @@ using HotFix.Common;
 using MAINAPP.ElsaDex.Level13.Common.Common;
 using MAINAPP.ElsaDex.Level13.Common.Interact;
 using MainApp.Script.Drag2D;
+using MainApp.Script.Interact;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,20 +42,20 @@ namespace Game.Tests
             return rt;
         }
 
-        // The skeleton of the model bundle's "adult": AdultSpine's slots with their setup attachments and the animations the characters play.
-        protected static GameObject AdultModel()
+        // A model of the model bundle ("adult", "kid"): its Spine rig's slots with their setup attachments and the animations the characters play.
+        protected static GameObject Model(string age = "adult")
         {
-            return EngineHost.Prefab("adult", go =>
+            return EngineHost.Prefab(age, go =>
             {
                 go.AddComponent<RectTransform>().sizeDelta = new Vector2(300, 600);
-                var rig = go.AddComponent<AdultSpine>();
+                var rig = age == "kid" ? (ModelSpineManager)go.AddComponent<KidSpine>() : go.AddComponent<AdultSpine>();
                 rig.InitBoneList();
                 var slots = rig.boneList.Select(b => new KeyValuePair<string, string>(b.slotName, b.displayName)).ToList();
                 var anims = new[] { "10two hands\\face", "2huxi", "11left hand\\stand", "12rights hand\\stand", "14sit", "15left hand\\sit", "16rights hand\\sit", "19reset", "30eat" };
                 var graphic = go.AddComponent<SkeletonGraphic>();
-                graphic.skeletonDataAsset = SkeletonDataAsset.Create("adult", slots, new[] { "default" }, anims.ToDictionary(a => a, a => 1f));
+                graphic.skeletonDataAsset = SkeletonDataAsset.Create(age, slots, new[] { "default" }, anims.ToDictionary(a => a, a => 1f));
                 graphic.separatorSlotNames = slots.Select(s => s.Key).ToArray();
-                rig.age = "adult";
+                rig.age = age;
                 Rect("effect", go.transform, Vector2.zero, new Vector2(10, 10));
             }, typeof(RectTransform));
         }
@@ -71,9 +72,9 @@ namespace Game.Tests
             return rt.gameObject.AddComponent<T>();
         }
 
-        protected static CharacterHolderContainer AdultHolders()
+        protected static CharacterHolderContainer Holders()
         {
-            return EngineHost.Prefab("AdultHolders", go =>
+            return EngineHost.Prefab("Holders", go =>
             {
                 go.AddComponent<RectTransform>().sizeDelta = new Vector2(317, 400);
                 var c = go.AddComponent<CharacterHolderContainer>();
@@ -91,7 +92,7 @@ namespace Game.Tests
         }
 
         // The room's person prefab (UIController.adult): a Drag2D item with the older rooms' player, its body colliders, hands and particles, and the character controller.
-        protected static Transform PersonPrefab()
+        protected static Transform PersonPrefab(System.Action<GameObject> extra = null)
         {
             return EngineHost.Prefab("person", go =>
             {
@@ -128,16 +129,19 @@ namespace Game.Tests
                 Set(cc, "_sitLayer", Layer.SittableFurniture);
                 Set(cc, "_rectTransformScaller", scaller);
                 Set(cc, "_dragToolPlayer", player);
-                Set(cc, "_adultCharacterHolderContainerPrefab", AdultHolders());
+                Set(cc, "_adultCharacterHolderContainerPrefab", Holders());
+                Set(cc, "_kidCharacterHolderContainerPrefab", Holders());
+                extra?.Invoke(go);
             }).transform;
         }
 
         // Builds the room scene (fill adds the room's own objects to its content) and wakes it up, then waits until the room has put its items back and lifted its loading mask; the map has recorded the room as the last one entered.
-        protected static Room BuildRoom(System.Action<RectTransform> fill = null)
+        protected static Room BuildRoom(System.Action<RectTransform> fill = null, System.Action<GameObject> personParts = null)
         {
             PlayerPrefs.SetInt("last_app_id", RoomId);
             EngineHost.RegisterResource("LoadingMask", EngineHost.Prefab("LoadingMask", null, typeof(RectTransform)));
-            EngineHost.RegisterBundleAsset("mainapp/mainapp_model.unity3d", "adult", AdultModel());
+            EngineHost.RegisterBundleAsset("mainapp/mainapp_model.unity3d", "adult", Model("adult"));
+            EngineHost.RegisterBundleAsset("mainapp/mainapp_model.unity3d", "kid", Model("kid"));
             var gameUI = Inactive("GameUI");
             var canvas = gameUI.AddComponent<RectTransform>();
             canvas.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
@@ -153,7 +157,7 @@ namespace Game.Tests
             var room = new Room { Content = content, Panel = panel, DragParent = dragParent };
             room.Ui = gameUI.AddComponent<UIController>();
             room.Ui.cont = content;
-            room.Ui.adult = PersonPrefab();
+            room.Ui.adult = PersonPrefab(personParts);
             room.Ui.peopleContent = panel;
             room.Ui.pageDot = Rect("pagedot", canvas, Vector2.zero, Vector2.zero);
             var input = Make<InputManager>("InputManager", canvas);
@@ -170,9 +174,9 @@ namespace Game.Tests
         }
 
         // A person made in the create-person page joins the people panel (UIController.AddPeople), as the page does.
-        protected static CharacterController AddPerson(Room room, int index = 0)
+        protected static CharacterController AddPerson(Room room, int index = 0, string age = "adult")
         {
-            PlayerPrefs.SetString("create_model_" + index + "_age", "adult");
+            PlayerPrefs.SetString("create_model_" + index + "_age", age);
             room.Ui.AddPeople(index);
             CharacterController person = null;
             room.Controller.OnModelLoaded += c => person = c;
@@ -211,6 +215,17 @@ namespace Game.Tests
             var area = rt.gameObject.AddComponent<HoverArea2D>();
             Set(area, "_hoverInteracts", new List<HoverArea2D.HoverInteract> { new HoverArea2D.HoverInteract { Layer = layer, MaxHoverCount = -1 } });
             return area;
+        }
+
+        // A button of a room's machine (InteractButton), its image as the button's target graphic.
+        protected static InteractButton Button(string name, Transform parent, Vector2 pos)
+        {
+            var button = Make<InteractButton>(name, parent);
+            var rt = button.gameObject.AddComponent<RectTransform>();
+            rt.anchoredPosition = pos;
+            rt.sizeDelta = new Vector2(80, 80);
+            button.GetComponent<Button>().targetGraphic = button.GetComponent<Image>();
+            return button;
         }
 
         protected static void Sound(params string[] names)
@@ -261,9 +276,9 @@ namespace Game.Tests
         }
 
         // A person in the room: made, then dragged from the people panel and dropped onto the floor, where it lands.
-        protected static CharacterController PersonOnFloor(Room room, DragArea2D floor)
+        protected static CharacterController PersonOnFloor(Room room, DragArea2D floor, string age = "adult")
         {
-            var person = AddPerson(room);
+            var person = AddPerson(room, 0, age);
             DragTo(person.gameObject, new Vector2(700, 500));
             Assert.True(EngineHost.Until(() => person.transform.parent == floor.transform, 3f));
             return person;
@@ -275,7 +290,7 @@ namespace Game.Tests
             var ui = parent.root.GetComponent<UIController>();
             var person = Object.Instantiate(ui.adult, parent);
             person.name = name;
-            var model = Object.Instantiate(AdultModel()).GetComponent<ModelSpineManager>();
+            var model = Object.Instantiate(Model()).GetComponent<ModelSpineManager>();
             model.modelName = name;
             ui.ResizeModel(model.transform, person);
             return person.GetComponent<CharacterController>();
