@@ -344,5 +344,153 @@ namespace Game.Tests
             Assert.Equal(400f, hood.anchoredPosition.y, 1);
             Assert.Empty(EngineHost.Errors);
         }
+    
+        // A two-state button (StateButton) with its "tapped" and "untapped" looks.
+        static MAINAPP.ElsaDex.Level36.Scripts.StateButton StateButton(string name, Transform parent, Vector2 pos)
+        {
+            var button = Make<MAINAPP.ElsaDex.Level36.Scripts.StateButton>(name, parent);
+            button.gameObject.SetActive(false);
+            var rt = button.gameObject.AddComponent<RectTransform>();
+            rt.anchoredPosition = pos;
+            rt.sizeDelta = new Vector2(80, 80);
+            button.GetComponent<Button>().targetGraphic = button.GetComponent<Image>();
+            Set(button, "_states", new List<GameObject> { Rect("Tapped", rt, Vector2.zero, Vector2.zero).gameObject, Rect("Untapped", rt, Vector2.zero, Vector2.zero).gameObject });
+            Set(button, "_currentStateIndex", 1);
+            button.gameObject.SetActive(true);
+            return button;
+        }
+
+        [Fact]
+        public void TheTanningCabinDarkensTheSkinOfThePersonInsideWhileItShines()
+        {
+            DragArea2D floor = null;
+            AttachArea2D inside = null;
+            MAINAPP.ElsaDex.Level36.Scripts.StateButton darker = null;
+            GameObject lamp = null;
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                var cabin = Make<MAINAPP.ElsaDex.Level22.Scripts.TanningCabin>("TanningCabin", c);
+                cabin.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(500, 0);
+                inside = Area("Inside", cabin.transform, Vector2.zero, new Vector2(200, 400), Stand);
+                var light = Make<MAINAPP.ElsaDex.Level22.Scripts.ShinningLight>("Light", cabin.transform);
+                Set(light, "_closeVisual", Rect("Off", light.transform, Vector2.zero, Vector2.zero).gameObject);
+                Set(light, "_openVisual", lamp = Rect("On", light.transform, Vector2.zero, Vector2.zero).gameObject);
+                Set(cabin, "_shinningLight", light);
+                Set(cabin, "_machineButton", Button("Door", cabin.transform, new Vector2(0, 300)));
+                Set(cabin, "_setSkinWhiteButton", StateButton("Lighter", cabin.transform, new Vector2(-150, -300)));
+                Set(cabin, "_setSkinBlackButton", darker = StateButton("Darker", cabin.transform, new Vector2(150, -300)));
+                Set(cabin, "_machineCloseVisual", Rect("Closed", cabin.transform, Vector2.zero, Vector2.zero).gameObject);
+                Set(cabin, "_machineOpenVisual", Rect("Open", cabin.transform, Vector2.zero, Vector2.zero).gameObject);
+                Set(cabin, "_setSkinWhiteLightVisual", Rect("WhiteLight", cabin.transform, Vector2.zero, Vector2.zero).gameObject);
+                Set(cabin, "_setSkinBlackLightVisual", Rect("BlackLight", cabin.transform, Vector2.zero, Vector2.zero).gameObject);
+                foreach (var g in new[] { "_setSkinWhiteAutoColorGradient", "_setSkinBlackAutoColorGradient" })
+                {
+                    var gradient = Make<MAINAPP.ElsaDex.Level22.Scripts.AutoColorGradient>(g, cabin.transform);
+                    Set(gradient, "_image", gradient.gameObject.AddComponent<Image>());
+                    Set(cabin, g, gradient);
+                }
+                Set(cabin, "_characterCheckArea", inside);
+                Set(cabin, "_usingDuration", 1f);
+            });
+            var person = PersonOnFloor(room, floor);
+            var skin = person.SpineManager.GetSkinColor();
+            DragTo(person.gameObject, inside.transform.position);
+            Assert.Equal(inside.transform.Find("Point"), person.transform.parent);
+
+            EngineHost.Tap(darker.gameObject);
+            Assert.Equal(0, darker.CurrentStateIndex);
+            Assert.False(person.GetComponent<UGUIDrag>().enabled);
+            EngineHost.Seconds(0.5f);
+            Assert.True(person.SpineManager.GetSkinColor().r < skin.r - 0.02f);
+            EngineHost.Seconds(0.6f);
+            Assert.Equal(skin.r - 0.1f, person.SpineManager.GetSkinColor().r, 3);
+            Assert.Equal(1, darker.CurrentStateIndex);
+            Assert.False(lamp.activeSelf);
+            Assert.True(person.GetComponent<UGUIDrag>().enabled);
+            Assert.Empty(EngineHost.Errors);
+        }
+    
+        // A toy that comes out of a gift box: a room item kept as a prefab.
+        static DragItem2D GiftPrefab()
+        {
+            return Item("Teddy", EngineHost.Prefab("Gifts").transform, Vector2.zero, Hand);
+        }
+
+        [Fact]
+        public void TheBirthdayGiftBoxOpensAndItsToyFallsIntoTheRoom()
+        {
+            DragArea2D floor = null;
+            DragItem2D box = null;
+            InteractButton open = null;
+            RectTransform cover = null;
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                box = Item("GiftBox", floor.transform, new Vector2(0, 140));
+                var gift = box.gameObject.AddComponent<MainApp.GiftBox>();
+                Set(gift, "_button", open = Button("Ribbon", box.transform, Vector2.zero));
+                var firework = Make<Image>("Firework", box.transform);
+                firework.raycastTarget = false;
+                firework.color = new Color(1, 1, 1, 0);
+                firework.transform.localScale = Vector3.zero;
+                Set(gift, "_firework", firework);
+                Set(gift, "_cover", cover = Rect("Cover", box.transform, new Vector2(0, 40), new Vector2(80, 20)));
+                Set(gift, "_effect", Make<ParticleSystem>("Confetti", box.transform));
+                Set(gift, "_gift", GiftPrefab());
+                Set(gift, "_canvasGroup", box.gameObject.AddComponent<CanvasGroup>());
+                Set(gift, "_generatePoint", Rect("GiftPoint", box.transform, new Vector2(0, 100), Vector2.zero));
+                Set(gift, "_self", box);
+            });
+
+            EngineHost.Tap(open.gameObject);
+            Assert.False(box.Drag.enabled);
+            EngineHost.Seconds(0.8f);
+            Assert.Equal(45f, cover.localEulerAngles.z, 1);
+            var toy = box.transform.Find("GiftPoint/Teddy(Clone)");
+            Assert.False(toy.GetComponent<DragItem2D>().Drag.enabled);
+            EngineHost.Seconds(0.8f);
+            Assert.True(box == null);
+            Assert.True(EngineHost.Until(() => toy.parent == floor.transform, 2f));
+            Assert.True(toy.GetComponent<DragItem2D>().Drag.enabled);
+            Assert.Equal(Vector3.one, toy.localScale);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void AGiftBoxOpenedInAPersonsHandLeavesTheHandForItsToy()
+        {
+            DragArea2D floor = null;
+            DragItem2D box = null;
+            InteractButton open = null;
+            Sound("pop");
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                box = Item("GiftBox", floor.transform, new Vector2(-600, 0), Hand);
+                var gift = box.gameObject.AddComponent<MAINAPP.ElsaDex.Level29.Scripts.GiftBox2>();
+                Set(gift, "_GiftPrefab", GiftPrefab());
+                Set(gift, "_interactButton", open = Button("Ribbon", box.transform, new Vector2(0, 30)));
+                open.GetComponent<RectTransform>().sizeDelta = new Vector2(30, 30);
+                Set(gift, "_giftParent", box.transform);
+                Set(gift, "_effectPrefab", EngineHost.Prefab("Sparkles", null, typeof(RectTransform), typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+                Set(gift, "_dragItem2D", box);
+                Set(gift, "_soundName", "pop");
+            });
+            var person = PersonOnFloor(room, floor);
+            var hand = person.RightHandHolder;
+            DragTo(box.gameObject, At(person, "RightHand"));
+            Assert.Equal(box, hand.HolderItem);
+
+            EngineHost.Tap(open.gameObject);
+            EngineHost.Frame();
+            Assert.True(box == null);
+            Assert.False(hand.HasItem());
+            Assert.Contains(EngineHost.Played, p => p.clip == "pop");
+            var toy = room.Content.Find("Teddy(Clone)");
+            Assert.NotNull(room.Content.Find("Sparkles(Clone)"));
+            Assert.True(EngineHost.Until(() => toy.parent == floor.transform, 2f));
+            Assert.Empty(EngineHost.Errors);
+        }
     }
 }
