@@ -346,7 +346,7 @@ namespace Game.Tests
         }
     
         // A two-state button (StateButton) with its "tapped" and "untapped" looks.
-        static MAINAPP.ElsaDex.Level36.Scripts.StateButton StateButton(string name, Transform parent, Vector2 pos)
+        static MAINAPP.ElsaDex.Level36.Scripts.StateButton StateButton(string name, Transform parent, Vector2 pos, int state)
         {
             var button = Make<MAINAPP.ElsaDex.Level36.Scripts.StateButton>(name, parent);
             button.gameObject.SetActive(false);
@@ -355,7 +355,7 @@ namespace Game.Tests
             rt.sizeDelta = new Vector2(80, 80);
             button.GetComponent<Button>().targetGraphic = button.GetComponent<Image>();
             Set(button, "_states", new List<GameObject> { Rect("Tapped", rt, Vector2.zero, Vector2.zero).gameObject, Rect("Untapped", rt, Vector2.zero, Vector2.zero).gameObject });
-            Set(button, "_currentStateIndex", 1);
+            Set(button, "_currentStateIndex", state);
             button.gameObject.SetActive(true);
             return button;
         }
@@ -378,8 +378,8 @@ namespace Game.Tests
                 Set(light, "_openVisual", lamp = Rect("On", light.transform, Vector2.zero, Vector2.zero).gameObject);
                 Set(cabin, "_shinningLight", light);
                 Set(cabin, "_machineButton", Button("Door", cabin.transform, new Vector2(0, 300)));
-                Set(cabin, "_setSkinWhiteButton", StateButton("Lighter", cabin.transform, new Vector2(-150, -300)));
-                Set(cabin, "_setSkinBlackButton", darker = StateButton("Darker", cabin.transform, new Vector2(150, -300)));
+                Set(cabin, "_setSkinWhiteButton", StateButton("Lighter", cabin.transform, new Vector2(-150, -300), 1));
+                Set(cabin, "_setSkinBlackButton", darker = StateButton("Darker", cabin.transform, new Vector2(150, -300), 1));
                 Set(cabin, "_machineCloseVisual", Rect("Closed", cabin.transform, Vector2.zero, Vector2.zero).gameObject);
                 Set(cabin, "_machineOpenVisual", Rect("Open", cabin.transform, Vector2.zero, Vector2.zero).gameObject);
                 Set(cabin, "_setSkinWhiteLightVisual", Rect("WhiteLight", cabin.transform, Vector2.zero, Vector2.zero).gameObject);
@@ -490,6 +490,140 @@ namespace Game.Tests
             var toy = room.Content.Find("Teddy(Clone)");
             Assert.NotNull(room.Content.Find("Sparkles(Clone)"));
             Assert.True(EngineHost.Until(() => toy.parent == floor.transform, 2f));
+            Assert.Empty(EngineHost.Errors);
+        }
+    
+        [Fact]
+        public void APersonLaidOnABedClosesTheirEyesAndHoldsNothingUntilTakenOff()
+        {
+            const string people = "mainapp/mainapp_person_texture.unity3d";
+            Art(people, ModelSpineManager.assetPath + "eye/adult/0.png");
+            Art(people, ModelSpineManager.assetPath + "eye/adult/close.png");
+            DragArea2D floor = null;
+            AttachArea2D bed = null;
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                bed = Area("Bed", c, new Vector2(500, 0), new Vector2(400, 150), Stand);
+                bed.gameObject.AddComponent<MAINAPP.ElsaDex.Level30.Scripts.Bed>();
+            });
+            var person = PersonOnFloor(room, floor);
+            var eye = person.SpineManager.Model.Skeleton.FindSlot("eye");
+            var hand = person.RightHandHolder.GetComponent<BoxCollider2D>();
+            Assert.True(hand.enabled);
+
+            DragTo(person.gameObject, bed.transform.position);
+            Assert.Equal(bed.transform.Find("Point"), person.transform.parent);
+            EngineHost.Frames(2);
+            Assert.Equal(ModelSpineManager.assetPath + "eye/adult/close.png", eye.Attachment.Sprite.name);
+            Assert.False(hand.enabled);
+
+            DragTo(person.gameObject, new Vector2(300, 600));
+            Assert.True(hand.enabled);
+            Assert.Equal(ModelSpineManager.assetPath + "eye/adult/0.png", eye.Attachment.Sprite.name);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void TheScannerBedLightsUpForAPersonLyingOnItAndItsTouchPointsFadeWhenTapped()
+        {
+            Sound("Crave");
+            DragArea2D floor = null;
+            AttachArea2D bed = null;
+            GameObject light = null, panel = null;
+            Image mark = null;
+            InteractButton point = null;
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                var scanner = Make<MAINAPP.ElsaDex.Level36.Scripts.NMRBed>("NMRBed", c);
+                scanner.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(500, 0);
+                bed = Area("Bed", scanner.transform, Vector2.zero, new Vector2(400, 150), Stand);
+                light = Rect("Light", scanner.transform, Vector2.zero, Vector2.zero).gameObject;
+                panel = Rect("Panel", scanner.transform, new Vector2(0, 400), new Vector2(300, 200)).gameObject;
+                light.SetActive(false);
+                panel.SetActive(false);
+                var touch = Make<MAINAPP.ElsaDex.Level36.Scripts.TouchPoint>("TouchPoint", panel.transform);
+                Set(touch, "_button", point = Button("Spot", touch.transform, Vector2.zero));
+                mark = Make<Image>("Mark", touch.transform);
+                mark.raycastTarget = false;
+                Set(touch, "_image", mark);
+                Set(scanner, "_characterCheckArea", bed);
+                Set(scanner, "_light", light);
+                Set(scanner, "_panel", panel);
+                Set(scanner, "_touchPoints", new List<MAINAPP.ElsaDex.Level36.Scripts.TouchPoint> { touch });
+            });
+            var person = PersonOnFloor(room, floor);
+
+            DragTo(person.gameObject, bed.transform.position);
+            Assert.True(light.activeSelf);
+            Assert.True(panel.activeSelf);
+            EngineHost.Tap(point.gameObject);
+            EngineHost.Seconds(0.6f);
+            Assert.False(mark.gameObject.activeSelf);
+            Assert.Contains(EngineHost.Played, p => p.clip == "Crave");
+
+            DragTo(person.gameObject, new Vector2(300, 600));
+            Assert.False(light.activeSelf);
+            Assert.False(panel.activeSelf);
+            DragTo(person.gameObject, bed.transform.position);
+            Assert.True(mark.gameObject.activeSelf);
+            Assert.Equal(1f, mark.color.a);
+            Assert.Empty(EngineHost.Errors);
+        }
+    
+        [Fact]
+        public void TheStomachScreenShowsAPillSwallowedByThePersonOnTheExaminationBed()
+        {
+            DragArea2D floor = null;
+            AttachArea2D bed = null;
+            DragItem2D pill = null;
+            MAINAPP.ElsaDex.Level36.Scripts.StomachScreen screen = null;
+            MAINAPP.ElsaDex.Level36.Scripts.StateButton show = null;
+            RectTransform stomach = null;
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                pill = Item("Pill", floor.transform, new Vector2(-600, 0), Eat);
+                Set(pill.gameObject.AddComponent<MainApp.Level30.Scripts.Pill>(), "_dragItem", pill);
+                var machine = Make<MAINAPP.ElsaDex.Level36.Scripts.GastrointestinalExaminationMachine>("Examination", c);
+                machine.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(500, 0);
+                bed = Area("Bed", machine.transform, Vector2.zero, new Vector2(400, 150), Stand);
+                screen = Make<MAINAPP.ElsaDex.Level36.Scripts.StomachScreen>("StomachScreen", machine.transform);
+                screen.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(0, 500);
+                Set(screen, "_effect", Make<ParticleSystem>("Bubbles", screen.transform));
+                Set(screen, "_pillSpawnPoint", Rect("PillSpawn", screen.transform, new Vector2(0, 100), Vector2.zero));
+                Set(screen, "_stomachImage", stomach = Rect("Stomach", screen.transform, Vector2.zero, new Vector2(100, 100)));
+                Set(screen, "_enterOffset", new Vector2(0, -100));
+                Set(screen, "_stomachFullPosition", new Vector2(0, 0));
+                Set(screen, "_stomachEmptyPosition", new Vector2(0, -40));
+                show = StateButton("ShowStomach", machine.transform, new Vector2(-300, 300), 0);
+                Set(machine, "_characterCheckArea", bed);
+                Set(machine, "_screenButtonValuePairs", new List<MAINAPP.ElsaDex.Level36.Scripts.GastrointestinalExaminationMachine.ScreenButtonValuePair>
+                {
+                    new MAINAPP.ElsaDex.Level36.Scripts.GastrointestinalExaminationMachine.ScreenButtonValuePair { Screen = screen, Button = show }
+                });
+            });
+            var person = PersonOnFloor(room, floor);
+            var view = screen.GetComponent<CanvasGroup>();
+
+            DragTo(person.gameObject, bed.transform.position);
+            EngineHost.Tap(show.gameObject);
+            Assert.Equal(1f, view.alpha);
+            Assert.Equal(1, show.CurrentStateIndex);
+
+            DragTo(pill.gameObject, At(person, "Mouth"));
+            var copy = screen.transform.Find("PillSpawn/Pill(Clone)");
+            Assert.NotNull(copy);
+            EngineHost.Seconds(1.6f);
+            Assert.Equal(-100f, ((RectTransform)copy).anchoredPosition.y, 1);
+            EngineHost.Seconds(0.5f);
+            Assert.Equal(-40f, stomach.anchoredPosition.y, 1);
+            Assert.True(screen.transform.Find("Bubbles").GetComponent<ParticleSystem>().isPlaying);
+
+            DragTo(person.gameObject, new Vector2(300, 600));
+            Assert.Equal(0f, view.alpha);
+            Assert.Equal(0, show.CurrentStateIndex);
             Assert.Empty(EngineHost.Errors);
         }
     }
