@@ -144,36 +144,69 @@ namespace Game.Tests
         public void AColourHeldOverThePersonsHeadTurnsTheSkinToIt()
         {
             DragArea2D floor = null;
-            DragItem2D brush = null;
+            MainApp.CharacterColorSetter paint = null;
             var colour = new Color(0.4f, 0.8f, 0.3f);
-            var room = BuildRoom(c =>
-            {
-                floor = Floor(c);
-                brush = Item("GreenPaint", floor.transform, new Vector2(-600, 0), Hand);
-                var hover = Rect("HoverItem", brush.transform, Vector2.zero, new Vector2(40, 40));
-                hover.gameObject.AddComponent<BoxCollider2D>().size = hover.sizeDelta;
-                hover.GetComponent<BoxCollider2D>().isTrigger = true;
-                var hoverItem = hover.gameObject.AddComponent<HoverItem2D>();
-                Set(hoverItem, "_colliderLayer", new List<int> { HeadHover });
-                brush.HoverItem = hoverItem;
-                var setter = brush.gameObject.AddComponent<MainApp.CharacterColorSetter>();
-                Set(setter, "_hoverItem", hoverItem);
-                Set(setter, "_color", colour);
-                Set(setter, "_soundList", new List<string> { "paint" });
-                Set(setter, "_effectPrefab", EngineHost.Prefab("FaceEffect", null, typeof(ParticleSystem), typeof(MainApp.CharacterFaceEffect)).GetComponent<MainApp.CharacterFaceEffect>());
-            });
+            var room = BuildRoom(c => { floor = Floor(c); paint = Paint<MainApp.CharacterColorSetter>(floor.transform, "GreenPaint", colour); });
             var person = PersonOnFloor(room, floor);
 
-            Vector2 from = EngineHost.ScreenPoint(brush.gameObject), to = EngineHost.ScreenPoint(person.transform.Find("Holders(Clone)/HeadHover").gameObject);
-            EngineHost.PointerDown(from);
-            for (int i = 1; i <= 8; i++) EngineHost.PointerMove(from + (to - from) * (i / 8f));
+            var head = HoldOverHead(paint, person);
             EngineHost.Seconds(0.5f);
             Assert.NotEqual(colour, person.SpineManager.GetSkinColor());
             EngineHost.Seconds(0.6f);
-            EngineHost.PointerUp(to);
+            EngineHost.PointerUp(head);
             Assert.Equal(colour, person.SpineManager.GetSkinColor());
             var face = person.SpineManager.Model.Skeleton.FindSlot("face_0");
             Assert.Equal(colour.g, face.G, 3);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        // A paint (a room item with a hover part over people's heads) carrying a colour setter.
+        static T Paint<T>(Transform floor, string name, Color colour) where T : MainApp.CharacterColorSetter
+        {
+            var paint = Item(name, floor, new Vector2(-600, 0), Hand);
+            var hoverItem = HoverPart(paint.transform, new Vector2(40, 40), HeadHover);
+            paint.HoverItem = hoverItem;
+            var setter = paint.gameObject.AddComponent<T>();
+            Set(setter, "_hoverItem", hoverItem);
+            Set(setter, "_color", colour);
+            Set(setter, "_soundList", new List<string> { "paint" });
+            Set(setter, "_effectPrefab", EngineHost.Prefab("FaceEffect", null, typeof(ParticleSystem), typeof(MainApp.CharacterFaceEffect)).GetComponent<MainApp.CharacterFaceEffect>());
+            return setter;
+        }
+
+        // Takes the item over the person's head and holds it there (the finger stays down).
+        static Vector2 HoldOverHead(Component item, CharacterController person)
+        {
+            Vector2 from = EngineHost.ScreenPoint(item.gameObject), to = EngineHost.ScreenPoint(person.transform.Find("Holders(Clone)/HeadHover").gameObject);
+            EngineHost.PointerDown(from);
+            for (int i = 1; i <= 8; i++) EngineHost.PointerMove(from + (to - from) * (i / 8f));
+            return to;
+        }
+
+        [Fact]
+        public void ALipstickHeldOverThePersonsHeadPaintsTheirMouth()
+        {
+            const string art = "Assets/ElsaDex/Level2/Texture/CreatePerson/mouth/adult/5.png";
+            Art("level2/level2_person_texture.unity3d", art);
+            DragArea2D floor = null;
+            MAINAPP.ElsaDex.Level20.Scripts.CharacterMouthColorSetter lipstick = null;
+            var red = new Color(0.9f, 0.1f, 0.2f);
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                lipstick = Paint<MAINAPP.ElsaDex.Level20.Scripts.CharacterMouthColorSetter>(floor.transform, "Lipstick", red);
+                Set(lipstick, "_mouthIndex", 5);
+            });
+            var person = PersonOnFloor(room, floor);
+
+            var head = HoldOverHead(lipstick, person);
+            EngineHost.Seconds(1.2f);
+            EngineHost.PointerUp(head);
+            var mouth = person.SpineManager.Model.Skeleton.FindSlot("mouth");
+            Assert.Equal(art, mouth.Attachment.Sprite.name);
+            Assert.Equal(red.r, mouth.R, 3);
+            Assert.Equal(red.b, mouth.B, 3);
+            Assert.Equal(1f, mouth.A);
             Assert.Empty(EngineHost.Errors);
         }
     }

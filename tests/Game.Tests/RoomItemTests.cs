@@ -626,5 +626,47 @@ namespace Game.Tests
             Assert.Equal(0, show.CurrentStateIndex);
             Assert.Empty(EngineHost.Errors);
         }
+    
+        [Fact]
+        public void TheAirportBeltCarriesItsBagsAlongItsPointsToTheEndAndStopsWhenTappedAgain()
+        {
+            Sound("belt");
+            DragItem2D bag = null;
+            Transform[] points = null;
+            InteractButton right = null;
+            var room = BuildRoom(c =>
+            {
+                var belt = Make<MainApp.AirPlaneConveyorBelt>("BaggageBelt", c);
+                belt.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(0, 200);
+                var top = Rect("Top", belt.transform, Vector2.zero, new Vector2(1400, 100));
+                top.gameObject.AddComponent<BoxCollider2D>().size = top.sizeDelta;
+                top.GetComponent<BoxCollider2D>().isTrigger = true;
+                var area = top.gameObject.AddComponent<DragArea2D>();
+                Set(area, "_colliderLayer", new List<int> { 1 });
+                bag = Item("Bag", top, new Vector2(-500, 0));
+                points = new[] { new Vector2(-200, 0), new Vector2(100, 80), new Vector2(400, 80) }
+                    .Select((p, i) => (Transform)Rect("Point" + i, belt.transform, p, Vector2.zero)).ToArray();
+                Set(belt, "_speed", 1200f);
+                Set(belt, "_checkPoints", points);
+                Set(belt, "_dragArea2Ds", new[] { area });
+                Set(belt, "_leftButton", Button("Left", belt.transform, new Vector2(-100, -300)));
+                Set(belt, "_rightButton", right = Button("Right", belt.transform, new Vector2(100, -300)));
+                Set(belt, "_moveSound", "belt");
+            });
+
+            EngineHost.Tap(right.gameObject);
+            EngineHost.Seconds(0.4f);
+            Assert.True(bag.transform.position.x > points[0].position.x);
+            Assert.True(bag.transform.position.y > points[0].position.y);
+            Assert.Contains(EngineHost.Played, p => p.clip == "belt");
+            EngineHost.Tap(right.gameObject);
+            var stopped = bag.transform.position;
+            EngineHost.Seconds(0.3f);
+            Assert.Equal(stopped, bag.transform.position);
+            EngineHost.Tap(right.gameObject);
+            EngineHost.Seconds(0.8f);
+            Assert.Equal(points[2].position, bag.transform.position);
+            Assert.Empty(EngineHost.Errors);
+        }
     }
 }
