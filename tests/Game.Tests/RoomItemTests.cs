@@ -668,5 +668,68 @@ namespace Game.Tests
             Assert.Equal(points[2].position, bag.transform.position);
             Assert.Empty(EngineHost.Errors);
         }
+    
+        [Fact]
+        public void TheHeightGaugeLowersItsBarToTheTopOfThePersonStandingOnItAndRaisesItAgain()
+        {
+            Sound("measure");
+            DragArea2D floor = null;
+            AttachArea2D spot = null;
+            RectTransform bar = null;
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                var gauge = Make<MAINAPP.ElsaDex.Level42.Scripts.HeightMeasuringInstrument>("HeightGauge", c);
+                gauge.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(500, 0);
+                spot = Area("Spot", gauge.transform, Vector2.zero, new Vector2(200, 300), Stand);
+                bar = Rect("Bar", gauge.transform, new Vector2(0, 600), new Vector2(200, 10));
+                Set(gauge, "_heightLine", bar);
+                Set(gauge, "_attachArea", spot);
+                Set(gauge, "_originLocalPositionY", 600f);
+                Set(gauge, "_measureDuration", 0.5f);
+                Set(gauge, "_measureSound", "measure");
+            });
+            var person = PersonOnFloor(room, floor);
+
+            DragTo(person.gameObject, spot.transform.position);
+            Assert.False(person.GetComponent<UGUIDrag>().enabled);
+            EngineHost.Seconds(0.6f);
+            var model = (RectTransform)person.transform.Find("Anim");
+            float top = model.TransformPoint(new Vector3(0, model.rect.yMax, 0)).y;
+            Assert.Equal(top, bar.position.y, 1);
+            Assert.Contains(EngineHost.Played, p => p.clip == "measure");
+            EngineHost.Seconds(2.6f);
+            Assert.Equal(600f, bar.localPosition.y, 1);
+            Assert.True(person.GetComponent<UGUIDrag>().enabled);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void TheScaleShowsAWeightWhileSomeoneStandsOnIt()
+        {
+            Sound("scale");
+            DragArea2D floor = null;
+            AttachArea2D plate = null;
+            Text display = null;
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                var scale = Make<MainApp.Steelyard>("Scale", c);
+                scale.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(500, 0);
+                plate = Area("Plate", scale.transform, Vector2.zero, new Vector2(200, 300), Stand);
+                Set(scale, "_attachArea", plate);
+                Set(scale, "_weightText", display = Make<Text>("Weight", scale.transform));
+                display.raycastTarget = false;
+                Set(scale, "_sound", "scale");
+            });
+            var person = PersonOnFloor(room, floor);
+
+            DragTo(person.gameObject, plate.transform.position);
+            Assert.Matches(@"^\d{1,3}\.\d\dkg$", display.text);
+            Assert.Contains(EngineHost.Played, p => p.clip == "scale");
+            DragTo(person.gameObject, new Vector2(300, 600));
+            Assert.Equal("", display.text);
+            Assert.Empty(EngineHost.Errors);
+        }
     }
 }
