@@ -30,7 +30,7 @@ namespace Game.Tests
         {
             public UIController Ui;
             public RoomController Controller;
-            public RectTransform Content, Panel, DragParent;
+            public RectTransform Content;
         }
 
         protected static RectTransform Rect(string name, Transform parent, Vector2 pos, Vector2 size)
@@ -154,7 +154,7 @@ namespace Game.Tests
             var panel = Rect("Content1", canvas, new Vector2(0, -600), new Vector2(1700, 424));
             panel.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1700, 424);
             var dragParent = Rect("DragParent", canvas, Vector2.zero, canvas.sizeDelta);
-            var room = new Room { Content = content, Panel = panel, DragParent = dragParent };
+            var room = new Room { Content = content };
             room.Ui = gameUI.AddComponent<UIController>();
             room.Ui.cont = content;
             room.Ui.adult = PersonPrefab(personParts);
