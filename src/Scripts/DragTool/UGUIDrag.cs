@@ -131,6 +131,7 @@ public class UGUIDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         if (isDragging && dragTargetWorldPos != target) dragTarget.position = dragTargetWorldPos;
     }
 
+    // A drop ends the hover without OnHoverColliderOutAction: what the drop started (an eating sound...) goes on.
     void EndDrag(PointerEventData eventData)
     {
         if (!isDragging) return;
@@ -145,7 +146,7 @@ public class UGUIDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         if (releaseAutoBack && !endDragBeforeBack) Restore();
         OnEndDragAction?.Invoke(this, eventData);
         if (releaseAutoBack && endDragBeforeBack) Restore();
-        HoverOut();
+        mHovering = false;
     }
 
     void Restore()
