@@ -37,11 +37,17 @@ namespace Game.Tests
             return box;
         }
 
-        // The room's character prefab (UIController.adult) with the room's own player behaviour beside DragToolPlayer.
-        static Transform CharacterWith<T>() where T : Component
+        // The room's character prefab (UIController.adult): OlderRoom's, its "particle_logo" holding the four sparkles that
+        // DragToolPlayer.ShowLogoParticle plays, and the room's own player behaviours beside DragToolPlayer.
+        static Transform Character(params Type[] behaviours)
         {
             Transform character = null;
-            EngineHost.Prefab("holder", _ => { character = OlderRoom.Character(); character.gameObject.AddComponent<T>(); });
+            EngineHost.Prefab("holder", _ =>
+            {
+                character = OlderRoom.Character();
+                for (int i = 0; i < 4; i++) OlderRoom.Rect("sparkle" + i, character.Find("particle_logo"), Vector2.zero, Vector2.zero).gameObject.AddComponent<ParticleSystem>();
+                foreach (var b in behaviours) character.gameObject.AddComponent(b);
+            });
             return character;
         }
 
@@ -153,7 +159,7 @@ namespace Game.Tests
                 foreach (var belt in new[] { "1", "2", "3" }) Shown(belt, mask, false);
                 Area("RunRoom", treadmill, new Vector2(0, -100), new Vector2(300, 60));
                 Tap("btn", treadmill, new Vector2(150, 100), "42", 60);
-            }, ui => ui.adult = CharacterWith<DragToolPlayer_Level4>());
+            }, ui => ui.adult = Character(typeof(DragToolPlayer_Level4)));
             var runRoom = treadmill.Find("RunRoom");
             var button = treadmill.Find("btn").gameObject;
             Func<string> belt = () => new[] { "1", "2", "3" }.Single(b => treadmill.Find("Mask/" + b).gameObject.activeSelf);
@@ -244,6 +250,37 @@ namespace Game.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
+        // Room 3's lipsticks (DragToolLevel3 "3_N"): one put to a character's head goes over its lips and paints its mouth its colour.
+        [Fact]
+        public void Room3LipstickPutToACharactersHeadPaintsItsMouth()
+        {
+            const string Mouth = "Assets/ElsaDex/Level3/Texture/CreatePerson/mouth/1.png";
+            EngineHost.RegisterBundleAsset("level3/level3_person_texture.unity3d", Mouth, EngineHost.Sprite(Mouth, 64, 32));
+            PlayerPrefs.SetString("create_model_0_age", "adult");
+            DragToolLevel3 lipstick = null;
+            var ui = OlderRoom.Build<ClickEventLevel3>(3, content =>
+            {
+                Seat(content, new Vector2(-300, 0));
+                lipstick = Item<DragToolLevel3>("3_1", content, new Vector2(300, 300), l => l.ColLayers = "0,1");
+                OlderRoom.Rect("LeftPos", lipstick.transform, new Vector2(-30, 0), Vector2.zero);
+                OlderRoom.Rect("RightPos", lipstick.transform, new Vector2(30, 0), Vector2.zero);
+                Shown("1_2", lipstick.transform, false);
+            }, ui => ui.adult = Character());
+            var person = DragPersonOut(ui, ui.cont.Find("sitroom"));
+            var mouth = person.modelSpine.GetBoneById(43);
+
+            EngineHost.DragObject(lipstick.gameObject, person.transform.Find("Head").position, 8);
+            Assert.False(lipstick.drag.enabled);
+            Assert.False(person.GetComponent<UGUIDrag>().enabled);
+            EngineHost.Seconds(2.1f);
+            Assert.Equal(new Color(0.9607843f, 0.3764706f, 0.22745098f, 1f), mouth.color);
+            Assert.Equal(Mouth, person.modelSpine.Model.Skeleton.FindSlot(mouth.slotName).Attachment.Sprite.name);
+            Assert.True(Asked("eye wink"));
+            Assert.True(lipstick.drag.enabled);
+            Assert.True(person.GetComponent<UGUIDrag>().enabled);
+            Assert.Empty(EngineHost.Errors);
+        }
+
         // Room 5 (the hospital): the lift's call button (tap 154) lights and opens the lift (153) beside it; a second tap closes it. Its
         // drag tools' drops (shelf, bin, hands) are in DragToolTests and SpineCharacterTests.
         [Fact]
@@ -289,6 +326,110 @@ namespace Game.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
+        // Room 4's blender (DragToolLevel4): a fruit dropped in it shakes it with its red light on, a glass of that fruit's colour comes out
+        // and the fruit is back in its bowl.
+        [Fact]
+        public void Room4FruitDroppedInTheBlenderMakesAGlassOfItsColour()
+        {
+            Transform blender = null, bowl = null;
+            DragToolLevel4 fruit = null;
+            OlderRoom.Build<ClickEventLevel4>(4, content =>
+            {
+                blender = OlderRoom.Rect("35", content, new Vector2(300, 200), new Vector2(300, 400));
+                Shown("Red", OlderRoom.Rect("Green", blender, new Vector2(0, -150), new Vector2(40, 40)), false);
+                Shown("purple", OlderRoom.Rect("MoRoom", blender, new Vector2(150, -150), new Vector2(100, 100)), false);
+                Area("FruitRoom", blender, new Vector2(0, 100), new Vector2(160, 120), false);
+                bowl = OlderRoom.Rect("Bowl", content, new Vector2(-400, 200), new Vector2(200, 100));
+                fruit = Item<DragToolLevel4>("32", bowl, new Vector2(20, 10));
+            });
+            var moRoom = blender.Find("MoRoom");
+
+            EngineHost.DragObject(fruit.gameObject, blender.Find("FruitRoom").position, 8);
+            Assert.True(blender.Find("Green/Red").gameObject.activeSelf);
+            Assert.True(Asked("Machine running"));
+            EngineHost.Seconds(1.3f);
+            Assert.False(blender.Find("Green/Red").gameObject.activeSelf);
+            Assert.Equal(0f, blender.localEulerAngles.z, 1);
+            Assert.Equal(2, moRoom.childCount);
+            Assert.True(moRoom.GetChild(1).gameObject.activeSelf);
+            Assert.Equal(moRoom.Find("purple").position, moRoom.GetChild(1).position);
+            EngineHost.Seconds(0.8f);
+            Assert.Equal(bowl, fruit.transform.parent);
+            Assert.Equal(new Vector3(20, 10, 0), fruit.transform.localPosition);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        // A pill of room 5's machine, as the machine's Room holds it to copy: picture, body, collider and its own picture "baseImg".
+        static void Pill(string name, Transform room)
+        {
+            var pill = OlderRoom.Image(name, room, Vector2.zero, 60).gameObject;
+            pill.AddComponent<Rigidbody2D>().simulated = false;
+            pill.AddComponent<BoxCollider2D>().enabled = false;
+            OlderRoom.Image("baseImg", pill.transform, Vector2.zero, 60).GetComponent<Image>().enabled = false;
+            pill.SetActive(false);
+        }
+
+        // Room 5 (the hospital): two materials of one colour dropped in the machine's mouth (TriggerToolLevel5 type 6) are taken in, and
+        // the machine (UpdateToolLevel5 type 4) makes that colour's pill at its exit.
+        [Fact]
+        public void Room5MachineMakesAPillOfTheColourOfTwoMaterialsDroppedInIt()
+        {
+            UpdateToolLevel5 machine = null;
+            TriggerToolLevel5 mouth = null;
+            var materials = new DragToolLevel5[2];
+            OlderRoom.Build<ClickEventLevel5>(5, content =>
+            {
+                OlderRoom.Rect("screen", OlderRoom.Rect("063_bed", content, new Vector2(0, -500), new Vector2(400, 100)), Vector2.zero, Vector2.zero);
+                var body = OlderRoom.Rect("Machine", content, new Vector2(300, 200), new Vector2(400, 400));
+                machine = RoomParts.Loaded(body.gameObject.AddComponent<UpdateToolLevel5>());
+                machine.type = 4;
+                body.gameObject.AddComponent<Animation>().clip = EngineHost.AnimClip("work", 1f);
+                machine.screen1 = Shown("screen1", body, true);
+                machine.screen2 = Shown("screen2", body, true);
+                machine.targetObj = Shown("target", body, true);
+                machine.targetObj.GetComponent<Image>().enabled = false;
+                machine.machineExit = OlderRoom.Rect("exit", body, new Vector2(0, -150), new Vector2(100, 60)).gameObject;
+                machine.particle = OlderRoom.Rect("star", body, Vector2.zero, Vector2.zero).gameObject.AddComponent<ParticleSystem>();
+                var room = OlderRoom.Rect("Room", body, Vector2.zero, Vector2.zero);
+                foreach (var pill in new[] { "90_1", "90_2", "90_3", "90_4", "90_5" }) Pill(pill, room);
+                mouth = RoomParts.Loaded(Area("mouth", body, new Vector2(0, 150), new Vector2(120, 80)).gameObject.AddComponent<TriggerToolLevel5>());
+                mouth.type = 6;
+                mouth.mechineObj = machine;
+                var kinds = new[] { Room5Tools.MaterialType.Germ, Room5Tools.MaterialType.Pill };
+                for (int i = 0; i < 2; i++)
+                {
+                    materials[i] = Item<DragToolLevel5>("08" + i + "_material", content, new Vector2(-500 + 200 * i, 300), m => m.ColLayers = "1");
+                    OlderRoom.Image("baseImage", materials[i].transform, Vector2.zero, 60);
+                    var tool = RoomParts.Loaded(materials[i].gameObject.AddComponent<Room5Tools>());
+                    tool.materialType = kinds[i];
+                    tool.materialColor = Room5Tools.MaterialColor.Bule;
+                }
+            });
+            var exit = machine.machineExit.transform;
+
+            foreach (var material in materials)
+            {
+                EngineHost.DragObject(material.gameObject, mouth.transform.position, 6);
+                EngineHost.Frames(3);
+                Assert.False(material.transform.Find("baseImage").GetComponent<Image>().enabled);
+                Assert.False(material.GetComponent<BoxCollider2D>().enabled);
+            }
+            Assert.True(Asked("button_pop2"));
+            EngineHost.Frames(3);
+            Assert.Equal(3, machine.flag);
+            Assert.True(Asked("Ding"));
+            Assert.False(machine.screen1.activeSelf);
+            Assert.True(machine.GetComponent<Animation>().isPlaying);
+
+            EngineHost.Seconds(2.1f);
+            Assert.Equal("90_1(Clone)", exit.GetChild(0).name);
+            Assert.True(exit.GetChild(0).GetComponent<Rigidbody2D>().simulated);
+            Assert.All(materials, m => Assert.True(m == null));
+            Assert.Equal(0, machine.flag);
+            Assert.True(machine.screen1.activeSelf);
+            Assert.Empty(EngineHost.Errors);
+        }
+
         // Room 6 (the shop): the vending machine's button (tap 83) drops a drink into its tray; a kid put in the baby seat sits in it.
         [Fact]
         public void Room6VendingMachineGivesADrinkAndAKidSitsInTheBabySeat()
@@ -303,7 +444,7 @@ namespace Game.Tests
                 OlderRoom.Image("up", machine, new Vector2(0, -150), 60);
                 Tap("btn", machine, new Vector2(100, 0), "83", 60);
                 Area("babyroom", content, new Vector2(-400, 0), new Vector2(200, 200));
-            }, ui => ui.adult = CharacterWith<MAINAPP.Baby_Level6>());
+            }, ui => ui.adult = Character(typeof(MAINAPP.Baby_Level6)));
 
             EngineHost.Tap(machine.Find("btn").gameObject);
             Assert.Equal(machine.Find("out"), drink.parent);
