@@ -145,7 +145,7 @@ public class UGUIDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         if (releaseAutoBack && !endDragBeforeBack) Restore();
         OnEndDragAction?.Invoke(this, eventData);
         if (releaseAutoBack && endDragBeforeBack) Restore();
-        HoverOut();
+        mHovering = false; // a drop ends the hover without a hover-out: the handlers end their hover effects and sounds on the drop themselves
     }
 
     void Restore()

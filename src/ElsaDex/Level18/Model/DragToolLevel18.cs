@@ -221,12 +221,12 @@ public class DragToolLevel18 : DragTool
                     {
                         return;
                     }
+                    person = colls[i].transform.parent.gameObject;
                     ModelSpineManager.LoadSprite("Assets/ElsaDex/Level18/Texture/CreatePerson/mouth/2.png", (sprite) =>
                     {
                         if (sprite != null)
                         {
-                            person = colls[i].transform.parent.gameObject;
-                            var temp = colls[i].transform.parent.GetComponent<DragToolPlayer>();
+                            var temp = person.GetComponent<DragToolPlayer>();
                             temp.modelSpine.ChangeBone((int)BackMouth.ToothBrush, sprite, true);
                             temp.modelSpine.SetEnable((int)BackMouth.ToothBrush, true);
                             temp.PlayEmoji(0, true);
