@@ -169,17 +169,19 @@ namespace Game.Tests
             Assert.Equal("5walk", person.modelSpine.animationName);
             Assert.Equal("1", belt());
             Assert.True(Asked("Walk 2 Loop"));
+            // The button drives the first character on the belt (the room's own default character stands there first).
+            var runner = runRoom.GetChild(0).GetComponent<DragToolPlayer>();
 
             EngineHost.Tap(button);
-            Assert.Equal("23manpao", person.modelSpine.animationName);
+            Assert.Equal("23manpao", runner.modelSpine.animationName);
             Assert.Equal("2", belt());
             EngineHost.Tap(button);
-            Assert.Equal("24kuaipao", person.modelSpine.animationName);
+            Assert.Equal("24kuaipao", runner.modelSpine.animationName);
             Assert.Equal("3", belt());
             Assert.True(Asked("Run"));
             EngineHost.Tap(button);
             Assert.False(treadmill.Find("fast1").gameObject.activeSelf);
-            Assert.Equal("5walk", person.modelSpine.animationName);
+            Assert.Equal("5walk", runner.modelSpine.animationName);
             Assert.Equal("1", belt());
             Assert.Empty(EngineHost.Errors);
         }
