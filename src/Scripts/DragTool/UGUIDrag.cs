@@ -145,7 +145,8 @@ public class UGUIDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
         if (releaseAutoBack && !endDragBeforeBack) Restore();
         OnEndDragAction?.Invoke(this, eventData);
         if (releaseAutoBack && endDragBeforeBack) Restore();
-        HoverOut();
+        // The drop closes the hover: no hover-out follows it (the rooms' drop handlers stop their hover sounds and effects themselves, and start their own).
+        mHovering = false;
     }
 
     void Restore()

@@ -92,7 +92,8 @@ namespace Game.Tests
             }).transform;
         }
 
-        // The Spine models of the model bundle (adult, kid, baby), each a SkeletonGraphic whose skeleton holds the slots its class names and the animations it plays.
+        // The Spine models of the model bundle (adult, kid, baby), each a SkeletonGraphic whose skeleton holds the slots its class names and the animations it plays,
+        // with the node of its emoji effects (DragToolPlayer.PlayEmoji).
         public const string ModelBundle = "mainapp/mainapp_model.unity3d";
         public static void RegisterModels()
         {
@@ -111,6 +112,7 @@ namespace Game.Tests
                     graphic.skeletonDataAsset = data;
                     graphic.separatorSlotNames = slots.Select(x => x.Key).ToArray();
                     ((ModelSpineManager)go.AddComponent(type)).age = age;
+                    Rect("effect", go.transform, Vector2.zero, Vector2.zero);
                 });
                 EngineHost.RegisterBundleAsset(ModelBundle, age, model);
             }
