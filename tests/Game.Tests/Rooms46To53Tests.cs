@@ -59,6 +59,7 @@ namespace Game.Tests
             return rt;
         }
 
+        // A picture of the room (not a tap target), shown or hidden, at the alpha the scene gives it.
         static RectTransform Picture(string name, Transform parent, bool active = true, float alpha = 1f)
         {
             var rt = OlderRoom.Image(name, parent, Vector2.zero);
@@ -340,11 +341,38 @@ namespace Game.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
+        [Fact]
+        public void KnifeGivenToAHandIsGrippedAndTheRoomsPlayerBringsThatHandIn()
+        {
+            StandingIn(51, new Vector3(-300f, 0f, 0f));
+            var ui = Room<ClickEventLevel51>(51, c =>
+            {
+                var block = RoomParts.Area("KnifeRoom1", c, new Vector2(400f, -200f), new Vector2(100f, 60f));
+                var knife = Item<DragToolLevel51>("4", block.transform, Vector2.zero, new Vector2(70f, 150f), t => t.canHand = true);
+                Picture("1", knife.transform);
+            }, Character(null, typeof(MAINAPP.DragtoolPlayer_Level51)));
+            var person = Person(ui);
+            var knife = ui.cont.Find("KnifeRoom1/4");
+            var hand = person.Find("HandL");
+
+            EngineHost.DragObject(knife.gameObject, At(hand), 8);
+            EngineHost.Frame();
+            Assert.Equal(hand, knife.parent);
+            Assert.Equal(new Vector2(70f, 200f), ((RectTransform)knife).sizeDelta);
+            Assert.Equal(new Vector3(0f, 50f, 0f), knife.Find("1").localPosition);
+            Assert.Equal("11left hand\\stand", Playing(person));
+            Assert.Equal(new Vector3(-100f, 26f, 0f), hand.localPosition);
+            Assert.Equal(Vector2.zero, hand.GetComponent<BoxCollider2D>().offset);
+            Assert.Equal(new Vector2(-15f, -107f), person.Find("HandR").GetComponent<BoxCollider2D>().offset);
+            Assert.Empty(EngineHost.Errors);
+        }
+
         // ---- Room 52: the supermarket (ClickEventLevel52, DragToolLevel52 items).
 
         [Fact]
         public void CameraPrintsAPhotoOfTheScreenThatDropsIntoTheRoom()
         {
+            EngineHost.Setup(DataFolder, 1024, 768); // a smaller screen: the photo copies every pixel of it
             var ui = Room<ClickEventLevel52>(52, c =>
             {
                 var camera = Node("Camera", c, true, new Vector2(-300f, 200f), 300f);
