@@ -117,7 +117,7 @@ public class BaseClickBtnBase32 : MonoBehaviour
         //执行函数
         if (!HKTools.IsEmpty(mFunctionName))
         {
-            MyReflex.DoMethod(this, sType, mFunctionName);
+            MyReflex.DoMethod(this, GetType(), mFunctionName);
         }
 
         Transform nextState = null;

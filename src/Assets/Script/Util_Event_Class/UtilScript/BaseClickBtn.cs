@@ -111,7 +111,7 @@ public class BaseClickBtn : MonoBehaviour
         mNeedDoStateNext = true;
         if (!mFunctionName.IsEmpty())
         {
-            MyReflex.DoMethod(this, sType, mFunctionName);
+            MyReflex.DoMethod(this, GetType(), mFunctionName);
         }
 
         Transform active = null;
