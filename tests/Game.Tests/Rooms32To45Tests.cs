@@ -7,7 +7,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 16: the older rooms of levels 32 to 45, each room's taps (its ClickEvent through ClickButton) and drops (its DragTool).
+    // Issue 16: the older rooms of levels 32 to 45 (32, 33, 34, 38, 39 and 45: the other levels of that range are not older rooms),
+    // each room's taps (its ClickEvent through ClickButton, or room 32's own click buttons), drops (its DragTool) and players.
     public class Rooms32To45Tests : EngineTest
     {
         static RectTransform Rect(string name, Transform parent, Vector2 pos, Vector2 size) { return RoomParts.Rect(name, parent, pos, size); }
@@ -35,6 +36,32 @@ namespace Game.Tests
         }
 
         static bool Played(string clip) { return EngineHost.Played.Any(p => p.clip == clip); }
+
+        static string Playing(DragToolPlayer p) { return p.modelSpine.Model.AnimationState.GetCurrent(0)?.Animation.Name; }
+
+        // A room's character prefab (UIController.adult) as OlderRoom.Character builds it, but with the room's own player class
+        // `player` (DragToolPlayer or its room's subclass) and the room's extra player script if any, for the people side bar to copy;
+        // its body falls when let go in the room (dynamic), as the rooms' triggers under it expect.
+        static Transform Character(System.Type player, System.Type extra = null)
+        {
+            return EngineHost.Prefab("adult" + player.Name + extra?.Name, go =>
+            {
+                var t = go.AddComponent<RectTransform>();
+                t.sizeDelta = new Vector2(200, 400);
+                go.AddComponent<Image>();
+                go.AddComponent<UGUIDrag>();
+                go.AddComponent<Rigidbody2D>();
+                go.AddComponent<BoxCollider2D>().size = t.sizeDelta;
+                foreach (var part in new[] { "body", "body_1", "Head", "Hair", "HandL", "HandR" })
+                    Rect(part, t, Vector2.zero, new Vector2(100, 100)).gameObject.AddComponent<BoxCollider2D>().size = new Vector2(100, 100);
+                Rect("particle_eat", t, Vector2.zero, Vector2.zero).gameObject.AddComponent<Particle2DSystem>();
+                Rect("particle_logo", t, Vector2.zero, Vector2.zero);
+                Rect("Bubble", t, Vector2.zero, Vector2.zero);
+                Rect("wave", t, Vector2.zero, Vector2.zero).gameObject.SetActive(false);
+                ((DragToolPlayer)go.AddComponent(player)).ColLayers = "room,sitroom,sleeproom,waterroom";
+                if (extra != null) go.AddComponent(extra);
+            }).transform;
+        }
 
         // ---- Room 32 ----
 
@@ -104,6 +131,108 @@ namespace Game.Tests
             EngineHost.Seconds(1.1f);
             Assert.Equal(1f, water.color.a, 3);
             Assert.False(pouring.gameObject.activeSelf);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void Room32SeatTakesOnlyTheAgesItsNameAllows()
+        {
+            Sounds("Bread fall");
+            PlayerPrefs.SetString("create_model_0_age", "adult");
+            BoxCollider2D kidsSeat = null, adultsSeat = null;
+            var ui = OlderRoom.Build(32, null, content =>
+            {
+                kidsSeat = RoomParts.Area("sitroom_2", Rect("Obj_20", content, new Vector2(-100f, -100f), Vector2.zero), Vector2.zero, new Vector2(150f, 150f));
+                adultsSeat = RoomParts.Area("sitroom_1", Rect("Obj_21", content, new Vector2(400f, -100f), Vector2.zero), Vector2.zero, new Vector2(150f, 150f));
+            }, u => u.adult = Character(typeof(DragPlayerLevel32)));
+            var person = ui.peopleContent.Find("create_model_0").GetComponent<DragPlayerLevel32>();
+            EngineHost.DragObject(person.gameObject, ui.cont.position + new Vector3(-500f, 100f, 0f), 8);
+            Assert.Equal(ui.cont, person.transform.parent);
+
+            EngineHost.DragObject(person.gameObject, kidsSeat.transform.position, 8);
+            Assert.Equal(ui.cont, person.transform.parent);
+            Assert.NotEqual("sit", person.state);
+
+            EngineHost.DragObject(person.gameObject, adultsSeat.transform.position, 8);
+            Assert.Equal(adultsSeat.transform, person.transform.parent);
+            Assert.Equal(new Vector3(0f, 20f, 0f), person.transform.localPosition);
+            Assert.Equal(Vector3.one * 0.72f, person.transform.localScale);
+            Assert.Equal("sit", person.state);
+            Assert.Equal("14sit", Playing(person));
+            Assert.True(Played("Bread fall"));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        // ---- Room 33 ----
+
+        // The beauty corner every DragToolLevel33 finds as it wakes: MuRoom's six masks, each with its sponge ("ca") and its dirt images.
+        static void MuRoom33(Transform content)
+        {
+            var mu = Rect("MuRoom", Rect("38", Rect("37", Rect("Up", Rect("part3", content, new Vector2(0f, 2000f), Vector2.zero), Vector2.zero, Vector2.zero), Vector2.zero, Vector2.zero), Vector2.zero, Vector2.zero), Vector2.zero, Vector2.zero);
+            for (int i = 1; i <= 6; i++)
+            {
+                var mask = Rect(i.ToString(), mu, Vector2.zero, Vector2.zero);
+                Rect("ca", mask, Vector2.zero, Vector2.zero);
+                for (int j = 1; j <= 6; j++) Img(j.ToString(), mask, Vector2.zero, Vector2.zero);
+            }
+        }
+
+        [Fact]
+        public void Room33SprinklerTapFillsTheCupPutUnderIt()
+        {
+            Sounds("watering plant");
+            var room = RoomParts.Build(33, typeof(ClickEventLevel33));
+            MuRoom33(room.Content);
+            var sprinkler = Rect("27", room.Content, new Vector2(300f, 0f), new Vector2(300f, 400f));
+            var button = TapButton("btn", sprinkler, new Vector2(0f, 150f), "2");
+            var spray = Img("zhuzhu", sprinkler, new Vector2(0f, 50f), new Vector2(100f, 100f), false);
+            var cupRoom = RoomParts.Area("CupRoom", sprinkler, new Vector2(0f, -120f), new Vector2(150f, 150f));
+            var shelf = Rect("CupInitial", room.Content, new Vector2(-400f, -100f), new Vector2(200f, 200f));
+            var cup = RoomParts.Item("cup", shelf, Vector2.zero, new Vector2(80f, 100f));
+            var water = Img("1", Rect("water", cup.transform, Vector2.zero, Vector2.zero), Vector2.zero, new Vector2(80f, 60f), false);
+            RoomParts.Loaded(cup.AddComponent<DragToolLevel33>()).ColLayers = "1";
+            cup.SetActive(true);
+            room.Open();
+
+            EngineHost.Tap(button);
+            Assert.True(spray.gameObject.activeSelf);
+            Assert.True(Played("watering plant"));
+            Assert.True(SQLite.Instance.GetValue("Level33", "27", false));
+
+            EngineHost.DragObject(cup, cupRoom.transform.position, 8);
+            Assert.Equal(cupRoom.transform, cup.transform.parent);
+            Assert.Equal(Vector3.zero, cup.transform.localPosition);
+            Assert.True(water.gameObject.activeSelf);
+            EngineHost.Seconds(0.5f);
+            Assert.True(SQLite.Instance.GetValue("Level33", "cup_drag", false));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void Room33CharacterFallingOnTheBedLiesDownThereAndStaysAfterARestart()
+        {
+            PlayerPrefs.SetString("create_model_0_age", "adult");
+            System.Action<Transform> scene = content =>
+            {
+                MuRoom33(content);
+                RoomParts.Area("lieroom", Rect("Obj_70", content, new Vector2(300f, -200f), Vector2.zero), Vector2.zero, new Vector2(300f, 100f)).isTrigger = true;
+            };
+            System.Action<UIController> prefab = u => u.adult = Character(typeof(DragToolPlayer), typeof(DragToolPlayer_Level33));
+            var ui = OlderRoom.Build(33, null, scene, prefab);
+            var bed = ui.cont.Find("Obj_70/lieroom");
+            var person = ui.peopleContent.Find("create_model_0").GetComponent<DragToolPlayer>();
+
+            EngineHost.DragObject(person.gameObject, bed.position + new Vector3(0f, 300f, 0f), 8);
+            Assert.True(EngineHost.Until(() => person.transform.parent == bed, 1f));
+            Assert.Equal(Vector3.zero, person.transform.localPosition);
+            Assert.False(person.rb.simulated);
+            Assert.Equal("18lie", Playing(person));
+            EngineHost.Frame();
+
+            EngineHost.Setup(DataFolder);
+            ui = OlderRoom.Build(33, null, scene, prefab);
+            EngineHost.Seconds(0.3f);
+            Assert.Equal(ui.cont.Find("Obj_70/lieroom"), GameObject.Find("create_model_0").transform.parent);
             Assert.Empty(EngineHost.Errors);
         }
 
@@ -189,6 +318,43 @@ namespace Game.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
+        [Fact]
+        public void Room34CharacterFallingIntoTheXRayMachineIsScannedUntilItsToothShows()
+        {
+            Sounds("switch", "xray_use", "X-ray提示");
+            PlayerPrefs.SetString("create_model_0_age", "adult");
+            BoxCollider2D bed = null;
+            Transform light = null, screen = null;
+            var ui = OlderRoom.Build(34, null, content =>
+            {
+                var part = Rect("part5", content, new Vector2(-500f, -150f), Vector2.zero);
+                screen = Rect("room", Rect("140", part, new Vector2(400f, 200f), Vector2.zero), Vector2.zero, Vector2.zero);
+                Rect("green", screen, new Vector2(-216f, -55f), new Vector2(20f, 100f));
+                Img("tooth", screen, Vector2.zero, new Vector2(60f, 60f), false);
+                var machine = Rect("93", part, Vector2.zero, new Vector2(400f, 400f));
+                light = Img("light", machine, Vector2.zero, new Vector2(400f, 400f), false);
+                bed = RoomParts.Area("MachineRoom", Rect("Bed", machine, Vector2.zero, Vector2.zero), Vector2.zero, new Vector2(300f, 300f));
+                bed.isTrigger = true;
+            }, u => u.adult = Character(typeof(DragToolPlayer), typeof(DragToolPlayer_Level34)));
+            var person = ui.peopleContent.Find("create_model_0");
+
+            EngineHost.DragObject(person.gameObject, bed.transform.position + new Vector3(0f, 450f, 0f), 8);
+            Assert.Equal(ui.cont, person.parent);
+            Assert.True(EngineHost.Until(() => person.parent == bed.transform, 1f));
+            Assert.Equal(Vector3.zero, person.localPosition);
+            Assert.False(person.GetComponent<Rigidbody2D>().simulated);
+            Assert.True(light.gameObject.activeSelf);
+            Assert.True(Played("switch"));
+            EngineHost.Seconds(1f);
+            Assert.True(Played("xray_use"));
+            Assert.False(light.gameObject.activeSelf);
+            EngineHost.Seconds(5f);
+            Assert.Equal(new Vector3(172f, -55f, 0f), screen.Find("green").localPosition);
+            Assert.True(screen.Find("tooth").gameObject.activeSelf);
+            Assert.True(Played("X-ray提示"));
+            Assert.Empty(EngineHost.Errors);
+        }
+
         // ---- Room 38 ----
 
         [Fact]
@@ -245,6 +411,37 @@ namespace Game.Tests
             Assert.False(machine.Find("zhuzhu3").gameObject.activeSelf);
             Assert.Equal(1f, water.Find("4").GetComponent<Image>().color.a, 3);
             Assert.True(cup.GetComponent<UGUIDrag>().enabled);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void Room38CharacterFallingOnTheSlideSlidesDownToItsFoot()
+        {
+            Sounds("Slide");
+            PlayerPrefs.SetString("create_model_0_age", "adult");
+            BoxCollider2D top = null;
+            Transform foot = null;
+            var ui = OlderRoom.Build(38, null, content =>
+            {
+                var slide = Rect("Obj_60", content, new Vector2(-500f, -100f), new Vector2(400f, 500f));
+                top = RoomParts.Area("HuaCol", slide, new Vector2(-100f, 100f), new Vector2(150f, 100f));
+                top.isTrigger = true;
+                foot = Rect("resetPos", slide, new Vector2(150f, -200f), Vector2.zero);
+            }, u => u.adult = Character(typeof(DragToolPlayer), typeof(MAINAPP.DragtoolPlayer_Level38)));
+            var person = ui.peopleContent.Find("create_model_0");
+
+            EngineHost.DragObject(person.gameObject, top.transform.position + new Vector3(0f, 300f, 0f), 8);
+            Assert.True(EngineHost.Until(() => person.parent == top.transform, 1f));
+            Assert.True(Played("Slide"));
+            Assert.False(person.GetComponent<UGUIDrag>().enabled);
+            Assert.False(person.GetComponent<Rigidbody2D>().simulated);
+            EngineHost.Seconds(0.5f);
+            Assert.True(person.localPosition.y < -100f);
+            EngineHost.Seconds(0.6f);
+            Assert.Equal(foot, person.parent);
+            Assert.Equal(Vector3.zero, person.localPosition);
+            Assert.True(person.GetComponent<UGUIDrag>().enabled);
+            Assert.Equal("19reset", Playing(person.GetComponent<DragToolPlayer>()));
             Assert.Empty(EngineHost.Errors);
         }
 
@@ -311,6 +508,39 @@ namespace Game.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
+        [Fact]
+        public void Room39CharacterPutToBedLetsGoOfWhatItHolds()
+        {
+            Sounds("Bread fall");
+            PlayerPrefs.SetString("create_model_0_age", "adult");
+            BoxCollider2D bed = null;
+            GameObject toy = null;
+            var ui = OlderRoom.Build(39, null, content =>
+            {
+                bed = RoomParts.Area("sleeproom", Rect("Obj_50", content, new Vector2(400f, -100f), Vector2.zero), Vector2.zero, new Vector2(300f, 150f));
+                toy = Item39("toy", content, new Vector2(-300f, -300f), new Vector2(60f, 60f));
+                toy.GetComponent<DragToolLevel39>().canHand = true;
+                toy.SetActive(true);
+            }, u => u.adult = Character(typeof(DragToolPlayer), typeof(MAINAPP.DragtoolPlayer_Level39)));
+            var person = ui.peopleContent.Find("create_model_0").GetComponent<DragToolPlayer>();
+            EngineHost.DragObject(person.gameObject, ui.cont.position + new Vector3(-500f, 0f, 0f), 8);
+            EngineHost.Seconds(0.3f);
+            EngineHost.DragObject(toy, person.handL.TransformPoint(person.handL.GetComponent<BoxCollider2D>().offset), 8);
+            Assert.Equal(person.handL, toy.transform.parent);
+
+            EngineHost.DragObject(person.gameObject, bed.transform.position, 8);
+            EngineHost.Frames(2);
+
+            Assert.Equal(bed.transform, person.transform.parent);
+            Assert.Equal("sleep", person.state);
+            Assert.True(Played("Bread fall"));
+            Assert.Equal(ui.cont, toy.transform.parent);
+            Assert.Null(person.getObj);
+            Assert.False(person.handL.gameObject.activeSelf);
+            Assert.False(person.handR.gameObject.activeSelf);
+            Assert.Empty(EngineHost.Errors);
+        }
+
         // ---- Room 45 ----
 
         // What room 45's ClickEvent and drag items find as they wake: the club legs and pieces, the bean slots, the coin, and
@@ -360,8 +590,6 @@ namespace Game.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
-        static string Playing(DragToolPlayer p) { return p.modelSpine.Model.AnimationState.GetCurrent(0)?.Animation.Name; }
-
         [Fact]
         public void Room45CharacterTakesAToyInTheHandItIsGivenAndRaisesThatHand()
         {
@@ -393,48 +621,27 @@ namespace Game.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
-        // ---- Room 33 ----
-
-        // The beauty corner every DragToolLevel33 finds as it wakes: MuRoom's six masks, each with its sponge ("ca") and its dirt images.
-        static void MuRoom33(Transform content)
-        {
-            var mu = Rect("MuRoom", Rect("38", Rect("37", Rect("Up", Rect("part3", content, new Vector2(0f, 2000f), Vector2.zero), Vector2.zero, Vector2.zero), Vector2.zero, Vector2.zero), Vector2.zero, Vector2.zero), Vector2.zero, Vector2.zero);
-            for (int i = 1; i <= 6; i++)
-            {
-                var mask = Rect(i.ToString(), mu, Vector2.zero, Vector2.zero);
-                Rect("ca", mask, Vector2.zero, Vector2.zero);
-                for (int j = 1; j <= 6; j++) Img(j.ToString(), mask, Vector2.zero, Vector2.zero);
-            }
-        }
-
         [Fact]
-        public void Room33SprinklerTapFillsTheCupPutUnderIt()
+        public void Room45AdultLandingOnTheStageStaysThereWithAHop()
         {
-            Sounds("watering plant", "Drag1");
-            var room = RoomParts.Build(33, typeof(ClickEventLevel33));
-            MuRoom33(room.Content);
-            var lamp = Rect("27", room.Content, new Vector2(300f, 0f), new Vector2(300f, 400f));
-            var button = TapButton("btn", lamp, new Vector2(0f, 150f), "2");
-            var spray = Img("zhuzhu", lamp, new Vector2(0f, 50f), new Vector2(100f, 100f), false);
-            var cupRoom = RoomParts.Area("CupRoom", lamp, new Vector2(0f, -120f), new Vector2(150f, 150f));
-            var shelf = Rect("CupInitial", room.Content, new Vector2(-400f, -100f), new Vector2(200f, 200f));
-            var cup = RoomParts.Item("cup", shelf, Vector2.zero, new Vector2(80f, 100f));
-            var water = Img("1", Rect("water", cup.transform, Vector2.zero, Vector2.zero), Vector2.zero, new Vector2(80f, 60f), false);
-            RoomParts.Loaded(cup.AddComponent<DragToolLevel33>()).ColLayers = "1";
-            cup.SetActive(true);
-            room.Open();
+            PlayerPrefs.SetString("create_model_0_age", "adult");
+            BoxCollider2D floor = null;
+            var ui = OlderRoom.Build(45, typeof(ClickEventLevel45), content =>
+            {
+                Parts45(content);
+                floor = RoomParts.Area("Floor", Rect("GameObject_100", content, new Vector2(300f, -250f), Vector2.zero), Vector2.zero, new Vector2(400f, 60f));
+                floor.isTrigger = true;
+            }, u => u.adult = Character(typeof(DragToolPlayer), typeof(MAINAPP.DragToolPlayer_Level45)));
+            var stage = floor.transform.parent;
+            var person = ui.peopleContent.Find("create_model_0");
 
-            EngineHost.Tap(button);
-            Assert.True(spray.gameObject.activeSelf);
-            Assert.True(Played("watering plant"));
-            Assert.True(SQLite.Instance.GetValue("Level33", "27", false));
-
-            EngineHost.DragObject(cup, cupRoom.transform.position, 8);
-            Assert.Equal(cupRoom.transform, cup.transform.parent);
-            Assert.Equal(Vector3.zero, cup.transform.localPosition);
-            Assert.True(water.gameObject.activeSelf);
-            EngineHost.Seconds(0.5f);
-            Assert.True(SQLite.Instance.GetValue("Level33", "cup_drag", false));
+            EngineHost.DragObject(person.gameObject, floor.transform.position + new Vector3(0f, 350f, 0f), 8);
+            Assert.True(EngineHost.Until(() => person.parent == stage, 1f));
+            Assert.Equal(RigidbodyConstraints2D.FreezeAll, person.GetComponent<Rigidbody2D>().constraints);
+            float peak = person.localPosition.y;
+            for (int i = 0; i < 40; i++) { EngineHost.Frame(); peak = Mathf.Max(peak, person.localPosition.y); }
+            Assert.Equal(45f, peak - person.localPosition.y, 0);
+            Assert.Equal(stage, person.parent);
             Assert.Empty(EngineHost.Errors);
         }
     }
