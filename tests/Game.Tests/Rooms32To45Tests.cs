@@ -142,7 +142,7 @@ namespace Game.Tests
             BoxCollider2D kidsSeat = null, adultsSeat = null;
             var ui = OlderRoom.Build(32, null, content =>
             {
-                kidsSeat = RoomParts.Area("sitroom_2", Rect("Obj_20", content, new Vector2(-100f, -100f), Vector2.zero), Vector2.zero, new Vector2(150f, 150f));
+                kidsSeat = RoomParts.Area("sitroom_2", Rect("Obj_20", content, new Vector2(-300f, -300f), Vector2.zero), Vector2.zero, new Vector2(150f, 150f));
                 adultsSeat = RoomParts.Area("sitroom_1", Rect("Obj_21", content, new Vector2(400f, -100f), Vector2.zero), Vector2.zero, new Vector2(150f, 150f));
             }, u => u.adult = Character(typeof(DragPlayerLevel32)));
             var person = ui.peopleContent.Find("create_model_0").GetComponent<DragPlayerLevel32>();
@@ -215,7 +215,7 @@ namespace Game.Tests
             System.Action<Transform> scene = content =>
             {
                 MuRoom33(content);
-                RoomParts.Area("lieroom", Rect("Obj_70", content, new Vector2(300f, -200f), Vector2.zero), Vector2.zero, new Vector2(300f, 100f)).isTrigger = true;
+                RoomParts.Area("lieroom", Rect("Obj_70", content, new Vector2(600f, -200f), Vector2.zero), Vector2.zero, new Vector2(300f, 100f)).isTrigger = true;
             };
             System.Action<UIController> prefab = u => u.adult = Character(typeof(DragToolPlayer), typeof(DragToolPlayer_Level33));
             var ui = OlderRoom.Build(33, null, scene, prefab);
