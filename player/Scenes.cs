@@ -9,22 +9,22 @@ namespace Player
     public static class Scenes
     {
         public const string First = "MainApp_LoadingPage";
-        const string Map = "MainApp_MainPage";
+        const string MapScene = "MainApp_MainPage";
 
         static Image s_Progress;
         static MapController s_Map;
 
         public static void Register()
         {
-            EngineHost.RegisterScene(First, BuildLoading);
-            EngineHost.RegisterScene(Map, BuildMap);
+            EngineHost.RegisterScene(First, () => Loading());
+            EngineHost.RegisterScene(MapScene, () => Map());
             // The app's installed scene bundles (each holds its scene; no other asset is needed here).
-            foreach (var (bundle, scene) in new[] { ("mainapp/mainapp_mainpage.unity3d", Map), ("mainapp/mainapp_loadingpage.unity3d", First) })
+            foreach (var (bundle, scene) in new[] { ("mainapp/mainapp_mainpage.unity3d", MapScene), ("mainapp/mainapp_loadingpage.unity3d", First) })
                 EngineHost.RegisterBundleAsset(bundle, scene, new TextAsset { name = scene });
         }
 
         // A UI object of the scene: a RectTransform of that size under `parent`, with the components given.
-        static RectTransform Ui(string name, Transform parent, Vector2 size, params Type[] components)
+        public static RectTransform Ui(string name, Transform parent, Vector2 size, params Type[] components)
         {
             var rt = new GameObject(name, typeof(RectTransform)).GetComponent<RectTransform>();
             foreach (var c in components) rt.gameObject.AddComponent(c);
@@ -33,7 +33,8 @@ namespace Player
             return rt;
         }
 
-        static RectTransform Canvas()
+        // The scene's canvas, laid out in screen pixels and centred on the screen.
+        public static RectTransform Canvas()
         {
             var rt = new GameObject("Canvas").AddComponent<RectTransform>();
             rt.gameObject.AddComponent<Canvas>();
@@ -43,7 +44,7 @@ namespace Player
         }
 
         // MainApp_LoadingPage: the canvas with the loading bar, the back button and the animation; LoadingPage points at them.
-        static void BuildLoading()
+        public static LoadingPage Loading()
         {
             var canvas = Canvas();
             var page = canvas.gameObject.AddComponent<LoadingPage>();
@@ -56,10 +57,11 @@ namespace Player
             page.ani = Ui("ani", canvas, new Vector2(600, 600), typeof(LoadingAnim));
             page.progress.fillAmount = 0f;
             s_Progress = page.progress;
+            return page;
         }
 
         // MainApp_MainPage: MapController on the canvas, one icon a room of the app list (the first ones on screen), the menu and the store buttons.
-        static void BuildMap()
+        public static MapController Map()
         {
             var canvas = Canvas();
             canvas.gameObject.SetActive(false);
@@ -107,6 +109,7 @@ namespace Player
             map.grayMat = new Material(Shader.Find("UI/Gray"));
             s_Map = map;
             canvas.gameObject.SetActive(true);
+            return map;
         }
 
         // Runs the frames of the start and reports what happened.
@@ -118,10 +121,10 @@ namespace Player
             {
                 int pct = (int)(s_Progress != null ? s_Progress.fillAmount * 100f : 0f);
                 if (s_Progress != null && pct / 25 != shown / 25) { shown = pct; Console.WriteLine($"loading {pct}% at {Time.time:F2} s"); }
-                return SceneManager.GetActiveScene().name == Map;
+                return SceneManager.GetActiveScene().name == MapScene;
             }, 10f);
-            if (!done) { Console.WriteLine("the loading page did not ask for " + Map); return; }
-            Console.WriteLine($"scene asked for: {Map} at {Time.time:F2} s");
+            if (!done) { Console.WriteLine("the loading page did not ask for " + MapScene); return; }
+            Console.WriteLine($"scene asked for: {MapScene} at {Time.time:F2} s");
 
             EngineHost.Frames(2);
             var apps = MainAppUtil.Instance.detailConfig.appList;

@@ -27,7 +27,7 @@ namespace Game.Tests
                 {""name"":""level3"",""isOpen"":true,""version"":4,""isLock"":false}]}"));
         }
 
-        static RectTransform Ui(string name, Transform parent, Vector2 size, params System.Type[] components) { return MapScene.Ui(name, parent, size, components); }
+        static RectTransform Ui(string name, Transform parent, Vector2 size, params System.Type[] components) { return Player.Scenes.Ui(name, parent, size, components); }
 
         // A pop-up prefab of a bundle: the full-screen root with its BasePopUp, the dimming mask and the container that scales in.
         static void Popup<T>(string bundle, string name, System.Action<T, RectTransform> fill) where T : BasePopUp
@@ -176,7 +176,7 @@ namespace Game.Tests
         public void LoadingPageFillsItsBarAndAsksForTheNextAppsScene()
         {
             LoadingPage page = null;
-            EngineHost.RegisterScene(LoadingScene, () => page = MapScene.Loading());
+            EngineHost.RegisterScene(LoadingScene, () => page = Player.Scenes.Loading());
             EngineHost.RegisterScene("Level7Page", () => { });
             SceneBundle("mainapp/mainapp_loadingpage.unity3d", LoadingScene);
             SceneBundle("level7/level7_level7page_scene.unity3d", "Level7Page");
@@ -199,7 +199,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("first_enter_room", 1);
             EngineHost.RegisterScene(LoadingScene, () => { });
             SceneBundle("mainapp/mainapp_loadingpage.unity3d", LoadingScene);
-            var map = MapScene.Map();
+            var map = Player.Scenes.Map();
             EngineHost.Frames(2);
             Transform Room(int n) => map.level.Find(n.ToString());
 
@@ -260,9 +260,9 @@ namespace Game.Tests
             Rooms();
             PlayerPrefs.SetInt("first_enter_room", 1);
             MapController map = null;
-            EngineHost.RegisterScene(MapSceneName, () => map = MapScene.Map());
+            EngineHost.RegisterScene(MapSceneName, () => map = Player.Scenes.Map());
             SceneBundle("mainapp/mainapp_mainpage.unity3d", MapSceneName);
-            var back = Inactive("BackButton", MapScene.Canvas());
+            var back = Inactive("BackButton", Player.Scenes.Canvas());
             back.AddComponent<RectTransform>().sizeDelta = new Vector2(160, 160);
             back.AddComponent<Image>();
             back.AddComponent<Button>();
@@ -287,7 +287,7 @@ namespace Game.Tests
             EngineHost.RegisterResource(Util.SoundFolder + "map", EngineHost.Clip("map", 30f));
             EngineHost.RegisterResource(Util.SoundFolder + "Button", EngineHost.Clip("Button", 0.2f));
             SettingsPrefab();
-            var map = MapScene.Map();
+            var map = Player.Scenes.Map();
             EngineHost.Frames(2);
             var bgm = System.Array.Find(AudioManager.Instance.GetComponents<AudioSource>(), a => a.clip != null && a.clip.name == "map");
             Assert.True(bgm.isPlaying);
@@ -320,7 +320,7 @@ namespace Game.Tests
             try
             {
                 SettingsPrefab();
-                var canvas = MapScene.Canvas();
+                var canvas = Player.Scenes.Canvas();
                 var tip = Inactive("Tip", canvas);
                 tip.AddComponent<RectTransform>();
                 tip.AddComponent<Image>();
@@ -365,7 +365,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("Level1_table", 1);
             db.SetValue("Level1", "doll_position", "12,40");
             db.SetValue("Level3", "doll_position", "7,9");
-            var map = MapScene.Map();
+            var map = Player.Scenes.Map();
             EngineHost.Frames(2);
 
             EngineHost.Tap(map.transform.Find("Menu/reset").gameObject);
@@ -391,7 +391,7 @@ namespace Game.Tests
             Rooms();
             PlayerPrefs.SetInt("first_enter_room", 1);
             Models(); SelectPersonPrefab(); CreatePersonPrefab();
-            var map = MapScene.Map();
+            var map = Player.Scenes.Map();
             EngineHost.Frames(2);
 
             EngineHost.Tap(map.transform.Find("Menu/pinchPerson").gameObject);

@@ -2,7 +2,7 @@
 // first list picks a category and whose item list (content4) holds the decorations that are dragged into the room.
 using UnityEngine;
 using UnityEngine.UI;
-using static Game.Tests.Scenes.MapScene;
+using static Player.Scenes;
 
 namespace Game.Tests.Scenes
 {
