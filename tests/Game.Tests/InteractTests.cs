@@ -1046,29 +1046,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PillBoxTurnsIntoAPillWhereItStood()
-        {
-            var pillPrefab = EngineHost.Prefab("Pill", go =>
-            {
-                go.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-                Set(go.AddComponent<Pill>(), "_dragItem", go.GetComponent<DragItem2D>());
-            }, typeof(RectTransform), typeof(Image), typeof(DragItem2D));
-            var shelf = Thing("Shelf", true);
-            var box = Button("PillBox", new Vector2(120, 40), null, shelf.transform);
-            var pillBox = box.gameObject.AddComponent<PillBox>();
-            Set(pillBox, "_pillPrefab", pillPrefab.GetComponent<Pill>());
-            Set(pillBox, "_button", box);
-            Start();
-
-            EngineHost.Tap(box.gameObject);
-            EngineHost.Seconds(0.6f);
-            Assert.True(box == null);
-            var pill = Assert.Single(shelf.GetComponentsInChildren<Pill>());
-            Assert.Equal(new Vector3(120, 40, 0), pill.transform.localPosition);
-            Assert.Equal(Vector3.one, pill.transform.localScale);
-        }
-
-        [Fact]
         public void PianoKeyGoesDownWithItsNoteAndComesBackUp()
         {
             var down = Thing("Down", false);

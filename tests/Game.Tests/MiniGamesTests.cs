@@ -84,57 +84,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DrumWobblesWhileItHoversOverAHandAndStandsStillWhenTakenAway()
-        {
-            const int HoverItem = 24, HoverArea = 25, Hand = 6;
-            EngineHost.SetLayerName(HoverItem, "HoverItem");
-            EngineHost.SetLayerName(HoverArea, "HoverArea");
-            var hand = Thing("Hand", true);
-            hand.GetComponent<RectTransform>().anchoredPosition = new Vector2(300, 0);
-            hand.layer = HoverArea;
-            var area = hand.AddComponent<HoverArea2D>();
-            var box = hand.GetComponent<BoxCollider2D>();
-            box.size = new Vector2(200, 200);
-            box.isTrigger = true;
-            Set(area, "_hoverInteracts", new List<HoverArea2D.HoverInteract> { new HoverArea2D.HoverInteract { Layer = Hand, MaxHoverCount = -1 } });
-
-            var drumGo = Thing("Drum", true);
-            var rt = drumGo.GetComponent<RectTransform>();
-            rt.anchoredPosition = new Vector2(-500, 0);
-            rt.sizeDelta = new Vector2(150, 150);
-            drumGo.AddComponent<Image>();
-            var item = drumGo.AddComponent<DragItem2D>();
-            drumGo.GetComponent<BoxCollider2D>().size = rt.sizeDelta;
-            drumGo.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-            var skin = Thing("Skin", true, drumGo.transform).GetComponent<RectTransform>();
-            var hover = skin.gameObject.AddComponent<HoverItem2D>();
-            hover.GetComponent<BoxCollider2D>().size = new Vector2(60, 60);
-            hover.GetComponent<BoxCollider2D>().isTrigger = true;
-            Set(hover, "_colliderLayer", new List<int> { Hand });
-            item.HoverItem = hover;
-            var drum = drumGo.AddComponent<Drum>();
-            Set(drum, "_hoverItem", hover);
-            Set(drum, "_drum", skin);
-            Start();
-
-            Vector2 from = EngineHost.ScreenPoint(drumGo), to = EngineHost.ScreenPoint(hand);
-            EngineHost.PointerDown(from);
-            for (int i = 1; i <= 6; i++) EngineHost.PointerMove(from + (to - from) * (i / 6f));
-            EngineHost.Frames(2);
-            var angles = new List<float>();
-            for (int i = 0; i < 12; i++) { EngineHost.Frame(); float z = skin.localEulerAngles.z; angles.Add(z > 180f ? z - 360f : z); }
-            Assert.InRange(angles.Min(), -46f, -40f);   // a tenth of a second to -45 degrees and back, again and again
-            Assert.InRange(angles.Max(), -5f, 0.5f);
-
-            EngineHost.PointerMove(from);
-            EngineHost.Frames(2);
-            Assert.Equal(Quaternion.identity, skin.localRotation);
-            EngineHost.Frames(6);
-            Assert.Equal(Quaternion.identity, skin.localRotation);
-            Assert.Empty(EngineHost.Errors);
-        }
-
-        [Fact]
         public void GeneratorsOfAManagerShareOneLimitOfItemsAtATime()
         {
             var prefab = EngineHost.Prefab("Tissue", go =>

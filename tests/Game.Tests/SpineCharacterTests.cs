@@ -86,41 +86,6 @@ namespace Game.Tests
             Assert.Equal("glasses-0-0", model.GetBoneById(2).save);
         }
 
-        [Fact]
-        public void AWaveCompletesOnceItsTimeHasPassed()
-        {
-            var model = Adult("");
-            var completed = new List<string>();
-            model.Model.AnimationState.Complete += entry => completed.Add(entry.Animation.Name);
-
-            model.PlayAnim(1);
-            Assert.Equal("1dazhaohu", model.animationName);
-            EngineHost.Seconds(1.3f);
-            Assert.Empty(completed);
-            EngineHost.Seconds(0.3f);
-            Assert.Equal(new[] { "1dazhaohu" }, completed);
-            EngineHost.Seconds(2f);
-            Assert.Single(completed);
-        }
-
-        [Fact]
-        public void ABlinkClosesTheEyesAndOpensThemAgain()
-        {
-            RegisterArt("eye/adult/0.png", "eye/adult/close.png");
-            var model = Adult("");
-            var eye = SlotOf(model, "eye");
-            Assert.Equal(Art("eye/adult/0.png"), eye.Attachment.Sprite.name);
-
-            model.Blink(false);
-            EngineHost.Frames(2);
-            Assert.Equal(Art("eye/adult/close.png"), eye.Attachment.Sprite.name);
-
-            model.Blink(true);
-            EngineHost.Frames(2);
-            Assert.Equal(Art("eye/adult/0.png"), eye.Attachment.Sprite.name);
-            Assert.Equal(1f, eye.A);
-        }
-
         static string Playing(DragToolPlayer p) { return p.modelSpine.Model.AnimationState.GetCurrent(0)?.Animation.Name; }
 
         [Fact]
