@@ -4,7 +4,6 @@ using System;
 namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum SystemLanguage
     {
         Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hindi = 43
@@ -14,19 +13,14 @@ namespace UnityEngine
     {
         public static string persistentDataPath = "";
         public static string streamingAssetsPath { get { return System.IO.Path.Combine(persistentDataPath, "StreamingAssets"); } }
-        public static string dataPath { get { return persistentDataPath; } }
-        public static string temporaryCachePath { get { return System.IO.Path.Combine(persistentDataPath, "Cache"); } }
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static string identifier = "com.game.town";
         public static string version = "1.0";
-        public static string productName = "Town";
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
         public static string lastOpenedURL;
         public static bool quitRequested;
         public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL " + url); }
@@ -35,17 +29,12 @@ namespace UnityEngine
         internal static void Reset() { lastOpenedURL = null; quitRequested = false; quitting = null; }
     }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
     public static class Screen
     {
         public static int width = 2048, height = 1536;
         public static float dpi = 264f;
-        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
         public static bool fullScreen = true;
-        public static int sleepTimeout;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 }

@@ -61,7 +61,6 @@ namespace UnityEngine
         }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) s_Dirty = true; }
-        public static void DeleteAll() { Values.Clear(); s_Dirty = true; }
         // The player stops: unsaved values go to their file (unless its folder is gone), and the next read loads the current folder's file.
         internal static void Reset() { if (s_File != null && Directory.Exists(Path.GetDirectoryName(s_File))) Save(); s_Values = null; s_Dirty = false; }
     }

@@ -25,7 +25,6 @@ namespace UnityEngine
         }
         public static T GetBuiltinResource<T>(string path) where T : Object { return Load<T>(path); }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object asset) { }
     }
 
     public class AssetBundle : Object
@@ -58,9 +57,6 @@ namespace UnityEngine
             return request;
         }
         public T[] LoadAllAssets<T>() where T : Object { return m_Assets.Values.OfType<T>().ToArray(); }
-        public string[] GetAllAssetNames() { return m_Assets.Keys.ToArray(); }
-        public void Unload(bool unloadAllLoadedObjects) { }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
     }
 
     public class AssetBundleRequest : AsyncOperation

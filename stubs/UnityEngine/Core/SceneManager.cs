@@ -12,10 +12,6 @@ namespace UnityEngine.SceneManagement
         internal string m_Name;
         internal int m_Index;
         public string name { get { return m_Name; } }
-        public int buildIndex { get { return m_Index; } }
-        public bool isLoaded { get { return m_Name != null; } }
-        public bool IsValid() { return m_Name != null; }
-        public GameObject[] GetRootGameObjects() { return GameObject.s_Roots.Where(g => g.InScene).ToArray(); }
     }
 
     public static class SceneManager
@@ -23,12 +19,10 @@ namespace UnityEngine.SceneManagement
         static Scene s_Active = new Scene { m_Name = "", m_Index = 0 };
         static string s_Pending;
         static AsyncOperation s_PendingOp;
-        internal static float s_LoadTime;
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
 
         public static Scene GetActiveScene() { return s_Active; }
-        public static int sceneCount { get { return 1; } }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { s_Pending = sceneName; s_PendingOp = null; }
@@ -41,7 +35,7 @@ namespace UnityEngine.SceneManagement
         }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(EngineHost.SceneName(sceneBuildIndex)); }
 
-        internal static void Reset() { s_Pending = null; s_PendingOp = null; s_Active = new Scene { m_Name = "", m_Index = 0 }; sceneLoaded = null; sceneUnloaded = null; s_LoadTime = 0; }
+        internal static void Reset() { s_Pending = null; s_PendingOp = null; s_Active = new Scene { m_Name = "", m_Index = 0 }; sceneLoaded = null; sceneUnloaded = null; }
 
         // Called at the end of a frame: the scene asked for replaces the current one.
         internal static void FlushLoad()
@@ -55,7 +49,6 @@ namespace UnityEngine.SceneManagement
                 if (!root.m_DontDestroy && root.InScene) EngineLoop.DestroyNow(root);
             sceneUnloaded?.Invoke(old);
             s_Active = new Scene { m_Name = name, m_Index = EngineHost.SceneIndex(name) };
-            s_LoadTime = Time.time;
             EngineHost.Log("scene loaded: " + name);
             EngineHost.BuildScene(name);
             op?.Complete();

@@ -7,8 +7,6 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount;
-        public static float timeSinceLevelLoad { get { return time - SceneManagement.SceneManager.s_LoadTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = fixedTime = 0f; fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0; }
     }
 }
