@@ -82,7 +82,6 @@ namespace UnityEngine
             int i = m_ClipNames.IndexOf(newName);
             if (i >= 0) { m_Clips[i] = clip; States.Remove(newName); } else { m_Clips.Add(clip); m_ClipNames.Add(newName); }
         }
-        public AnimationClip GetClip(string name) { return this[name]?.clip; }
 
         public bool Play() { return clip != null && Play(clip.name); }
         public bool Play(string animation)
@@ -122,8 +121,6 @@ namespace UnityEngine
     {
         internal int m_Hash;
         internal float m_Time;
-        public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash; }
-        public int shortNameHash { get { return m_Hash; } }
         public float normalizedTime { get { return m_Time; } }
     }
 
@@ -151,16 +148,11 @@ namespace UnityEngine
             if (m_State != stateNameHash || !float.IsNegativeInfinity(normalizedTime)) m_Time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
             m_State = stateNameHash;
         }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Hash = m_State, m_Time = m_Time }; }
 
         Dictionary<int, object> Params { get { return m_Params ?? (m_Params = new Dictionary<int, object>()); } }
         T Get<T>(int id) { return Params.TryGetValue(id, out var v) && v is T t ? t : default(T); }
-        public void SetTrigger(string name) { Params[StringToHash(name)] = true; }
-        public void ResetTrigger(string name) { Params[StringToHash(name)] = false; }
         public void SetBool(string name, bool value) { Params[StringToHash(name)] = value; }
         public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
-        public void SetInteger(string name, int value) { Params[StringToHash(name)] = value; }
-        public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
         public void SetFloat(string name, float value) { Params[StringToHash(name)] = value; }
         public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
 

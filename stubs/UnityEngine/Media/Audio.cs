@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         float m_Volume = 1f, m_Pitch = 1f;
         [NonSerialized] bool m_Playing, m_Paused, m_WasLive;
@@ -26,7 +25,6 @@ namespace UnityEngine
         public AudioSource() { MediaLoop.Add(this); }
 
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
         public bool isPlaying { get { return !m_Paused && (m_Playing || m_OneShots.Count > 0); } }
         public float time
         {
@@ -58,7 +56,6 @@ namespace UnityEngine
         }
         public void Stop() { m_Playing = false; m_Paused = false; m_Time = 0f; m_OneShots.Clear(); }
         public void Pause() { if (m_Playing || m_OneShots.Count > 0) m_Paused = true; }
-        public void UnPause() { m_Paused = false; }
 
         void IActivationListener.OnActivationChanged()
         {

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         List<Vector3> m_Positions = new List<Vector3>();
         public float startWidth = 1f, endWidth = 1f;
-        public bool useWorldSpace = true;
 
         public int positionCount
         {

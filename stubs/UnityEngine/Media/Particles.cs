@@ -35,8 +35,6 @@ namespace UnityEngine
 
         public MainModule main { get { return new MainModule(this); } }
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
-        public bool isPaused { get { return m_Paused; } }
-        public bool isStopped { get { return !m_Playing; } }
         public float time { get { return m_Time; } set { m_Time = value; } }
 
         ParticleSystem[] Systems(bool withChildren)

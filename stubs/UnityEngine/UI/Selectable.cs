@@ -136,7 +136,6 @@ namespace UnityEngine.UI
             get { return m_Value; }
             set { m_Value = Mathf.Clamp01(value); Place(); }
         }
-        public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; Place(); } }
 
         RectTransform Track { get { return m_HandleRect != null && m_HandleRect.parent is RectTransform p ? p : (RectTransform)transform; } }
         void Place()
