@@ -130,6 +130,36 @@ namespace Game.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
+        // Issue 11: a face of the expression side bar (DragToolEmoji on the bar's item, as the menu prefab holds it) dropped on a
+        // character's head in the room shows that face on the character (its "hidden" face slot, the bone's save record).
+        [Fact]
+        public void AFaceDraggedOntoACharactersHeadShowsThatEmotion()
+        {
+            const string Face = "Assets/MainApp/UI/CreatePerson/Texture/emotion/adult/1.png";
+            EngineHost.RegisterBundleAsset("mainapp/mainapp_person_texture.unity3d", Face, EngineHost.Sprite(Face, 64, 64));
+            PlayerPrefs.SetString("create_model_0_age", "adult");
+            var ui = OlderRoom.Build(2);
+            var face = ui.expressionContent.Find("1");
+            face.gameObject.AddComponent<UGUIDrag>();
+            face.gameObject.AddComponent<DragToolEmoji>().type = "emoji";
+            EngineHost.Tap(ui.btnPeople.gameObject);
+            EngineHost.Seconds(0.6f);
+            var person = ui.peopleContent.Find("create_model_0").GetComponent<DragToolPlayer>();
+            EngineHost.DragObject(person.gameObject, new Vector2(Screen.width / 2f, Screen.height / 2f), 8);
+            EngineHost.Tap(ui.btnClose.gameObject);
+            EngineHost.Seconds(0.6f);
+            EngineHost.Tap(ui.btnExpressionAction.gameObject);
+            EngineHost.Seconds(0.6f);
+
+            EngineHost.DragObject(face.gameObject, person.transform.Find("Head").position, 8);
+            EngineHost.Frames(2);
+            var hidden = person.modelSpine.GetBoneById((int)CreatePersonView.BoneEnum.hidden);
+            Assert.Equal(1, person.biaoqing);
+            Assert.Equal(Face, person.modelSpine.Model.Skeleton.FindSlot(hidden.slotName).Attachment.Sprite.name);
+            Assert.Equal("emotion-1-0", hidden.save);
+            Assert.Empty(EngineHost.Errors);
+        }
+
         [Fact]
         public void LikePanelGivesTheStarsChosenToItsCaller()
         {

@@ -127,6 +127,36 @@ namespace Game.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
+        // The older rooms' cloth (DragToolCloth, its hung and folded pictures "a" and "b") dropped on a character's body is worn: its
+        // pictures go into the cloth slots and it is saved on the character; the cloth worn before is what the dragged item now holds.
+        [Fact]
+        public void AClothDroppedOnACharacterIsWornAndTheOldOneIsHandedBack()
+        {
+            RegisterArt("cloth/adult/level/2/calf_l.png");
+            PlayerPrefs.SetString("create_model_0_35", "casual-0-0");
+            var room = RoomParts.Build(13);
+            var person = RoomParts.Adult("create_model_0", room.Content, new Vector2(-300f, 0f), "create_model_0");
+            for (int i = 0; i < 4; i++) RoomParts.Rect("sparkle" + i, person.transform.Find("particle_logo"), Vector2.zero, Vector2.zero).gameObject.AddComponent<ParticleSystem>();
+            var item = RoomParts.Item("cloth1", room.Content, new Vector2(400f, 200f), new Vector2(150f, 200f));
+            foreach (var side in new[] { "a", "b" }) RoomParts.Rect(side, item.transform, Vector2.zero, new Vector2(150f, 200f)).gameObject.AddComponent<UnityEngine.UI.Image>();
+            var cloth = RoomParts.Loaded(item.AddComponent<DragToolCloth>());
+            cloth.ColLayers = "room";
+            cloth.pathName = "level";
+            cloth.index = 2;
+            person.gameObject.SetActive(true);
+            item.SetActive(true);
+            room.Open();
+
+            EngineHost.DragObject(item, person.transform.Find("body").position, 8);
+            EngineHost.Frames(2);
+
+            Assert.Equal(Art("cloth/adult/level/2/calf_l.png"), SlotOf(person.modelSpine, "calf_l").Attachment.Sprite.name);
+            Assert.Equal("level-2-0", PlayerPrefs.GetString("create_model_0_35"));
+            Assert.Equal("casual", cloth.pathName);
+            Assert.Equal(0, cloth.index);
+            Assert.Empty(EngineHost.Errors);
+        }
+
         [Fact]
         public void ACharacterBlinksByItselfUntilItIsPutToBed()
         {
