@@ -731,5 +731,95 @@ namespace Game.Tests
             Assert.Equal("", display.text);
             Assert.Empty(EngineHost.Errors);
         }
+
+        [Fact]
+        public void TheShampooChairWashesTheHairOfThePersonSeatedInIt()
+        {
+            Sound("wash");
+            DragArea2D floor = null;
+            AttachArea2D chair = null;
+            InteractButton tap = null;
+            Particle2DUGUI water = null;
+            var room = BuildRoom(c =>
+            {
+                floor = Floor(c);
+                var basin = Make<MainApp.ShampooChair>("ShampooChair", c);
+                basin.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(500, 0);
+                Set(basin, "_attachArea2D", chair = Area("Chair", basin.transform, Vector2.zero, new Vector2(200, 300), Stand));
+                Set(basin, "_interactButton", tap = Button("Tap", basin.transform, new Vector2(0, 400)));
+                Set(basin, "_waterEffect", water = Make<Particle2DUGUI>("Water", basin.transform));
+                Set(basin, "_smokeEffect", Make<ParticleSystem>("Steam", basin.transform));
+                Set(basin, "_washSound", "wash");
+            });
+            var person = PersonOnFloor(room, floor);
+            var head = person.GetHeadHoverArea();
+
+            DragTo(person.gameObject, chair.transform.position);
+            Assert.Equal(chair.transform.Find("Point"), person.transform.parent);
+            EngineHost.Tap(tap.gameObject);
+            Assert.True(water.isPlaying);
+            Assert.False(person.GetComponent<DragToolPlayer>().isBlink);
+            Assert.Contains(EngineHost.Played, p => p.clip == "wash");
+            EngineHost.Seconds(3.1f);
+            Assert.False(water.isPlaying);
+            Assert.NotNull(head.GetComponent<MainApp.HeadWashTag>());
+            Assert.True(person.GetComponent<DragToolPlayer>().isBlink);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void PaperFromTheDispenserThrownInTheBinCrumplesAndIsGoneFromTheDispensersCount()
+        {
+            const int Paper = 43;
+            Sound("tissue out2");
+            MAINAPP.DrawingPaper dispenser = null;
+            AttachArea2D bin = null;
+            var room = BuildRoom(c =>
+            {
+                Floor(c);
+                // The dispenser's sheet (a prefab whose name holds "55"): a Drag2D item with its flat and crumpled looks under "zhi".
+                var sheet = EngineHost.Prefab("Paper55", go =>
+                {
+                    go.AddComponent<RectTransform>().sizeDelta = new Vector2(80, 80);
+                    go.AddComponent<Image>();
+                    var item = go.AddComponent<DragItem2D>();
+                    go.GetComponent<BoxCollider2D>().size = new Vector2(10, 10);
+                    go.GetComponent<BoxCollider2D>().isTrigger = true;
+                    go.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+                    Set(item, "_colliderLayer", new List<int> { 1 });
+                    var attach = Rect("AttachItem", go.transform, Vector2.zero, new Vector2(40, 40));
+                    attach.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(40, 40);
+                    attach.GetComponent<BoxCollider2D>().isTrigger = true;
+                    item.AttachItem = attach.gameObject.AddComponent<AttachItem2D>();
+                    Set(item.AttachItem, "_colliderLayer", new List<int> { Paper });
+                    Set(item.AttachItem, "_attachInfos", new List<AttachItem2D.AttachInfo>());
+                    var look = Rect("zhi", go.transform, Vector2.zero, new Vector2(80, 80));
+                    Rect("Flat", look, Vector2.zero, new Vector2(80, 80));
+                    Rect("Crumpled", look, Vector2.zero, new Vector2(80, 80)).gameObject.SetActive(false);
+                });
+                dispenser = Make<MAINAPP.DrawingPaper>("DrawingPaper", c);
+                dispenser.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(-400, 200);
+                dispenser.btn1 = Make<Button>("Left", dispenser.transform);
+                dispenser.btn2 = Make<Button>("Right", dispenser.transform);
+                dispenser._point1 = Rect("Point1", dispenser.transform, new Vector2(-100, 0), Vector2.zero);
+                dispenser._point2 = Rect("Point2", dispenser.transform, new Vector2(100, 0), Vector2.zero);
+                dispenser.zhi = sheet;
+                dispenser.AllObj = new List<GameObject>();
+                bin = Area("Bin", c, new Vector2(500, 0), new Vector2(200, 200), Paper);
+                bin.gameObject.AddComponent<Garbage_43>().drawing = dispenser;
+            });
+            EngineHost.Seconds(0.6f);
+            var paper = dispenser._point1.GetChild(0);
+            Assert.Equal(2, dispenser.Allnumber);
+
+            DragTo(paper.gameObject, bin.transform.position);
+            Assert.True(paper.Find("zhi").GetChild(1).gameObject.activeSelf);
+            Assert.False(paper.Find("zhi").GetChild(0).gameObject.activeSelf);
+            EngineHost.Seconds(0.6f);
+            Assert.True(paper == null);
+            Assert.Equal(2, dispenser.Allnumber);
+            Assert.Equal(2, dispenser.AllObj.Count);
+            Assert.Empty(EngineHost.Errors);
+        }
     }
 }
