@@ -156,8 +156,13 @@ namespace Game.Tests
                     Transform t = first;
                     foreach (var part in path.Split('/')) t = t.Find(part) ?? Ui(part, t, new Vector2(128, 128));
                 }
-                var typeButton = Ui("0", first.Find("0/bg"), new Vector2(128, 128), typeof(Image), typeof(Button));
-                Ui("bg", typeButton, typeButton.sizeDelta, typeof(Image));
+                // The type button "0", the female hair button "2" and the royal clothes button "22", side by side.
+                foreach (var (name, group, x) in new[] { ("0", "0/bg", 0), ("2", "1/bg", 140), ("22", "3/bg/3", 280) })
+                {
+                    var button = Ui(name, first.Find(group), new Vector2(128, 128), typeof(Image), typeof(Button));
+                    button.anchoredPosition = new Vector2(x, 0);
+                    Ui("bg", button, button.sizeDelta, typeof(Image));
+                }
                 cp.secondScroll = Ui("secondScroll", cp.panel, new Vector2(600, 900), typeof(ScrollRect)).GetComponent<ScrollRect>();
                 cp.content = new RectTransform[4];
                 for (int i = 0; i < 4; i++) cp.content[i] = Ui("content" + i, cp.secondScroll.transform, new Vector2(600, 900));
@@ -167,6 +172,14 @@ namespace Game.Tests
                     var b = Ui(i.ToString(), cp.content[0], new Vector2(180, 240), typeof(Image), typeof(Button));
                     b.anchoredPosition = new Vector2(-200 + 200 * i, 300);
                     Ui("select", b, b.sizeDelta, typeof(Image));
+                }
+                // content[1], the item list: "0" takes the item off, the others preview an item in their mask.
+                for (int i = 0; i < 4; i++)
+                {
+                    var b = Ui(i.ToString(), cp.content[1], new Vector2(180, 240), typeof(Image), typeof(Button));
+                    b.anchoredPosition = new Vector2(-200 + 200 * (i % 3), 300 - 260 * (i / 3));
+                    Ui("select", b, b.sizeDelta, typeof(Image));
+                    Ui("icon", Ui("mask", b, b.sizeDelta), b.sizeDelta, typeof(Image));
                 }
             }, typeof(RectTransform), typeof(Canvas), typeof(CreatePerson));
             EngineHost.RegisterBundleAsset("mainapp/mainapp_create_person.unity3d", "CreatePerson", go);
@@ -385,8 +398,8 @@ namespace Game.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
-        [Fact]
-        public void ACharacterMadeInCreatePersonIsKeptAndStandsChosenInSelectPerson()
+        // The map's person button opens SelectPerson; its first pedestal, tapped twice, opens CreatePerson on it.
+        static (SelectPerson, Transform, CreatePerson) OpenCreatePerson()
         {
             Rooms();
             PlayerPrefs.SetInt("first_enter_room", 1);
@@ -403,7 +416,13 @@ namespace Game.Tests
             EngineHost.Seconds(0.6f);
             EngineHost.Tap(first.gameObject);
             EngineHost.Frames(4);
-            var create = GameObject.Find("CreatePerson(Clone)").GetComponent<CreatePerson>();
+            return (select, first, GameObject.Find("CreatePerson(Clone)").GetComponent<CreatePerson>());
+        }
+
+        [Fact]
+        public void ACharacterMadeInCreatePersonIsKeptAndStandsChosenInSelectPerson()
+        {
+            var (select, first, create) = OpenCreatePerson();
             Assert.Equal(0, create.restoreIndex);
 
             EngineHost.Tap(create.content[0].Find("1").gameObject);
@@ -419,6 +438,35 @@ namespace Game.Tests
             Assert.Equal("create_model_0", kid.modelName);
             Assert.Equal(Vector3.one, kid.transform.localScale);
             Assert.True(first.Find("delete").gameObject.activeSelf);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void CreatePersonPreviewsEachHairAndClothesItemOnACopyOfTheCharacter()
+        {
+            var (_, _, create) = OpenCreatePerson();
+            var items = create.content[1];
+            EngineHost.Tap(create.content[0].Find("1").gameObject);   // kid
+            EngineHost.Frames(2);
+            EngineHost.Tap(create.firstContent.Find("1/bg/2").gameObject);   // female hair
+            EngineHost.Seconds(0.6f);
+            for (int i = 1; i < 4; i++)
+            {
+                var preview = items.GetChild(i).Find("mask/kid");
+                Assert.Equal(Vector3.one * 0.47f, preview.localScale);
+                Assert.Equal(new Vector3(0, -91, 0), preview.localPosition);
+            }
+            EngineHost.Tap(create.firstContent.Find("0/bg/0").gameObject);   // back to the types
+            EngineHost.Seconds(0.6f);
+            EngineHost.Tap(create.content[0].Find("0").gameObject);   // adult
+            EngineHost.Frames(2);
+            EngineHost.Tap(create.firstContent.Find("3/bg/3/22").gameObject);   // royal clothes
+            EngineHost.Seconds(0.6f);
+            for (int i = 1; i < 4; i++)
+            {
+                Assert.Equal(Vector3.one * 0.3f, items.GetChild(i).Find("mask/adult").localScale);
+                Assert.Equal(Vector3.zero, items.GetChild(i).Find("mask/kid").localScale);
+            }
             Assert.Empty(EngineHost.Errors);
         }
 

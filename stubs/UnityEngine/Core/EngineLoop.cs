@@ -129,7 +129,9 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(Phase.Update);
             foreach (var t in timers.Where(t => t.Key <= Time.time).ToArray()) { timers.Remove(t); t.Value(); }
+            RunStarts();   // behaviours made or enabled during this frame start before LateUpdate, as in Unity
             foreach (var mb in behaviours.ToArray()) if (Runs(mb) && mb.m_Started) Message(mb, "LateUpdate");
+            RunStarts();
             ResumeCoroutines(Phase.EndOfFrame);
             FlushDestroy();
             SceneManagement.SceneManager.FlushLoad();
