@@ -33,6 +33,13 @@ namespace Player
             return rt;
         }
 
+        static RectTransform LeftEdge(RectTransform rt)
+        {
+            rt.anchorMin = rt.anchorMax = rt.pivot = new Vector2(0f, 0.5f);
+            rt.anchoredPosition = Vector2.zero;
+            return rt;
+        }
+
         // The scene's canvas, laid out in screen pixels and centred on the screen.
         public static RectTransform Canvas()
         {
@@ -66,10 +73,12 @@ namespace Player
             var canvas = Canvas();
             canvas.gameObject.SetActive(false);
             var map = canvas.gameObject.AddComponent<MapController>();
-            var scroll = Ui("Scroll View", canvas, canvas.sizeDelta, typeof(ScrollRect));
-            var content = Ui("Content", scroll, new Vector2(14000, 1536));
+            // The view, its content and the rooms' layer hang from their left edges: MapController moves the content's left edge
+            // between the view's (x = 0, the first page's wrap) and the view's width less its own (past the last page, -10880).
+            var scroll = LeftEdge(Ui("Scroll View", canvas, canvas.sizeDelta, typeof(ScrollRect)));
+            var content = LeftEdge(Ui("Content", scroll, new Vector2(14000, 1536)));
             scroll.GetComponent<ScrollRect>().content = content;
-            var level = Ui("level", content, content.sizeDelta);
+            var level = LeftEdge(Ui("level", content, canvas.sizeDelta));
             for (int i = 1; i <= MainAppUtil.Instance.detailConfig.appList.Length; i++)
             {
                 var room = Ui(i.ToString(), level, new Vector2(240, 240), typeof(Image), typeof(Button));

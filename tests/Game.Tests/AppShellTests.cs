@@ -268,6 +268,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SwipesOnTheMapHoldEveryPageAndWrapPastBothEnds()
+        {
+            PlayerPrefs.SetInt("first_enter_room", 1);
+            var map = Player.Scenes.Map();
+            EngineHost.Frames(2);
+            // A finger drags sideways from the room icon nearest the screen's centre.
+            void Swipe(float dx)
+            {
+                var from = map.level.Cast<Transform>().Select(t => EngineHost.ScreenPoint(t.gameObject)).OrderBy(p => Mathf.Abs(p.x - Screen.width / 2f)).First();
+                EngineHost.Drag(from, from + new Vector2(dx, 0));
+                EngineHost.Seconds(0.4f);
+            }
+            Assert.Equal(-2810, map.content.localPosition.x, 1);   // the page of room 5, the first one entered
+            foreach (var page in new[] { -4630, -6800, -8900, -10880 })
+            {
+                Swipe(-400);
+                Assert.Equal(page, map.content.localPosition.x, 1);
+            }
+            Swipe(-800);   // past the last page: the first
+            Assert.Equal(-940, map.content.localPosition.x, 1);
+            Swipe(800);    // past the first page: the last
+            Assert.Equal(-10880, map.content.localPosition.x, 1);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
         public void TheBackButtonOfARoomReturnsToTheMap()
         {
             Rooms();
