@@ -1,4 +1,4 @@
-// Stand-in for XDPaint's paint object and brush: a stroke marks, with the brush's colour and size, the texture pixels under the screen points it is given.
+// Stand-in for XDPaint's paint object and brush: a stroke marks, with the brush's colour and size, the texture pixels under the screen points it is given; a point off the object ends the line.
 using System;
 using UnityEngine;
 using XDPaint.Tools.Raycast;
@@ -25,15 +25,16 @@ namespace XDPaint.Core
 
         public void OnMouseDown(Vector3 position, float pressure = 1f, Triangle triangle = null)
         {
-            m_Stroke = true;
-            m_Last = ToPixel(position);
-            Stamp(m_Last, pressure);
+            // A point off the object marks nothing: the line starts at the first point on it.
+            m_Stroke = ToPixel(position, out m_Last);
+            if (m_Stroke) Stamp(m_Last, pressure);
         }
 
         public void OnMouseButton(Vector3 position, float pressure = 1f, Triangle triangle = null)
         {
             if (!m_Stroke) { OnMouseDown(position, pressure, triangle); return; }
-            var to = ToPixel(position);
+            Vector2 to;
+            if (!ToPixel(position, out to)) { m_Stroke = false; return; }   // off the object the line ends
             float radius = Radius(pressure);
             int steps = Mathf.Max(1, Mathf.CeilToInt(Vector2.Distance(m_Last, to) / Mathf.Max(1f, radius * 0.5f)));
             for (int i = 1; i <= steps; i++) Stamp(m_Last + (to - m_Last) * ((float)i / steps), pressure);
@@ -46,15 +47,16 @@ namespace XDPaint.Core
 
         float Radius(float pressure) { return Mathf.Max(0.5f, m_Manager.Brush.Size * 64f * pressure); }
 
-        // Screen point (= world point) to a pixel of the layer, through the object's rect (and the sprite's place in its texture).
-        Vector2 ToPixel(Vector3 screen)
+        // Screen point (= world point) to a pixel of the layer, through the object's rect (and the sprite's place in its texture); answers whether the point is on the object.
+        bool ToPixel(Vector3 screen, out Vector2 pixel)
         {
             var local = m_Rect.InverseTransformPoint(new Vector3(screen.x, screen.y, m_Rect.position.z));
             var r = m_Rect.rect;
             float u = r.width != 0 ? (local.x - r.xMin) / r.width : 0f, v = r.height != 0 ? (local.y - r.yMin) / r.height : 0f;
             var image = m_Rect.GetComponent<UnityEngine.UI.Image>();
             var area = image != null && image.sprite != null && image.sprite.texture == m_Layer ? image.sprite.textureRect : new Rect(0, 0, m_Layer.width, m_Layer.height);
-            return new Vector2(area.x + u * area.width, area.y + v * area.height);
+            pixel = new Vector2(area.x + u * area.width, area.y + v * area.height);
+            return u >= 0f && u <= 1f && v >= 0f && v <= 1f;
         }
 
         void Stamp(Vector2 centre, float pressure)

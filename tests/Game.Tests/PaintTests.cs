@@ -211,6 +211,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACrayonPickedUpOffThePicturePaintsOnlyWhereItsTipPassesOverIt()
+        {
+            BuildPaintGame();
+            var crayon = Crayon<DrawPen1>("crayon", new Vector2(300, 560), 2);   // its tip left of the picture's middle row
+            Vector2 grip = new Vector2(0, 60);
+            EngineHost.PointerDown(EngineHost.ScreenPoint(crayon.gameObject));
+            // Up and over the picture, down onto its middle, then to the right.
+            var path = new List<Vector2> { new Vector2(300, 740), new Vector2(450, 740), new Vector2(600, 740) };
+            for (int y = 720; y >= 500; y -= 20) path.Add(new Vector2(600, y));
+            for (int x = 620; x <= 680; x += 20) path.Add(new Vector2(x, 500));
+            foreach (var tip in path) EngineHost.PointerMove(tip + grip);
+            EngineHost.PointerUp(path[path.Count - 1] + grip);
+
+            var picture = _game.ClonePaintTexture();
+            Assert.Equal(Blue, At(picture, 0, 100));
+            Assert.Equal(Blue, At(picture, 0, 0));
+            Assert.Equal(Blue, At(picture, 80, 0));
+            for (int x = 0; x < 118; x++)   // nothing left of its path down
+                for (int y = 0; y < 256; y++) Assert.Equal(Color.white, picture.GetPixel(x, y));
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
         public void TheEraserCrayonWipesAStripeWhite()
         {
             BuildPaintGame(Blue);
