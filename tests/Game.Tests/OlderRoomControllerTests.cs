@@ -30,8 +30,8 @@ namespace Game.Tests
             OlderRoom.Image("close", bin, new Vector2(0, 60));
         }
 
-        [Fact]
-        public void ItemSavedInACharactersHandIsPutBackThereWhenTheRoomStartsAgain()
+        // Room 2 started again after a character made in the maker was left in it holding the cup.
+        UIController RoomWithCupInAHand()
         {
             PlayerPrefs.SetString("create_model_0_age", "adult");
             var ui = OlderRoom.Build<ClickEventLevel2>(2, Cup);
@@ -47,14 +47,43 @@ namespace Game.Tests
             EngineHost.Setup(DataFolder);
             ui = OlderRoom.Build<ClickEventLevel2>(2, Cup);
             EngineHost.Seconds(0.3f);
+            return ui;
+        }
 
-            person = ui.cont.Find("create_model_0");
+        [Fact]
+        public void ItemSavedInACharactersHandIsPutBackThereWhenTheRoomStartsAgain()
+        {
+            var ui = RoomWithCupInAHand();
+            var person = ui.cont.Find("create_model_0");
             Assert.Equal(ui.cont.position + new Vector3(250, -100, 0), person.position);
-            cup = person.Find("HandL/Cup");
+            var cup = person.Find("HandL/Cup");
             Assert.NotNull(cup);
             Assert.Equal(new Vector3(5, 10, 0), cup.localPosition);
             Assert.Equal(cup, person.GetComponent<DragToolPlayer>().getObj);
             Assert.DoesNotContain(cup, ui.loadItemList);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void CharactersDraggedOntoTheShownPeopleSideBarGoHomeAndDropWhatTheyHeld()
+        {
+            var ui = RoomWithCupInAHand();
+            EngineHost.Tap(ui.btnPeople.gameObject);
+            EngineHost.Seconds(0.6f);
+            var onBar = new Vector2(Screen.width / 2f, 213);
+
+            var idle = ui.cont.Find("default_model_6");   // the room's own character, its hands empty
+            EngineHost.DragObject(idle.gameObject, onBar);
+            Assert.Equal("home", idle.GetComponent<DragToolPlayer>().state);
+            Assert.Same(ui.peopleContent, idle.parent);
+
+            var holder = ui.cont.Find("create_model_0");
+            EngineHost.DragObject(holder.gameObject, onBar);
+            EngineHost.Frames(2);
+            Assert.Null(holder.GetComponent<DragToolPlayer>().getObj);
+            Assert.Same(ui.cont, ui.cont.Find("Cup").parent);
+            Assert.Same(ui.peopleContent, holder.parent);
+            Assert.Equal("", PlayerPrefs.GetString("create_model_0_path", "?"));
             Assert.Empty(EngineHost.Errors);
         }
 

@@ -159,6 +159,7 @@ namespace Game.Tests
                 var people = Corner(Rect("peoplesidebar", m, Vector2.zero, new Vector2(w, 424)), 0.5f, 0);
                 people.pivot = new Vector2(0.5f, 1);
                 var list = ScrollList(people, new Vector2(w, 424));
+                list.name = "Content1";   // the people list, as the drag tools know it
                 var hit = list.gameObject.AddComponent<BoxCollider2D>();
                 hit.size = new Vector2(w, 424); hit.offset = new Vector2(w / 2f, 0);
                 var mask = Image("mask", people, Vector2.zero);
