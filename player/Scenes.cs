@@ -33,6 +33,7 @@ namespace Player
             return rt;
         }
 
+        // Anchors and pivot at the parent's left edge, half way up.
         static RectTransform LeftEdge(RectTransform rt)
         {
             rt.anchorMin = rt.anchorMax = rt.pivot = new Vector2(0f, 0.5f);
@@ -73,8 +74,8 @@ namespace Player
             var canvas = Canvas();
             canvas.gameObject.SetActive(false);
             var map = canvas.gameObject.AddComponent<MapController>();
-            // The view, its content and the rooms' layer hang from their left edges: MapController moves the content's left edge
-            // between the view's (x = 0, the first page's wrap) and the view's width less its own (past the last page, -10880).
+            // The view, its content and the rooms' layer hang from their left edges, as MapController's page positions imply: the
+            // content's left edge moves between the view's (x = 0) and the view's width less the content's, which holds every page.
             var scroll = LeftEdge(Ui("Scroll View", canvas, canvas.sizeDelta, typeof(ScrollRect)));
             var content = LeftEdge(Ui("Content", scroll, new Vector2(14000, 1536)));
             scroll.GetComponent<ScrollRect>().content = content;
