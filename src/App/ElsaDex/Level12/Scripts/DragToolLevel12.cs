@@ -86,6 +86,7 @@ using UnityEngine.UI;
             rb.constraints = RigidbodyConstraints2D.FreezeAll;
             rb.simulated = true;
             col.enabled = false;
+            transform.DOKill();
             isJump = false;
             nowCollider = null;
             Util.PlaySoundName("Drag1", 1f);
@@ -467,6 +468,7 @@ using UnityEngine.UI;
 
                                 owner.drag.enabled = true;
                                 owner.isLocked = false;
+                                image.raycastTarget = true;
                                 colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
                                 if (canEat)
                                 {
