@@ -174,6 +174,7 @@ namespace HotFix.Common
             if (_instance != null)
             {
                 Destroy(gameObject);
+                return;
             }
 
             _instance = this;
