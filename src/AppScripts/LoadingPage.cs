@@ -51,6 +51,7 @@ public class LoadingPage : MonoBehaviour
 
     public void OnClickBackBtn()
     {
+        isPause = true;
         MainAppUtil.Instance.ShowAlert(AlertController.AlertType.DownloadCancel, (int index) =>
         {
             if (index == 1)
@@ -85,6 +86,8 @@ public class LoadingPage : MonoBehaviour
 
                 if (isLoadedReady)
                 {
+                    isPause = false;
+                    isLoadedReady = false;
                     EnterApp();
                 }
                 else
@@ -116,6 +119,7 @@ public class LoadingPage : MonoBehaviour
 
     void StartLoad()
     {
+        StopTimeout();
         networkError = false;
 
         if (nextApp == "mainapp" || Application.isEditor || !AppConst.UpdateMode)
@@ -272,6 +276,7 @@ public class LoadingPage : MonoBehaviour
         isTimeOut = false;
         yield return new WaitForSeconds(5f); 
 
+        timeCoroutine = null;
         isTimeOut = true;
 
         if (isInstalledSub)
@@ -284,12 +289,12 @@ public class LoadingPage : MonoBehaviour
 
     void ShowNetworkError()
     {
+        networkError = true;
         if (isPause)
         {
             return;
         }
 
-        networkError = true;
         MainAppUtil.Instance.ShowAlert(AlertController.AlertType.NoInternet, (int index) =>
         {
             StartCoroutine(DelayRestartLoad());
@@ -311,11 +316,22 @@ public class LoadingPage : MonoBehaviour
         return System.IO.File.Exists(dir + ".txt") && System.IO.Directory.Exists(dir);
     }
 
+    void StopTimeout()
+    {
+        if (timeCoroutine != null)
+        {
+            StopCoroutine(timeCoroutine);
+            timeCoroutine = null;
+        }
+    }
+
     void LoadAppAssets()
     {
+        StopTimeout();
         isLoadedReady = true;
         if (!isPause)
         {
+            isLoadedReady = false;
             EnterApp();
         }
     }
