@@ -264,8 +264,8 @@ public class ClickEventLevel51 : ClickEvent
         int textrueHeight = (int)UIRect.rect.height;
         Vector2 screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D imageOverview = new Texture2D(textrueWidth, textrueHeight, TextureFormat.RGB24, false);
-        var x = screenPos.x;
-        var y = screenPos.y;
+        var x = screenPos.x - UIRect.pivot.x * textrueWidth;
+        var y = screenPos.y - UIRect.pivot.y * textrueHeight;
         imageOverview.ReadPixels(new Rect(x, y, textrueWidth , textrueHeight), 0, 0);
         imageOverview.Apply();
         rawImage.texture = imageOverview;
