@@ -701,11 +701,15 @@ public class DragToolLevel11 : DragTool
         else
         {
             Util.PlayMusic("Drink2", (str) => { currentSound = str; }, isLoop: true);
-            if (transform.Find("water") && transform.Find("water").GetChild(i).gameObject.activeSelf)
+            for (int j = 0; transform.Find("water") && j < transform.Find("water").childCount; j++)
             {
-                transform.Find("water").GetChild(i).GetComponent<Image>().DOFade(0, 2f);
-                yield return new WaitForSeconds(2);
-                transform.Find("water").GetChild(i).gameObject.SetActive(false);
+                if (transform.Find("water").GetChild(j).gameObject.activeSelf)
+                {
+                    transform.Find("water").GetChild(j).GetComponent<Image>().DOFade(0, 2f);
+                    yield return new WaitForSeconds(2);
+                    transform.Find("water").GetChild(j).gameObject.SetActive(false);
+                    break;
+                }
             }
         }
         yield return new WaitForSeconds(2f);
@@ -737,7 +741,10 @@ public class DragToolLevel11 : DragTool
                 {
 
                     yield return new WaitForSeconds(10);
-                    transform.Find("water").GetComponent<Image>().color = Color.white;
+                    if (transform.Find("water"))
+                    {
+                        transform.Find("water").GetComponent<Image>().color = Color.white;
+                    }
                 }
             }
         }
