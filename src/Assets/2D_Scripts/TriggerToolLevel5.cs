@@ -101,6 +101,10 @@ public class TriggerToolLevel5 : MonoBehaviour
         {
             OnUpdateOnTrashCan();
         }
+        else if (type == 3)
+        {
+            OnUpdateTremulator();
+        }
     }
 
     /// <summary>
