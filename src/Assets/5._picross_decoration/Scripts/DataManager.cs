@@ -59,10 +59,13 @@ public class DataManager
         if (parent.childCount == 0) return;
 
         Transform[] parray = new Transform[parent.childCount];
+        int[] order = new int[parent.childCount];
         for (int i = 0; i < parent.childCount; i++)
         {
-            parray[PlayerPrefs.GetInt("pic_dec_" + parent.GetChild(i).name + "_sibling", 0)] = parent.GetChild(i);
+            parray[i] = parent.GetChild(i);
+            order[i] = PlayerPrefs.GetInt("pic_dec_" + parent.GetChild(i).name + "_sibling", parent.childCount + i);
         }
+        System.Array.Sort(order, parray);
         for (int i = 0; i < parent.childCount; i++)
         {
             parray[i].SetSiblingIndex(i);
