@@ -39,6 +39,8 @@ public class ClickEventLevel45 : ClickEvent
     GameObject New5;
     GameObject New6;
     GameObject New7;
+    GameObject New8;
+    GameObject New9;
     public static int count1, count2, count3, count4, count5, count6, count7 = 0;
     public string currentSound;
     public string currentSound1;
@@ -811,7 +813,7 @@ public class ClickEventLevel45 : ClickEvent
         if (num == "139")//创建桌布饭盘
         {
             GameObject ball5 = obj.transform.parent.Find("Room").Find("142").gameObject;
-            New2 = Instantiate(ball5, ball5.GetComponent<DragToolLevel45>().preParent);
+            New8 = Instantiate(ball5, ball5.GetComponent<DragToolLevel45>().preParent);
             StartCoroutine(CreatMask8());
         }
         if (num == "144")//创建桌布饭盘
@@ -830,7 +832,7 @@ public class ClickEventLevel45 : ClickEvent
             {
                 ball5 = obj.transform.parent.Find("Room").Find("152").gameObject;
             }
-            New2 = Instantiate(ball5, ball5.GetComponent<DragToolLevel45>().preParent);
+            New9 = Instantiate(ball5, ball5.GetComponent<DragToolLevel45>().preParent);
             StartCoroutine(CreatMask9());
         }
         if (num == "130_1")//展开饮料机
@@ -1070,7 +1072,7 @@ public class ClickEventLevel45 : ClickEvent
     {
 
         yield return new WaitForSeconds(0.01f);
-        GameObject New2Object = New2.transform.gameObject;
+        GameObject New2Object = New8.transform.gameObject;
         New2Object.transform.localPosition = new Vector3(0, 0, 0);
         New2Object.transform.GetChild(0).gameObject.SetActive(true);
         New2Object.transform.GetComponent<Image>().raycastTarget = true;
@@ -1083,7 +1085,7 @@ public class ClickEventLevel45 : ClickEvent
     {
 
         yield return new WaitForSeconds(0.01f);
-        GameObject New2Object = New2.transform.gameObject;
+        GameObject New2Object = New9.transform.gameObject;
         New2Object.transform.localPosition = new Vector3(0, 0, 0);
         New2Object.transform.GetChild(0).gameObject.SetActive(true);
         New2Object.transform.GetComponent<Image>().raycastTarget = true;
