@@ -330,7 +330,7 @@ public class ClickEventLevel1 : ClickEvent
                         RenderTexture.active = currentRT;
                         RenderTexture.ReleaseTemporary(temporary);
 
-                        var go = obj.transform.parent.Find("Paper").gameObject;
+                        GameObject go = null;
                         for (int i = 0; i < obj.transform.parent.Find("Paper").childCount; i++)
                         {
                             if (obj.transform.parent.Find("Paper").GetChild(i).GetChild(0).gameObject.activeSelf==false)
@@ -340,6 +340,7 @@ public class ClickEventLevel1 : ClickEvent
                             }
                         }
 
+                        if (go == null) return;
                         go.transform.GetChild(0).gameObject.SetActive(true);
                         go.GetComponent<UGUIDrag>().enabled = true;
                         go.transform.GetChild(0).GetComponent<Image>().sprite = Sprite.Create(tex,new Rect(0,0,686,343),Vector2.zero);
