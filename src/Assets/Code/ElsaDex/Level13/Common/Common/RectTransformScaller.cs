@@ -17,11 +17,13 @@ namespace MAINAPP.ElsaDex.Level13.Common.Common
             {
                 _scale = value;
                 ApplyScale();
+                var previous = _appliedScale;
+                _appliedScale = _scale;
                 foreach (var child in GetComponentsInChildren<RectTransformScaller>(true))
                 {
                     if (child != this)
                     { 
-                        child.SetScaleValue(child.Scale * _scale);
+                        child.SetScaleValue(child.Scale / previous * _scale);
                         child.ApplyScale();
                     }
                 }
@@ -29,6 +31,7 @@ namespace MAINAPP.ElsaDex.Level13.Common.Common
         }
 
         private RectTransform _rectTransform;
+        private Vector2 _appliedScale = Vector2.one;
         private float _originalWidth;
         private float _originalHeight;
 
