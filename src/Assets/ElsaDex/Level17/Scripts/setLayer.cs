@@ -25,7 +25,7 @@ namespace MAINAPP
             }
             else
             {
-                if (_mubiao != -1 && !AttachItem.ColliderLayer.Contains(_mubiao))
+                if (_mubiao != -1 && AttachItem != null && !AttachItem.ColliderLayer.Contains(_mubiao))
                 {
                     yield break;
                 }
