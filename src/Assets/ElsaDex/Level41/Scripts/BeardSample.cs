@@ -23,9 +23,11 @@ namespace MAINAPP.ElsaDex.Level41.Scripts
         }
 
         private const string BeardSaveDataKey = "BeardSaveData";
+        private int _saveRoomID;
         
         private void Start()
         {
+            _saveRoomID = _roomID;
             _dragItem2D.Drag.enabled = false;
             if (PlayerPrefs.HasKey(string.Format("{0}_{1}_{2}",BeardSaveDataKey,_roomID,gameObject.name)))
             {
@@ -47,8 +49,8 @@ namespace MAINAPP.ElsaDex.Level41.Scripts
         private void Save()
         {
             string saveData = $"{_beardIndex}-{_roomID}";
-            PlayerPrefs.SetString(string.Format("{0}_{1}_{2}",BeardSaveDataKey,_roomID,gameObject.name), saveData);
-            Debug.Log($"save beard data:{saveData} , key:{BeardSaveDataKey}_{_roomID}_{gameObject.name}");
+            PlayerPrefs.SetString(string.Format("{0}_{1}_{2}",BeardSaveDataKey,_saveRoomID,gameObject.name), saveData);
+            Debug.Log($"save beard data:{saveData} , key:{BeardSaveDataKey}_{_saveRoomID}_{gameObject.name}");
         }
 
         private void Load()
@@ -76,7 +78,7 @@ namespace MAINAPP.ElsaDex.Level41.Scripts
 
         private void DeleteData()
         {
-            PlayerPrefs.DeleteKey(string.Format("{0}_{1}_{2}",BeardSaveDataKey,_roomID,gameObject.name));
+            PlayerPrefs.DeleteKey(string.Format("{0}_{1}_{2}",BeardSaveDataKey,_saveRoomID,gameObject.name));
         }
 
         private void HandleOnAttachFinishedEvent(int layer, DragItem2D item, AttachArea2D area)
