@@ -49,6 +49,8 @@ namespace HotFix.Common
             else
             {
                 Destroy(gameObject);
+                Destroy(_loadingMask);
+                return;
             }
 
             RoomSaveManager.Instance.TryGetCurrentRoomSaveData();
