@@ -433,9 +433,9 @@ public class ClickEventLevel12 : ClickEvent
         Vector2 screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D tex = new Texture2D(uiWidth, uiHeight, TextureFormat.RGB24, false);
 
-        float X = screenPos.x;//截图的x轴起始位置
+        float X = screenPos.x - uiWidth * UIRect.pivot.x;//截图的x轴起始位置
 
-        float Y = screenPos.y;
+        float Y = screenPos.y - uiHeight * UIRect.pivot.y;
         tex.ReadPixels(new Rect(X, Y, uiWidth, uiHeight), 0, 0);
         tex.Apply();
 
