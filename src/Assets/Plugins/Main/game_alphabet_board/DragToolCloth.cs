@@ -188,6 +188,7 @@ public class DragToolCloth : MonoBehaviour
         rb.simulated = true;
         col.enabled = false;
 
+        DOTween.Kill(transform);
         isJump = false;
         transform.localEulerAngles = Vector3.zero;
         transform.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 0.5f);
