@@ -1029,7 +1029,7 @@ namespace Game.Tests
             room.Open();
 
             EngineHost.Tap(right.gameObject);
-            EngineHost.Frames(89);
+            EngineHost.Frames(108);
             Assert.Equal(stretches[1], parcel.transform.parent);
             Assert.Equal(-140f, room.Content.InverseTransformPoint(parcel.transform.position).x, 0);
             EngineHost.Tap(stop.gameObject);

@@ -99,6 +99,10 @@ namespace MAINAPP
                             _minTrs = _Trs[k];
                             _number = k;
                         }
+                        else if (_minTrs2 == null || dis < Vector3.Distance(_dragArea[i].GetChild(j).position, _minTrs2.position))
+                        {
+                            _minTrs2 = _Trs[k];
+                        }
                     }
 
                     _dragArea[i].GetChild(j).GetComponent<GetBoxMove>().destPoint = SetDestPoint(_minTrs, _minTrs2, _number);
@@ -168,7 +172,7 @@ namespace MAINAPP
                 {
                     if (_TrsList[i].GetComponent<GetBoxMove>().isDrag)
                     {
-                        return;
+                        continue;
                     }
 
                     int sum = _TrsList[i].GetComponent<GetBoxMove>().destPoint;
@@ -190,6 +194,10 @@ namespace MAINAPP
                                 _minTrs = _Trs[k];
                                 _number = k;
                             }
+                            else if (_minTrs2 == null || dis < Vector3.Distance(_TrsList[i].position, _minTrs2.position))
+                            {
+                                _minTrs2 = _Trs[k];
+                            }
                         }
 
                          sum= SetDestPoint(_minTrs, _minTrs2, _number);
@@ -210,7 +218,7 @@ namespace MAINAPP
 
                     if (isSwitch)
                     {
-                        _TrsList[i].position = Vector3.MoveTowards(_TrsList[i].position, _Trs[sum].position, _speed * Time.fixedDeltaTime);
+                        _TrsList[i].position = Vector3.MoveTowards(_TrsList[i].position, _Trs[sum].position, _speed * Time.deltaTime);
 
                         if (sum==3)
                         {
@@ -240,7 +248,7 @@ namespace MAINAPP
                         {
                             sum = _Trs.Length;
                         }
-                        _TrsList[i].position = Vector3.MoveTowards(_TrsList[i].position, _Trs[sum - 1].position, _speed * Time.fixedDeltaTime);
+                        _TrsList[i].position = Vector3.MoveTowards(_TrsList[i].position, _Trs[sum - 1].position, _speed * Time.deltaTime);
 
                         if (sum == 1)
                         {
