@@ -30,7 +30,7 @@ namespace MAINAPP
             {
                 isplay = false;
                 twee.Kill();
-                ling.localRotation = new Quaternion(0,0,0,0);
+                ling.localRotation = Quaternion.identity;
                 if (!string.IsNullOrEmpty(audioID))
                 {
                     AudioManager.Instance.StopMusicByGUID(audioID);
