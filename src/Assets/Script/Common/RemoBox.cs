@@ -25,7 +25,7 @@ namespace MAINAPP
                     btns.Add(_btn);
                 }
 
-                for (int i = 0; i < _getbox.btns.Count;i++)
+                for (int i = _getbox.btns.Count - 1; i >= 0; i--)
                 {
                     if (!btns.Contains(_getbox.btns[i]))
                     {
