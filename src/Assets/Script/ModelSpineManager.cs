@@ -883,7 +883,7 @@ public class ModelSpineManager : MonoBehaviour
                 string boneName = boneList[bone_index].slotName;
                 if (boneName.IndexOf("/") >= 0)
                 {
-                    boneName = boneName.Substring(boneName.IndexOf("/"));
+                    boneName = boneName.Substring(boneName.IndexOf("/") + 1);
                 }
                 int tempId = id;
                 LoadSprite(assetPath + "cloth/" + age + "/" + name + "/" + index + "/" + boneName + ".png", (sprite) =>
