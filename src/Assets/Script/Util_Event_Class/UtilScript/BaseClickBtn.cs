@@ -227,7 +227,7 @@ public class SoundParam
             return;
         }
 
-        if (mLoopObj.activeSelf)
+        if (mLoopObj == null || mLoopObj.activeSelf)
         {
             return;
         }
