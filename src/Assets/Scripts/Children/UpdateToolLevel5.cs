@@ -310,6 +310,7 @@ public class UpdateToolLevel5 : MonoBehaviour {
         if (gameObjects[0].gameObject.activeSelf) {
             timer += Time.deltaTime;
             coldTime = 0;
+            coldTimer = 0;
             if (timer > 2) {
                 GetComponent<Image>().sprite = targetSprite;
                 if (transform.Find("Purple").GetComponent<ParticleSystem>().isPlaying == false) {
