@@ -3,6 +3,7 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.Events;
 using SQLiteExtension;
+using System.Collections.Generic;
 
 public class ClickEventLevel5 : ClickEvent
 {
@@ -14,6 +15,16 @@ public class ClickEventLevel5 : ClickEvent
     public Sprite[] sprite;
     public string currentSound;
     public string currentSound1;
+    private readonly Dictionary<GameObject, string> toggleSounds = new Dictionary<GameObject, string>();
+
+    private void StopToggleSound(GameObject target)
+    {
+        string guid;
+        if (!toggleSounds.TryGetValue(target, out guid)) return;
+        toggleSounds.Remove(target);
+        if (!string.IsNullOrEmpty(guid)) AudioManager.Instance.StopMusicByGUID(guid);
+        if (this.currentSound == guid) this.currentSound = null;
+    }
 
     void Awake()
     {
@@ -227,16 +238,12 @@ public class ClickEventLevel5 : ClickEvent
         if (targetPar.isPlaying)
         {
             targetPar.Stop();
-            if (!string.IsNullOrEmpty(this.currentSound))
-            {
-                AudioManager.Instance.StopMusicByGUID(this.currentSound);
-                this.currentSound = null;
-            }
+            StopToggleSound(targetPar.gameObject);
         }
         else
         {
             targetPar.Play();
-            Util.PlayMusic(targetPar.gameObject.name, (str) => { currentSound = str; });
+            Util.PlayMusic(targetPar.gameObject.name, (str) => { currentSound = str; toggleSounds[targetPar.gameObject] = str; });
         }
     }
 
@@ -245,16 +252,12 @@ public class ClickEventLevel5 : ClickEvent
         if (targetObj.activeSelf)
         {
             targetObj.SetActive(false);
-            if (!string.IsNullOrEmpty(this.currentSound))
-            {
-                AudioManager.Instance.StopMusicByGUID(this.currentSound);
-                this.currentSound = null;
-            }
+            StopToggleSound(targetObj);
         }
         else
         {
             targetObj.SetActive(true);
-            Util.PlayMusic(targetObj.gameObject.name, (str) => { currentSound = str; });
+            Util.PlayMusic(targetObj.gameObject.name, (str) => { currentSound = str; toggleSounds[targetObj] = str; });
         }
     }
     public void OnClickParticleSystemOnce(ParticleSystem targetPar)
@@ -268,6 +271,7 @@ public class ClickEventLevel5 : ClickEvent
 
     public void OnClickPhone(Transform phone)
     {
+        phone.GetComponent<DragToolLevel5>().StopCurrentSound();
         phone.DOKill();
         Util.PlayMusic("ring", (str) => { phone.GetComponent<DragToolLevel5>().currentSound = str; });
         phone.localEulerAngles = Vector3.zero;
