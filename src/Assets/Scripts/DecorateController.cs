@@ -374,6 +374,7 @@ public class DecorateController : MonoBehaviour
             {
                 floor.sprite = floorSprite;
                 floorFill.sprite = floorSprite;
+                DataManager.SaveFloor(0);
                 floorFill.DOKill();
                 floorFill.fillAmount = 0;
             }
@@ -381,6 +382,7 @@ public class DecorateController : MonoBehaviour
             {
                 wall.sprite = wallSprite;
                 wallFill.sprite = wallSprite;
+                DataManager.SaveWall(0);
                 wallFill.DOKill();
                 wallFill.fillAmount = 0;
             }
