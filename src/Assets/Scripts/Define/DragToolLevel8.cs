@@ -23,6 +23,7 @@ public class DragToolLevel8 : DragTool
     private string preKey;
     private string parentKey;
     private bool IsSaoMiao;
+    private Tween waterTween;
 
     private void Awake()
     {
@@ -89,6 +90,8 @@ public class DragToolLevel8 : DragTool
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        waterTween?.Kill();
+        waterTween = null;
         nowCollider = null;
         Util.PlaySoundName("Drag1", 1.0f, 0f);
         transform.localEulerAngles = Vector3.zero;
@@ -538,6 +541,7 @@ public class DragToolLevel8 : DragTool
                             tempDrag.drag.enabled = true;
                             tempDrag.isLocked = false;
                             colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
+                            image.raycastTarget = true;
                             if (canEat == true)
                             {
                                 ResetPosition();
@@ -878,7 +882,8 @@ public class DragToolLevel8 : DragTool
                 obj.transform.Find("line").GetComponent<RectTransform>().SetWidth(GetComponent<RectTransform>().rect.width + 10);
             }
 
-                transform.DOLocalMoveY(-20, 2f).SetRelative().SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
+                waterTween?.Kill();
+                waterTween = transform.DOLocalMoveY(-20, 2f).SetRelative().SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
         }
     }
 
