@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 
@@ -677,7 +678,7 @@ public class DragToolLevel19 : DragTool
 
         // 構成元素
         Vector3 loc = transform.localPosition;
-        string[] sArray = new string[] { parentKey, loc.x.ToString(), loc.y.ToString(), loc.z.ToString(), transform.GetSiblingIndex().ToString() };
+        string[] sArray = new string[] { parentKey, loc.x.ToString(CultureInfo.InvariantCulture), loc.y.ToString(CultureInfo.InvariantCulture), loc.z.ToString(CultureInfo.InvariantCulture), transform.GetSiblingIndex().ToString() };
         string s = string.Join(",", sArray);
 
         SQLiteExtension.SQLite.Instance.SetValue(uiController.AppId, GetPreKey(), s);
@@ -715,7 +716,7 @@ public class DragToolLevel19 : DragTool
         if (msg != null)
         {
             transform.SetParent(nowParent);
-            transform.localPosition = new Vector3(float.Parse(msg[1]), float.Parse(msg[2]), float.Parse(msg[3]));
+            transform.localPosition = new Vector3(float.Parse(msg[1], CultureInfo.InvariantCulture), float.Parse(msg[2], CultureInfo.InvariantCulture), float.Parse(msg[3], CultureInfo.InvariantCulture));
             transform.SetSiblingIndex(int.Parse(msg[4]));
         }
         else
