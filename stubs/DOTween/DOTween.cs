@@ -10,10 +10,10 @@ namespace DG.Tweening
     {
         public static Sequence Sequence() { return Tweener.Register(new Sequence(), null, 0f); }
 
-        // Kills the running tweens whose target is `targetOrId`; answers how many.
+        // Kills the running tweens whose target or id is `targetOrId`; answers how many.
         public static int Kill(object targetOrId, bool complete = false)
         {
-            var found = TweenManager.Live().Where(t => t.target != null && ReferenceEquals(t.target, targetOrId)).ToArray();
+            var found = TweenManager.Live().Where(t => t.target != null && ReferenceEquals(t.target, targetOrId) || t.id != null && Equals(t.id, targetOrId)).ToArray();
             foreach (var t in found) t.Kill(complete);
             return found.Length;
         }
@@ -34,6 +34,7 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { if (!t.started) t.isRelative = isRelative; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { if (!t.started) t.delay = Mathf.Max(0f, delay); return t; }
+        public static T SetId<T>(this T t, object objectId) where T : Tween { t.id = objectId; return t; }
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { return SetLoops(t, loops, t.loopType); }
         // -1 loops forever; 0 plays once, as 1 does.

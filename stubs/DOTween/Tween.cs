@@ -8,7 +8,7 @@ namespace DG.Tweening
     public abstract class Tween
     {
         internal const float Eps = 1e-4f;
-        internal object target;
+        internal object target, id;
         internal float duration, delay, delayElapsed, position;
         internal int loops = 1;
         internal LoopType loopType;

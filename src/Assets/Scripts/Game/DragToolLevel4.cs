@@ -124,6 +124,7 @@ public class DragToolLevel4 : DragTool
         if (transform.Find("s")) transform.Find("s").gameObject.SetActive(false);
         if (transform.Find("sp")) transform.Find("sp").gameObject.SetActive(false);
         if (transform.Find("sw")) transform.Find("sw").gameObject.SetActive(false);
+        DOTween.Kill(this);
         if (transform.Find("dragEffect")) transform.Find("dragEffect").gameObject.SetActive(true);
         if (transform.Find("pao")) transform.Find("pao").gameObject.SetActive(false);
 
@@ -1373,7 +1374,7 @@ public class DragToolLevel4 : DragTool
                     sw.transform.Find("1").GetComponent<RectTransform>().SetHeight(transform.GetComponent<RectTransform>().rect.height / 2);
                     sw.transform.Find("line").GetComponent<RectTransform>().SetWidth(transform.GetComponent<RectTransform>().rect.width + 10);
                 }
-                transform.DOLocalMoveY(-20, 2).SetRelative().SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
+                transform.DOLocalMoveY(-20, 2).SetRelative().SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetId(this);
             }
             return;
         }
