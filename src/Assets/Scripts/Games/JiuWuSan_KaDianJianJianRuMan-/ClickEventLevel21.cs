@@ -627,10 +627,13 @@ public class ClickEventLevel21 : ClickEvent
     public IEnumerator CaptureByUI(RectTransform UIRect, RawImage rawImage)
     {
         yield return new WaitForEndOfFrame();  //因为读取Rect截图是读取窗口RenderBuff里的像素信息，所以需要等渲染完
-        int width = (int)UIRect.rect.width;
-        int heitht = (int)UIRect.rect.height;
+        Vector3[] corners = new Vector3[4];
+        UIRect.GetWorldCorners(corners);
         //存储每个UI在屏幕的起止位置
-        Vector2 startPos = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
+        Vector2 startPos = RectTransformUtility.WorldToScreenPoint(Camera.main, corners[0]);
+        Vector2 endPos = RectTransformUtility.WorldToScreenPoint(Camera.main, corners[2]);
+        int width = (int)(endPos.x - startPos.x);
+        int heitht = (int)(endPos.y - startPos.y);
         Texture2D TempTexture = new Texture2D((int)width, (int)heitht, TextureFormat.RGB24, false);
  
         //UI截图
