@@ -21,7 +21,7 @@ namespace MAINAPP
 
         private void OnClick()
         {
-            if (ison)
+            if (!ison)
             {
                 if (tween == null)
                 {
