@@ -31,6 +31,7 @@ namespace MAINAPP
                             _this.SetParent(_parents[i]);
                             _this.localPosition = Vector3.zero;
                             eat._childs.Remove(_this);
+                            break;
                         }
                     }
                 }
@@ -49,6 +50,7 @@ namespace MAINAPP
                     {
                         _this.SetParent(_parents[i]);
                         _this.localPosition = Vector3.zero;
+                        break;
                     }
                 }
             }
