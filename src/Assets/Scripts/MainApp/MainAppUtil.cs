@@ -452,6 +452,8 @@ public sealed class MainAppUtil : MonoBehaviour {
         PlayerPrefs.SetInt("InterstitialTimes", times);
         if (times != 3) {
             SDKManager.Instance.ShowAds(ApplovinManager.AdsType.INTERSTITIAL, reason, callback);
+        } else if (callback != null) {
+            callback(false);
         }
     }
 
