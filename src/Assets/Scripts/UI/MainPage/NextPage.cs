@@ -13,6 +13,7 @@ public class NextPage : MonoBehaviour
 	private string sceneName = "MainApp_MainPage";
 
 	private AsyncOperation asyncOperation;
+	private bool activateRequested = false;
 
 	void Start()
 	{
@@ -74,7 +75,9 @@ public class NextPage : MonoBehaviour
 			}
 			Subscription.OpenUI("next", () =>
 			{
-				asyncOperation.allowSceneActivation = true;
+				activateRequested = true;
+				if (asyncOperation != null)
+					asyncOperation.allowSceneActivation = true;
 			}, true,null,()=> {
 				AssetBundleManager.Instance.LoadAsset("mainapp/mainapp_person_texture.unity3d", null);
 				AssetBundleManager.Instance.LoadAsset(bundleName, (AssetBundle obj) =>
@@ -82,7 +85,7 @@ public class NextPage : MonoBehaviour
 					if (obj != null)
 					{
 						asyncOperation = SceneManager.LoadSceneAsync(sceneName);
-						asyncOperation.allowSceneActivation = false;
+						asyncOperation.allowSceneActivation = activateRequested;
 					}
 				});
 			});
