@@ -168,7 +168,7 @@ public class DollMachine : MonoBehaviour
         starLight.GetChild(0).gameObject.SetActive(true);
         starLight.GetChild(1).gameObject.SetActive(false);
         starLight.GetChild(2).gameObject.SetActive(false);
-        for (int i = 0; i < 200; i++)
+        while (true)
         {
 			yield return new WaitForSeconds(0.1f);
 			if (GameObject.Find("Music_" + currentSound1) == null)
