@@ -422,7 +422,7 @@ public class ClickEventLevel19 : ClickEvent
         }
             obj.transform.parent.Find("close").gameObject.SetActive(true);
         obj.transform.parent.Find("open1").gameObject.SetActive(false);
-        obj.transform.parent.Find("sitroom").GetComponent<BoxCollider2D>().enabled = false;
+        obj.transform.parent.Find("Image").Find("sitroom").GetComponent<BoxCollider2D>().enabled = false;
     }
     IEnumerator SitRoom(GameObject obj)
     {
