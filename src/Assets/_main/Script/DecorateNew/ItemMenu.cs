@@ -126,8 +126,8 @@ public class ItemMenu : MonoBehaviour
                     }
                     float scale = Mathf.Clamp(initialScale * distanceRate, 0.5f, maxScale);
 
-                    transform.parent.localScale = Vector3.one * scale;
-                    transform.localScale = Vector3.one / scale;
+                    transform.parent.localScale = new Vector3(Mathf.Sign(transform.parent.localScale.x) * scale, scale, scale);
+                    transform.localScale = new Vector3(Mathf.Sign(transform.parent.localScale.x) / scale, 1 / scale, 1 / scale);
                     GetComponent<RectTransform>().sizeDelta = transform.parent.GetComponent<RectTransform>().sizeDelta * scale;
                     if (GetComponent<RectTransform>().sizeDelta.x < 170)
                     {
