@@ -203,9 +203,12 @@ public class ClickEventLevel48 : ClickEvent
         //等待渲染线程结束
         yield return new WaitForEndOfFrame();
         //根据屏幕上ugui的大小创建一个2d纹理（特效只渲染在这个范围）
-        int Width = (int)UIRect.rect.width;
-        int Height = (int)UIRect.rect.height;
-        var pos = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
+        Vector3[] corners = new Vector3[4];
+        UIRect.GetWorldCorners(corners);
+        var pos = RectTransformUtility.WorldToScreenPoint(Camera.main, corners[0]);
+        var topRight = RectTransformUtility.WorldToScreenPoint(Camera.main, corners[2]);
+        int Width = (int)(topRight.x - pos.x);
+        int Height = (int)(topRight.y - pos.y);
         Texture2D screenShot = new Texture2D(Width, Height, TextureFormat.RGB24, false);
 
         //读取屏幕像素信息并存储为纹理数据
