@@ -79,6 +79,10 @@ public class ChangeGuid : MonoBehaviour
         {
             curFile = mSourceFilePath.Substring(index + 1);
         }
+        if (!curFile.EndsWith(MetaSuffix))
+        {
+            curFile += MetaSuffix;
+        }
         List<string> pathList = GetAllFilesInFolder(mSourceDir, new string[] { ".prefab", ".unity", curFile });
 
         if (pathList == null)
@@ -202,7 +206,7 @@ public class ChangeGuid : MonoBehaviour
                         }
                     }
                 }
-                string fullFileName = relativeDir + curFileName;
+                string fullFileName = relativeDir == null ? curFile.FullName : relativeDir + curFileName;
 
                 list.Add(fullFileName);
             }
