@@ -14,6 +14,7 @@ public class DragToolLevel16 : DragTool {
     private Transform cont;
     private string[] msg;
     private Transform nowParent;
+    private Tween floatTween;
 
     void Awake() {
         ColLayer = ColLayers.Split(",".ToCharArray());
@@ -55,6 +56,10 @@ public class DragToolLevel16 : DragTool {
         col.enabled = false;
         isJump = false;
         nowCollider = null;
+        if (floatTween != null) {
+            floatTween.Kill();
+            floatTween = null;
+        }
         Util.PlaySoundName("Drag1");
 
         transform.localEulerAngles = Vector3.zero;
@@ -538,7 +543,11 @@ public class DragToolLevel16 : DragTool {
                         .SetWidth(transform.GetComponent<RectTransform>().rect.width + 10);
                 }
 
-                transform.DOLocalMoveY(-20, 2).SetRelative().SetEase(Ease.InOutSine)
+                if (floatTween != null) {
+                    floatTween.Kill();
+                }
+
+                floatTween = transform.DOLocalMoveY(-20, 2).SetRelative().SetEase(Ease.InOutSine)
                     .SetLoops(-1, LoopType.Yoyo);
             }
         }
