@@ -345,12 +345,18 @@ public class DragToolLevel9 : DragTool
                             else
                             {
                                 Util.PlayMusic("Drink2", (str) => currentSound = str);
-                                if (transform.Find("water") &&
-                                transform.Find("water").GetChild(i).gameObject.activeSelf)
+                                if (transform.Find("water"))
                                 {
-                                    transform.Find("water").GetChild(i).GetComponent<Image>().DOFade(0, 2);
-                                    yield return new WaitForSeconds(2f);
-                                    transform.Find("water").GetChild(i).gameObject.SetActive(false);
+                                    for (var waterIndex = 0; waterIndex < transform.Find("water").childCount; waterIndex++)
+                                    {
+                                        if (transform.Find("water").GetChild(waterIndex).gameObject.activeSelf)
+                                        {
+                                            transform.Find("water").GetChild(waterIndex).GetComponent<Image>().DOFade(0, 2);
+                                            yield return new WaitForSeconds(2f);
+                                            transform.Find("water").GetChild(waterIndex).gameObject.SetActive(false);
+                                            break;
+                                        }
+                                    }
                                 }
 
                             }
