@@ -40,6 +40,7 @@ namespace MainApp.Script.Interact
                 {
                     if (_loadFinish && string.IsNullOrEmpty(_guid))
                     {
+                        _loadFinish = false;
                         Util.PlayMusic(_clip, (guid) =>
                         {
                             _guid = guid;
