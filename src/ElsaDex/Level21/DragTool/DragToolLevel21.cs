@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -761,7 +762,7 @@ public partial class DragToolLevel21 : DragTool
         
         Vector3 pos = transform.localPosition;
 
-        string[] strs = {parentKey, pos.x.ToString(), pos.y.ToString(), pos.z.ToString(), transform.GetSiblingIndex().ToString()};
+        string[] strs = {parentKey, pos.x.ToString(CultureInfo.InvariantCulture), pos.y.ToString(CultureInfo.InvariantCulture), pos.z.ToString(CultureInfo.InvariantCulture), transform.GetSiblingIndex().ToString()};
         string msgStr = string.Join(",", strs);
         SQLiteExtension.SQLite.Instance.SetValue(uiController.AppId, GetPreKey(), msgStr);
         
@@ -800,7 +801,7 @@ public partial class DragToolLevel21 : DragTool
         if (msg != null)
         {
             transform.SetParent(nowParent);
-            transform.localPosition = new Vector3(float.Parse(msg[1]), float.Parse(msg[2]), float.Parse(msg[3]));
+            transform.localPosition = new Vector3(float.Parse(msg[1], CultureInfo.InvariantCulture), float.Parse(msg[2], CultureInfo.InvariantCulture), float.Parse(msg[3], CultureInfo.InvariantCulture));
             transform.SetSiblingIndex(int.Parse(msg[4]));
         }
         else
