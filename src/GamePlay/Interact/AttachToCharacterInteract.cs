@@ -30,6 +30,10 @@ namespace MainApp.Script.Interact
             boneFollower.followLocalScale = false;
             boneFollower.followLocalScale = true;
             boneFollower.skeletonGraphic = _skeletonGraphic;
+            if (!string.IsNullOrEmpty(_attachSlotName))
+            {
+                boneFollower.boneName = _attachSlotName;
+            }
             yield break;
         }
     }
