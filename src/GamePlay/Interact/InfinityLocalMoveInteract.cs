@@ -35,6 +35,12 @@ namespace MainApp.Script.Interact
             }
         }
 
+        public override void Initialize(object data)
+        {
+            base.Initialize(data);
+            _originPos = _target.localPosition;
+        }
+
         protected override void ResetState()
         {
             base.ResetState();
