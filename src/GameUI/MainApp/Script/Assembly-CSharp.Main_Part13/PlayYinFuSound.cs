@@ -63,11 +63,12 @@ namespace MainApp
 
         private void OnDisable()
         {
-            if (getName != null)
+            if (!string.IsNullOrEmpty(audioID))
             {
-                AudioManager.Instance.StopMusicByGUID(getName);
-                getName = null;
+                AudioManager.Instance.StopMusicByGUID(audioID);
+                audioID = "";
             }
+            isplay = false;
         }
     }
 }
