@@ -33,17 +33,18 @@ namespace MainApp.Script.Interact
             {
                 if (_playInfinitely)
                 {
-                    if (_loadFinish&&string.IsNullOrEmpty(_guid))
+                    if (_loadFinish)
                     {
                         if (!paint.isopen)
                         {
                               if(!string.IsNullOrEmpty(_guid))
                               {
                                 AudioManager.Instance.StopMusicByGUID(_guid);
+                                _guid = null;
                               }
                             yield break;
                         }
-                        else
+                        else if (string.IsNullOrEmpty(_guid))
                         {
                             Util.PlayMusic(_clip, guid =>
                         {
