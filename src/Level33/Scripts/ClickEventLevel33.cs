@@ -786,11 +786,12 @@ public class ClickEventLevel33 : ClickEvent
                             }
                             if(obj.transform.parent.parent.Find("37").Find("39").Find("Show").Find("2").Find(""+i).gameObject.activeSelf){
                                 //2022.3.15-替换动态素材
+                                int eyeIndex = i;
                                 ModelSpineManager.LoadSprite("Assets/ElsaDex/Level33/Texture/CreatePerson/eye/" + i + ".png", (Sprite sprite) =>
                                 {
                                     if (sprite != null)
                                     {
-                                        obj.transform.parent.Find("Mask").Find("machineRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.ChangeEmotion("eye", i, true,33);
+                                        obj.transform.parent.Find("Mask").Find("machineRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.ChangeEmotion("eye", eyeIndex, true,33);
                                                                             }
                                 },33);
                                 obj.transform.parent.Find("Mask").Find("machineRoom").GetChild(0).GetComponent<DragToolPlayer_Level33>().part2 = i;
