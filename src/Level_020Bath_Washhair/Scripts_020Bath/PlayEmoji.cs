@@ -29,6 +29,8 @@ namespace MAINAPP
             item2D.OnBeginDragEvent += Item2D_OnBeginDragEvent;
             Util.PlayMusic("snore", (a) =>
             {
+                if (!string.IsNullOrEmpty(audioID))
+                    AudioManager.Instance.StopMusicByGUID(audioID);
                 audioID = a;
             }, 1f, true);
             if (_parent.GetChild(0).gameObject.GetComponentInChildren<locateSleep>())
