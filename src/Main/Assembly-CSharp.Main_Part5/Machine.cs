@@ -50,6 +50,7 @@ namespace MainApp
         IEnumerator New()
         {
             yield return new WaitForSeconds(0.2f);
+            yield return new WaitUntil(() => transform.childCount == 1);
             IsTri = false;
         }
     }
