@@ -122,7 +122,8 @@ public static class MyReflex
       case DataType.Double:
         return double.Parse(value);
       case DataType.Enum:
-        result = GetEnumValueByStr(GetType(HKTools.SplitToArray(value, ".")[0]), value);
+        int dot = value.LastIndexOf('.');
+        result = GetEnumValueByStr(GetType(value.Substring(0, dot)), value.Substring(dot + 1));
         break;
       case DataType.String:
         return value;
