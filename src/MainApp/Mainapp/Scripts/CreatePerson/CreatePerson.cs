@@ -1280,7 +1280,7 @@ public class CreatePerson : MonoBehaviour
         block.gameObject.SetActive(true);
         Util.PlaySoundName("button_pop2", 1f, 0, null);
 
-        bool ret = modelList[type - 1].GetComponent<ModelSpineManager>().Save();
+        bool ret = modelList[type - 1] != null && modelList[type - 1].GetComponent<ModelSpineManager>().Save();
         float delay = 0.0f;
         if (ret)
         {
