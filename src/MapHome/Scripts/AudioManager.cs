@@ -111,6 +111,9 @@ public class IapImageManger : MonoBehaviour
             {
                 Debug.Log("IapImageManger Download fail:" + url);
                 download.isDownloading = false;
+                DownloadList.Remove(download);
+                DownloadList.Add(download);
+                yield return new WaitForSeconds(1);
             }
             else
             {
