@@ -240,6 +240,7 @@ public class SettingController : BasePopUp
             {
                 RefreshStore();
                 MainAppUtil.Instance.SubscriptChange();
+                block.gameObject.SetActive(false);
                 Debug.Log("Subscription RestoreSuccess");
                 if (MainAppUtil.Instance.IsChinese)
                 {
