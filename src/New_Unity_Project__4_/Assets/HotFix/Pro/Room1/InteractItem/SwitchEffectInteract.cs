@@ -37,7 +37,10 @@ namespace HotFix.Interact
         protected override void DoMyStopInteractLogic()
         {
             base.DoMyStopInteractLogic();
-            _particle.Stop(false);
+            if (_particle != null)
+                _particle.Stop(false);
+            if (_particleSystem != null)
+                _particleSystem.Stop();
         }
     }
 }
