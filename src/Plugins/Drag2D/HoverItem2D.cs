@@ -51,6 +51,8 @@ namespace MainApp.Script.Drag2D
          * 正在触发hover的列表
          */
         private Dictionary<HoverArea2D, int> _hoveringAreaLayerDic;
+
+        private float _lastStayTime = -1f;
         
         public event Action<HoverArea2D> OnHoverEnterEvent;
         public event Action<HoverArea2D> OnHoverExitEvent;
@@ -154,6 +156,12 @@ namespace MainApp.Script.Drag2D
 
         private void OnTriggerStay2D(Collider2D other)
         {
+            if (_lastStayTime == Time.fixedTime)
+            {
+                return;
+            }
+            _lastStayTime = Time.fixedTime;
+
             if (_hoveringAreaLayerDic.Count > 0)
             {
                 _onHoverStayInteract?.StartInteract();
