@@ -197,6 +197,10 @@ namespace HotFix.Room2 {
             if (_signal != null) {
                 PlaySignalTween();
             }
+            _character.OnBeginDragEvent -= HandleOnCharacterBeginDragEvent;
+            _character.OnEndDragEvent -= HandleOnCharacterEndDragEvent;
+            _character.OnBeginDragEvent += HandleOnCharacterBeginDragEvent;
+            _character.OnEndDragEvent += HandleOnCharacterEndDragEvent;
         }
     }
 }
