@@ -72,7 +72,7 @@ public class DropCollideBase32
                 return false;
             }
             //是否是角色
-            if (collide.transform.parent.GetComponent<DragToolPlayer>() == null)
+            if (collide.transform.parent == null || collide.transform.parent.GetComponent<DragToolPlayer>() == null)
             {
                 return false;
             }
@@ -162,8 +162,9 @@ public class DropCollideBase32
                 return ReturnType.NotJudge;
             }
             //是否是角色
-            if (collide.transform.parent.GetComponent<DragToolPlayer>() == null)
+            if (collide.transform.parent == null || collide.transform.parent.GetComponent<DragToolPlayer>() == null)
             {
+                mCollider = null;
                 return ReturnType.False;
             }
 
@@ -173,7 +174,7 @@ public class DropCollideBase32
                 if (mRoleFuns[x].mPartName == collideName)
                 {
                     //这一帧前后都一样
-                    if (mCollider == collide)
+                    if (mCollider == collide.transform)
                     {
                         if (!mFrameExcute)
                         {
@@ -189,11 +190,13 @@ public class DropCollideBase32
                     return ReturnType.True;
                 }
             }
+            mCollider = null;
             return ReturnType.False;
         }
 
         public void HoverOut()
         {
+            mCollider = null;
             if (!mFunction.HaveFun()) return;
 
             if (mOwner.collidePlayer == null)
@@ -285,7 +288,7 @@ public class DropCollideBase32
         ReturnType retur = ReturnType.False;
         for (int i = 0; i < colls.Length; i++)
         {
-            if (colls[i] && colls[i].transform.parent.gameObject)
+            if (colls[i] && colls[i].transform.parent)
             {
                 retur = mHoverRole.HoverIn(colls[i]);
                 if (retur == ReturnType.True)
@@ -300,7 +303,7 @@ public class DropCollideBase32
         }
         for (int i = 0; i < colls.Length; i++)
         {
-            if (colls[i] && colls[i].transform.parent.gameObject)
+            if (colls[i] && colls[i].transform.parent)
             {
                 retur = mHoverSearch.HoverIn(colls[i]);
                 if (retur == ReturnType.True)
