@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -172,7 +173,7 @@ public class DragToolDeco : MonoBehaviour
 		{
 			transform.SetParent(nowParent);
 			var pos = msg["localPosition"].ToString().Split(",".ToCharArray());
-			transform.localPosition = new Vector3(float.Parse(pos[0]),float.Parse(pos[1]),float.Parse(pos[2]));
+			transform.localPosition = new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture),float.Parse(pos[1], CultureInfo.InvariantCulture),float.Parse(pos[2], CultureInfo.InvariantCulture));
 			transform.SetSiblingIndex(int.Parse(msg["siblingIndex"].ToString()));
 			transform.localScale = Vector3.one;
 			imgA.gameObject.SetActive(msg["state"].ToString() == "a");
@@ -210,7 +211,7 @@ public class DragToolDeco : MonoBehaviour
 			msg["pos"] = uiController.AppId;
 			msg["preParent"] = parentKey;
 			Vector3 loc = transform.localPosition;
-			msg["localPosition"] = string.Format("{0},{1},{2}",loc.x,loc.y,0);
+			msg["localPosition"] = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}",loc.x,loc.y,0);
 			msg["siblingIndex"] = transform.GetSiblingIndex();
 			nowParent = tmpParent;
 		}
