@@ -60,6 +60,7 @@ public class DragToolLevel17 : DragTool
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
         nowCollider = null;
         Util.PlaySoundName("Drag1");
         transform.localEulerAngles = Vector3.zero;
