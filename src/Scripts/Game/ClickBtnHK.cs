@@ -155,7 +155,7 @@ public class ClickBtnHK : ClickButton
         DragToolPlayer dragPlayer = conNode.GetChild(0).GetComponent<DragToolPlayer>();
         string tarName = dragPlayer.transform.name;
         string value = PlayerPrefs.GetString(tarName + "_" + ((int)EBackEvent.UpdateData).ToString(), "");
-        if (value.Split("-")[1] == "127")
+        if (value.Split("-").Length > 1 && value.Split("-")[1] == "127")
         {
             open.gameObject.SetActive(true);
         }
