@@ -4,6 +4,7 @@ using Spine.Unity;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -134,7 +135,7 @@ public class DragToolPlayer : MonoBehaviour
         {
             SetParentAction(nowParent);
             string[] array = msg["localPosition"].ToString().Split(",".ToCharArray());
-            transform.localPosition = new Vector3(float.Parse(array[0]), float.Parse(array[1]), float.Parse(array[2]));
+            transform.localPosition = new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture));
             transform.SetSiblingIndex(int.Parse(msg["siblingIndex"].ToString()));
             if(transform.parent.name == "sitroom")
             {
