@@ -75,6 +75,7 @@ public class WaterTapCtrl : MonoBehaviour
     private void ClearAnims()
     {
         DOTween.Kill(transform);
+        DOTween.Kill(mWaterImg.transform);
         DOTween.Kill(mWaterImg);
         if(mAlphaEnumerator != null)
         {
