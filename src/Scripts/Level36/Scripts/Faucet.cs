@@ -36,7 +36,11 @@ namespace MAINAPP.ElsaDex.Level36.Scripts
 
         private void Awake()
         {
-            ToggleState(_isOn);
+            if (_isOn)
+            {
+                _isOn = false;
+                ToggleState(true);
+            }
             _button.OnTapEvent += HandleOnButtonTapEvent;
         }
 
