@@ -27,6 +27,8 @@ namespace MAINAPP.ElsaDex.Level20.Scripts
 
         private const string VeilSaveDataKey = "VeilSaveData";
 
+        private string _saveKey;
+
         public Image ForwardVeil => _veil_0;
         public Image BackwardVeil => _veil_1;
 
@@ -48,7 +50,8 @@ namespace MAINAPP.ElsaDex.Level20.Scripts
         private void Start()
         {
             _dragItem2D.Drag.enabled = false;
-            if (PlayerPrefs.HasKey($"{VeilSaveDataKey}_{_roomID}_{gameObject.name}"))
+            _saveKey = $"{VeilSaveDataKey}_{_roomID}_{gameObject.name}";
+            if (PlayerPrefs.HasKey(_saveKey))
             {
                 Load();
             }
@@ -68,12 +71,12 @@ namespace MAINAPP.ElsaDex.Level20.Scripts
 
         private void Save()
         {
-            PlayerPrefs.SetString($"{VeilSaveDataKey}_{_roomID}_{gameObject.name}", $"{_veilIndex}-{_roomID}");
+            PlayerPrefs.SetString(_saveKey, $"{_veilIndex}-{_roomID}");
         }
 
         private void Load()
         {
-            var data = PlayerPrefs.GetString($"{VeilSaveDataKey}_{_roomID}_{gameObject.name}").Split('-');
+            var data = PlayerPrefs.GetString(_saveKey).Split('-');
             if (data.Length == 2)
             {
                 _veilIndex = int.Parse(data[0]);
@@ -87,7 +90,7 @@ namespace MAINAPP.ElsaDex.Level20.Scripts
 
         private void DeleteData()
         {
-            PlayerPrefs.DeleteKey($"{VeilSaveDataKey}_{_roomID}_{gameObject.name}");
+            PlayerPrefs.DeleteKey(_saveKey);
         }
 
         private void SetCustomSize()
