@@ -75,7 +75,10 @@ namespace MAINAPP.ElsaDex.Level22.Scripts
 
         public void ForceStop()
         {
-            _water.gameObject.SetActive(false);
+            if (_water != null)
+            {
+                _water.gameObject.SetActive(false);
+            }
             _tweener?.Kill();
             _floatingItem.anchoredPosition = _originAnchorPos;
         }
@@ -96,8 +99,8 @@ namespace MAINAPP.ElsaDex.Level22.Scripts
 
             if (obj != null && _floatingItem != null && area != null)
             {
-                _water.SetWaterColor(area.WaterColor);
-                _water.gameObject.SetActive(true);
+                Water.SetWaterColor(area.WaterColor);
+                Water.gameObject.SetActive(true);
 
                 _tweener?.Kill();
                 _tweener = _floatingItem.DOAnchorPosY(_originAnchorPos.y + _floatingOffset, _duration)
