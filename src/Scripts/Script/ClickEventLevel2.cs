@@ -88,7 +88,7 @@ public class ClickEventLevel2 : ClickEvent
                 water1.DOFade(1, 2f);
                 if (cup1.GetChild(0).Find("coffee") != null)
                 {
-                    obj.transform.Find("coffee").GetComponent<Image>().DOFade(0, 0f);
+                    cup1.GetChild(0).Find("coffee").GetComponent<Image>().DOFade(0, 0f);
                 }
 
 
