@@ -312,8 +312,8 @@ public class AnimFrame : MonoBehaviour
     {
         if (Vector3.Distance(targetObj0.localPosition, targetPos) > 0.1f)
         {
-            transform.localPosition =
-                        Vector3.MoveTowards(transform.localPosition, targetPos, moveSpeed * Time.deltaTime);
+            targetObj0.localPosition =
+                        Vector3.MoveTowards(targetObj0.localPosition, targetPos, moveSpeed * Time.deltaTime);
         }
         else
         {
@@ -330,12 +330,14 @@ public class AnimFrame : MonoBehaviour
         }
     }
 
+    UnityAction directilyMoveAction;
     public void DirectilyMove(float moveSpeed, Vector3 targetPos, Transform targetObj, UnityAction action = null)
     {
         if (!canClickMove) return;
         this.targetPos = targetPos;
         this.moveSpeed = moveSpeed;
         targetObj0 = targetObj;
+        directilyMoveAction = action;
         StartCoroutine("DirectilyMoveIE");
     }
 
@@ -348,6 +350,7 @@ public class AnimFrame : MonoBehaviour
                        Vector3.MoveTowards(targetObj0.localPosition, targetPos, moveSpeed * Time.deltaTime);
             yield return null;
         }
+        directilyMoveAction?.Invoke();
         canClickMove = true;
     }
 
