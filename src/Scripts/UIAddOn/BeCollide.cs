@@ -54,7 +54,7 @@ public class BeCollide : MonoBehaviour
         if (mMaxNum > 0) {
             mChildrenList = new List<RectTransform>(mMaxNum);
         }
-        else if (mMaxNum < 0) {
+        else {
             mChildrenList = new List<RectTransform>();
         }
         mBoxCollider = transform.GetComponent<BoxCollider2D>();
