@@ -32,6 +32,8 @@ namespace MAINAPP.ElsaDex.Level42.Scripts
         
         private const string HatSaveDataKey = "VeilSaveData";
 
+        private int _saveRoomID;
+
         [System.Serializable]
         public struct HatSaveData
         {
@@ -42,6 +44,7 @@ namespace MAINAPP.ElsaDex.Level42.Scripts
         private void Start()
         {
             _dragItem2D.Drag.enabled = false;
+            _saveRoomID = _roomID;
             if (PlayerPrefs.HasKey($"{HatSaveDataKey}_{_roomID}_{gameObject.name}"))
             {
                 Load();
@@ -60,7 +63,7 @@ namespace MAINAPP.ElsaDex.Level42.Scripts
 
         private void Save()
         {
-            PlayerPrefs.SetString($"{HatSaveDataKey}_{_roomID}_{gameObject.name}", JsonUtility.ToJson(new HatSaveData()
+            PlayerPrefs.SetString($"{HatSaveDataKey}_{_saveRoomID}_{gameObject.name}", JsonUtility.ToJson(new HatSaveData()
             {
                 HatIndex = _hatIndex,
                 RoomID = _roomID
@@ -70,14 +73,14 @@ namespace MAINAPP.ElsaDex.Level42.Scripts
         private void Load()
         {
             HatSaveData saveData =
-                JsonUtility.FromJson<HatSaveData>(PlayerPrefs.GetString($"{HatSaveDataKey}_{_roomID}_{gameObject.name}"));
+                JsonUtility.FromJson<HatSaveData>(PlayerPrefs.GetString($"{HatSaveDataKey}_{_saveRoomID}_{gameObject.name}"));
             _hatIndex = saveData.HatIndex;
             _roomID = saveData.RoomID;
         }
 
         private void DeleteData()
         {
-            PlayerPrefs.DeleteKey($"{HatSaveDataKey}_{_roomID}_{gameObject.name}");
+            PlayerPrefs.DeleteKey($"{HatSaveDataKey}_{_saveRoomID}_{gameObject.name}");
         }
 
         private void HandleOnAttachFinishedEvent(int layer, DragItem2D arg2, AttachArea2D attachArea2D)
