@@ -20,6 +20,7 @@ public class DragToolLevel33 : DragTool
 	private Tweener _tweener4;
 	private Tweener _tweener5;
 	private Tweener _tweener6;
+	private Tweener _floatTweener;
 	private string[] msg;
 	private Transform nowParent;
 	private string preKey;
@@ -177,6 +178,11 @@ public class DragToolLevel33 : DragTool
 		isJump=false;
 		nowCollider=null;
 		Util.PlaySoundName("Drag1");
+		if (_floatTweener != null)
+		{
+			_floatTweener.Kill();
+			_floatTweener = null;
+		}
 		transform.localEulerAngles=Vector3.zero;
 		gameObject.layer=LayerMask.NameToLayer("DragLayer");
 
@@ -967,7 +973,11 @@ public class DragToolLevel33 : DragTool
                     swObj.transform.Find("1").GetComponent<RectTransform>().SetHeight(transform.GetComponent<RectTransform>().rect.height / 2);
                     swObj.transform.Find("line").GetComponent<RectTransform>().SetWidth(transform.GetComponent<RectTransform>().rect.width + 10);
                 }
-                transform.DOLocalMoveY(-20, 2).SetRelative().SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
+                if (_floatTweener != null)
+                {
+                    _floatTweener.Kill();
+                }
+                _floatTweener = transform.DOLocalMoveY(-20, 2).SetRelative().SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
             }
 			return;
 		}
