@@ -478,15 +478,16 @@ public class ClickEventLevel11 : ClickEvent
                 obj.transform.parent.Find("cupRoom").GetChild(0).GetComponent<UGUIDrag>().enabled = false;
             }
             obj.transform.parent.Find("zhu").gameObject.SetActive(true);
+            string wateringSound = null;
             Util.PlayMusic("watering plant", (string str) =>
             {
-                currentSound = str;
+                wateringSound = str;
             });
             yield return new WaitForSeconds(3.0f);
-            if (!string.IsNullOrEmpty(currentSound))
+            if (!string.IsNullOrEmpty(wateringSound))
             {
-                AudioManager.Instance.StopMusicByGUID(currentSound);
-                currentSound = null;
+                AudioManager.Instance.StopMusicByGUID(wateringSound);
+                wateringSound = null;
 
             }
             obj.transform.parent.Find("zhu").gameObject.SetActive(false);
