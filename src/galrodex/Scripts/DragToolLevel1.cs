@@ -154,6 +154,7 @@ public class DragToolLevel1 : DragTool
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
 
         nowCollider = null;
 
@@ -588,6 +589,7 @@ public class DragToolLevel1 : DragTool
                             d.drag.enabled = true;
                             d.isLocked = false;
                             colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
+                            image.raycastTarget = true;
                             
                             if (canEat)
                             {
