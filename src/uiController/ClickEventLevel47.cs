@@ -216,16 +216,17 @@ public class ClickEventLevel47 : ClickEvent
         {
             obj.transform.parent.Find("1_1").gameObject.SetActive(true);
             obj.GetComponent<Button>().enabled = false;
+            string treeSound = null;
             Util.PlayMusic("Shake tree", str =>
             {
-                currentSound = str;
+                treeSound = str;
             });
             obj.transform.DOLocalRotate(Vector3.zero, 2).OnComplete(() =>
             {
-                if (!string.IsNullOrEmpty(currentSound))
+                if (!string.IsNullOrEmpty(treeSound))
                 {
-                    AudioManager.Instance.StopMusicByGUID(currentSound);
-                    currentSound = null;
+                    AudioManager.Instance.StopMusicByGUID(treeSound);
+                    treeSound = null;
                 }
                 obj.GetComponent<Button>().enabled = true;
                 obj.transform.parent.Find("1_1").gameObject.SetActive(false);
@@ -708,8 +709,8 @@ public class ClickEventLevel47 : ClickEvent
         Vector2 pos = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, false);
 
-        float x = pos.x;
-        float y = pos.y;
+        float x = pos.x - width * UIRect.pivot.x;
+        float y = pos.y - height * UIRect.pivot.y;
         texture.ReadPixels(new Rect(x, y, width, height), 0, 0);
         texture.Apply();
 
