@@ -74,6 +74,7 @@ public class DragToolLevel39 : DragTool {
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
         nowCollider = null;
         Util.PlaySoundName("Drag1", 1.0f);
         transform.localEulerAngles = Vector3.zero;

@@ -84,6 +84,7 @@ public class DragToolLevel3 : DragTool
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
         nowCollider = null;
         Util.PlaySoundName("Drag1", 1);
         transform.localEulerAngles = Vector3.zero;

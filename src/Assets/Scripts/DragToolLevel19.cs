@@ -95,6 +95,7 @@ public class DragToolLevel19 : DragTool
         // 禁用碰撞
  col.enabled = false;
         isJump = false;
+        transform.DOKill();
 
         nowCollider = null;
 

@@ -85,6 +85,7 @@ public class DragToolLevel38 : DragTool
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
         nowCollider = null;
         Util.PlaySoundName("Drag1");
 

@@ -69,6 +69,7 @@ public class DragToolLevel47 : DragTool
 		rb.simulated = true;
 		col.enabled = false;
 		isJump = false;
+		transform.DOKill();
 		nowCollider = null;
 		Util.PlaySoundName("Drag1", 1f);
 		base.transform.localEulerAngles = Vector3.zero;

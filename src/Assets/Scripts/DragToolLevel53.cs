@@ -109,6 +109,7 @@ public class DragToolLevel53 : DragTool
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
         nowCollider = null;
 
         Util.PlaySoundName("Drag1");

@@ -88,6 +88,7 @@ public class DragToolLevel45 : DragTool
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
 
         nowCollider = null;
 

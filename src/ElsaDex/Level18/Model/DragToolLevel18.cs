@@ -70,6 +70,7 @@ public class DragToolLevel18 : DragTool
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
         nowCollider = null;
         Util.PlaySoundName("Drag1");
         transform.localEulerAngles = Vector3.zero;

@@ -87,6 +87,7 @@ public partial class DragToolLevel21 : DragTool
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
 
         nowCollider = null;
 

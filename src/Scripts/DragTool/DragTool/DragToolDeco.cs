@@ -234,6 +234,7 @@ public class DragToolDeco : MonoBehaviour
 		rb.simulated = true;
 		col.enabled = false;
         isJump = false;
+        transform.DOKill();
 		transform.localEulerAngles = Vector3.zero;
 		transform.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 0.5f);
 		transform.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 0.5f);

@@ -65,6 +65,7 @@ public class DragToolLevel48 : DragTool
 		rb.simulated = true;
 		col.enabled = false;
 		isJump = false;
+		transform.DOKill();
 		nowCollider = null;
 
 		Util.PlaySoundName("Drag1");

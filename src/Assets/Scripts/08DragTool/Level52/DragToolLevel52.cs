@@ -101,6 +101,7 @@ public class DragToolLevel52 : DragTool
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
         nowCollider = null;
         Util.PlaySoundName("Drag1");
         transform.localEulerAngles = Vector3.zero;

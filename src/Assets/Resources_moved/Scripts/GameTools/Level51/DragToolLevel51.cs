@@ -69,6 +69,7 @@ public class DragToolLevel51 : DragTool
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
         nowCollider = null;
 
         Util.PlaySoundName("Drag1");

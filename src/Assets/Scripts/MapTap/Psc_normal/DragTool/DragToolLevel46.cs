@@ -107,6 +107,7 @@ public class DragToolLevel46 : HKDragTools
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
         nowCollider = null;
         transform.localEulerAngles = Vector3.zero;
         this.gameObject.layer = LayerMask.NameToLayer("DragLayer");

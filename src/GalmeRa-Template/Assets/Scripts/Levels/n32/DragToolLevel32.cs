@@ -94,6 +94,7 @@ public class DragToolLevel32 : HKDragToolsBase32
         rb.simulated = true;
         col.enabled = false;
         isJump = false;
+        transform.DOKill();
         nowCollider = null;
         transform.localEulerAngles = Vector3.zero;
         gameObject.layer = LayerMask.NameToLayer("DragLayer");

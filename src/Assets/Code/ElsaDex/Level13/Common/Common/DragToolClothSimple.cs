@@ -21,6 +21,7 @@ namespace MAINAPP.ElsaDex.Level13.Common.Common
         {
             uiController.isDraging = true;
                         isJump = false;
+            transform.DOKill();
             if (state == "get")
             {
                 if (owner.state == "sit")
