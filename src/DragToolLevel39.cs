@@ -781,6 +781,7 @@ public class DragToolLevel39 : DragTool {
 		}
         dtp.drag.enabled = true;
         dtp.isLocked = false;
+        image.raycastTarget = true;
         colls[i].GetComponent<BoxCollider2D>().enabled = true;
         if (canEat && !transform.Find("water"))
         {

@@ -369,6 +369,7 @@ public class DragToolLevel9 : DragTool
                             player.PlayEatAnim(false);
                             player.drag.enabled = true;
                             player.isLocked = false;
+                            image.raycastTarget = true;
                             colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
                             if (canEat && !transform.Find("water"))
                             {

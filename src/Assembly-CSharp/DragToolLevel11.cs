@@ -722,6 +722,7 @@ public class DragToolLevel11 : DragTool
         dragToolPlayer.PlayEatAnim(false);
         dragToolPlayer.drag.enabled = true;
         dragToolPlayer.isLocked = false;
+        ((Graphic)image).raycastTarget = true;
         colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
         if (canEat && !transform.Find("water"))
         {

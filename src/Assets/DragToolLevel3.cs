@@ -1242,6 +1242,7 @@ public class DragToolLevel3 : DragTool
 
         dp.drag.enabled = true;
         dp.isLocked = false;
+        image.raycastTarget = true;
         tran.GetComponent<BoxCollider2D>().enabled = true;
 
         if (canEat)

@@ -341,6 +341,7 @@ public class DragToolLevel16 : DragTool {
 
                             owner.drag.enabled = true;
                             owner.isLocked = false;
+                            image.raycastTarget = true;
                             colls[i].transform.GetComponent<BoxCollider2D>().enabled =
                                 true;
                             if (canEat && !transform.Find("water")) {

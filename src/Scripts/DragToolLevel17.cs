@@ -516,6 +516,7 @@ public class DragToolLevel17 : DragTool
 
         p.drag.enabled = true;
         p.isLocked = false;
+        image.raycastTarget = true;
         coll.transform.GetComponent<BoxCollider2D>().enabled = true;
 
         if (canEat && !transform.Find("water"))

@@ -844,6 +844,7 @@ public class DragToolLevel2 : DragTool
         }
         temp.drag.enabled = true;
         temp.isLocked = false;
+        image.raycastTarget = true;
 
 
         coll.GetComponent<BoxCollider2D>().enabled = true;

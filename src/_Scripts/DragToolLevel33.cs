@@ -1228,6 +1228,7 @@ public class DragToolLevel33 : DragTool
 		}
 		dtp.drag.enabled = true;
 		dtp.isLocked = false;
+		image.raycastTarget = true;
 		colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
 
 		if (canEat && !transform.Find("water"))

@@ -823,6 +823,7 @@ public class DragToolLevel7 : DragTool
         }
         dragPlayer.drag.enabled = true;
         dragPlayer.isLocked = false;
+        image.raycastTarget = true;
         colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
         if (canEat && !transform.Find("water"))
         {

@@ -905,6 +905,7 @@ public class DragToolLevel19 : DragTool
 
         player.drag.enabled = true;
         player.isLocked = false;
+        image.raycastTarget = true;
 
         target.GetComponent<BoxCollider2D>().enabled = true;
 

@@ -596,6 +596,7 @@ public class DragToolLevel38 : DragTool
 
                             dragToolPlayer.drag.enabled = true;
                             dragToolPlayer.isLocked = false;
+                            image.raycastTarget = true;
                             colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
                             if (canEat && !transform.Find("water"))
                             {

@@ -640,6 +640,7 @@ public class DragToolLevel47 : DragTool
 					}
 					component5.drag.enabled = true;
 					component5.isLocked = false;
+					image.raycastTarget = true;
 					colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
 					if (canEat && !base.transform.Find("water") && preParent.name != "CoffeeRoom")
 					{

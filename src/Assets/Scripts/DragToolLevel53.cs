@@ -984,6 +984,7 @@ public class DragToolLevel53 : DragTool
         }
         player.drag.enabled = true;
         player.isLocked = false;
+        image.raycastTarget = true;
         head.GetComponent<BoxCollider2D>().enabled = true;
 
         if (canEat && !transform.Find("water") && !((UnityEngine.Object)transform).name.EndsWith("(Clone)"))

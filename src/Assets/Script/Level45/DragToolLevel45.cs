@@ -777,6 +777,7 @@ public class DragToolLevel45 : DragTool
                             }
                             eater.drag.enabled = true;
                             eater.isLocked = false;
+                            image.raycastTarget = true;
                             colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
                             if (canEat && !transform.Find("water"))
                             {

@@ -637,6 +637,7 @@ public class DragToolLevel4 : DragTool
                 }
                 player.drag.enabled = true;
                 player.isLocked = false;
+                this.image.raycastTarget = true;
                 colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
                 if (canEat)
                 {

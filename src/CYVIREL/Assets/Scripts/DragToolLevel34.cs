@@ -842,6 +842,7 @@ public class DragToolLevel34: DragTool
 							}
 							p.drag.enabled = true;
 							p.isLocked = false;
+							image.raycastTarget = true;
 							colls [i].transform.GetComponent<Collider2D> ().enabled = true;
 							if (canEat && !transform.Find ("water")) {
 								yield return new WaitForSeconds (10);

@@ -843,6 +843,7 @@ public class DragToolLevel18 : DragTool
                             }
                             temp.drag.enabled = true;
                             temp.isLocked = false;
+                            image.raycastTarget = true;
                             colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
                             if (canEat && !transform.Find("water"))
                             {

@@ -649,6 +649,7 @@ public class DragToolLevel5 : DragTool
                             }
                             control.drag.enabled = true;
                             control.isLocked = false;
+                            image.raycastTarget = true;
                             colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
 
                             if (canEat && !transform.name.StartsWith("90_1") && !transform.name.StartsWith("90_2") && !transform.name.StartsWith("90_3") && !transform.name.StartsWith("90_4") && !transform.name.StartsWith("90_5"))

@@ -783,6 +783,7 @@ public class DragToolLevel48 : DragTool
 		}
 		p.drag.enabled = true;
 		p.isLocked = false;
+		image.raycastTarget = true;
 		coll.GetComponent<BoxCollider2D>().enabled = true;
 		if (canEat && !transform.Find("water"))
 		{

@@ -609,6 +609,7 @@ public class DragToolLevel52 : DragTool
                             }
                             player.drag.enabled = true;
                             player.isLocked = false;
+                            image.raycastTarget = true;
                             colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
 
                             if (canEat && !transform.Find("water"))
@@ -717,6 +718,7 @@ public class DragToolLevel52 : DragTool
                             }
                             player.drag.enabled = true;
                             player.isLocked = false;
+                            image.raycastTarget = true;
                             colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
 
                             drag.enabled = true;

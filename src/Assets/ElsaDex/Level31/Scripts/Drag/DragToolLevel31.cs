@@ -1792,6 +1792,7 @@ public class DragToolLevel31 : DragTool
         }
         player.drag.enabled = true;
         player.isLocked = false;
+        image.raycastTarget = true;
         coll.transform.GetComponent<BoxCollider2D>().enabled = true;
         if (canEat)
         {

@@ -573,6 +573,7 @@ public class DragToolLevel51 : DragTool
 
                             playerCmp.drag.enabled = true;
                             playerCmp.isLocked = false;
+                            image.raycastTarget = true;
                             colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
 
                             if (canEat && !transform.Find("water")&&preParent.name != "plate6")

@@ -432,6 +432,7 @@ public class DragToolLevel46 : HKDragTools
                                     tab.PlayEatAnim(false);
                                     tab.drag.enabled = true;
                                     tab.isLocked = false;
+                                    image.raycastTarget = true;
                                     colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
                                     if (!string.IsNullOrEmpty(currentSound))
                                     {
@@ -506,6 +507,7 @@ public class DragToolLevel46 : HKDragTools
                         }
                         tab.drag.enabled = true;
                         tab.isLocked = false;
+                        image.raycastTarget = true;
                         colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
                         if (mEatType == EatType.EatDestroy)
                         {

@@ -428,6 +428,7 @@ public class DragToolLevel32 : HKDragToolsBase32
                     playerTab.PlayEatAnim(false);
                     playerTab.drag.enabled = true;
                     playerTab.isLocked = false;
+                    image.raycastTarget = true;
                     head.transform.GetComponent<BoxCollider2D>().enabled = true;
                 });
                 mFinishEatFun.Invoke(this);
@@ -485,6 +486,7 @@ public class DragToolLevel32 : HKDragToolsBase32
         }
         playerTab.drag.enabled = true;
         playerTab.isLocked = false;
+        image.raycastTarget = true;
         head.transform.GetComponent<BoxCollider2D>().enabled = true;
         if (mEatType == EatType32.EatDestroy)
         {
