@@ -389,7 +389,10 @@ public class DragToolLevel9 : DragTool
                                     if (transform.name == "69")
                                     {
                                         yield return new WaitForSeconds(10f);
-                                        transform.Find("water").GetComponent<Image>().color = Color.white;
+                                        if (transform.Find("water"))
+                                        {
+                                            transform.Find("water").GetComponent<Image>().color = Color.white;
+                                        }
                                     }
                                 }
                             }

@@ -834,7 +834,10 @@ public class DragToolLevel7 : DragTool
             if (transform.name == "69")
             {
                 yield return new WaitForSeconds(10);
-                transform.Find("water").GetComponent<Image>().color = Color.white;
+                if (transform.Find("water"))
+                {
+                    transform.Find("water").GetComponent<Image>().color = Color.white;
+                }
 
             }
             yield break;
