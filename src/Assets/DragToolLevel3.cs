@@ -576,6 +576,7 @@ public class DragToolLevel3 : DragTool
 
                 if (transform.name == "baby" && colls[i].transform.name == "babyroom")
                 {
+                    if (colls[i].transform.childCount != 0) return;
                     nowCollider = colls[i].transform;
                     return;
                 }

@@ -328,6 +328,7 @@ public class DragToolLevel7 : DragTool
                 }
                 if (gameObject.name == "baby" && colls[i].transform.name == "babyroom")
                 {
+                    if (colls[i].transform.childCount != 0) return;
                     nowCollider = colls[i].transform;
                     return;
                 }

@@ -63,7 +63,7 @@ public class Baby_Level1: MonoBehaviour
         {
             if (transform.Find("Anim").GetComponent<KidSpine>() || transform.Find("Anim").GetComponent<BabySpine>()      )
             {
-                if (collision.name=="babyroom")
+                if (collision.name=="babyroom" && collision.transform.childCount == 0)
                 {
                     transform.GetComponent<Rigidbody2D>().simulated = false;
                     transform.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
