@@ -347,8 +347,8 @@ public class ClickEventLevel17 : ClickEvent
         int height = (int)UIRect.rect.height;
         Vector2 screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);  //拿到UI左下角坐标
         Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, false);
-        float x = screenPos.x;
-        float y = screenPos.y;
+        float x = screenPos.x - width * UIRect.pivot.x;
+        float y = screenPos.y - height * UIRect.pivot.y;
         texture.ReadPixels(new Rect(x, y, width, height), 0, 0);
         texture.Apply();
         rawImage.texture = texture;

@@ -514,8 +514,8 @@ public class ClickEventLevel18 : ClickEvent
         var screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         // 截取屏幕空间的范围
         var tex = new Texture2D(w, h, TextureFormat.RGB24, false);
-        float left = screenPos.x;
-        float bottom = screenPos.y;
+        float left = screenPos.x - w * UIRect.pivot.x;
+        float bottom = screenPos.y - h * UIRect.pivot.y;
         tex.ReadPixels(new Rect(left, bottom, w, h), 0, 0);
         tex.Apply();
         // 把生成的内存贴图实例赋值给ui预览图

@@ -461,8 +461,8 @@ public class ClickEventLevel6 : ClickEvent {
         int height = (int)UIRect.rect.height;
         Vector2 screenPosition = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, false);
-        float StartX = screenPosition.x;
-        float StartY = screenPosition.y;
+        float StartX = screenPosition.x - width * UIRect.pivot.x;
+        float StartY = screenPosition.y - height * UIRect.pivot.y;
         texture.ReadPixels(new Rect(StartX, StartY, width, height), 0, 0);
         texture.Apply();
         rawImage.texture = texture;

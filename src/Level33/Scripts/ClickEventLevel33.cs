@@ -860,8 +860,8 @@ public class ClickEventLevel33 : ClickEvent
         int height = (int)UIRect.rect.height;
         Vector2 point = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false); //改图片格式
-        float startX = point.x;
-        float startY = point.y;
+        float startX = point.x - width * UIRect.pivot.x;
+        float startY = point.y - height * UIRect.pivot.y;
         tex.ReadPixels(new Rect(startX, startY, width, height), 0, 0);
         tex.Apply();
         rawImage.texture = tex;

@@ -713,8 +713,8 @@ public class ClickEventLevel2 : ClickEvent
         int height = (int)UIRect.rect.height;
         Vector2 screenPosition = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D screenShotTexture = new Texture2D(width, height, TextureFormat.RGB24, false);
-        float x = screenPosition.x;
-        float y = screenPosition.y;
+        float x = screenPosition.x - width * UIRect.pivot.x;
+        float y = screenPosition.y - height * UIRect.pivot.y;
         screenShotTexture.ReadPixels(new Rect(x, y, width, height), 0, 0);
         screenShotTexture.Apply();
         rawImage.texture = screenShotTexture;

@@ -332,8 +332,8 @@ public class ClickEventLevel52 : ClickEvent
         var scaledPos = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
 
         var texture2D = new Texture2D(width, height, TextureFormat.RGB24, false);
-        var baseX = scaledPos.x;
-        var baseY = scaledPos.y;
+        var baseX = scaledPos.x - width * UIRect.pivot.x;
+        var baseY = scaledPos.y - height * UIRect.pivot.y;
         texture2D.ReadPixels(new Rect(baseX, baseY, width, height), 0, 0);
         texture2D.Apply();
 

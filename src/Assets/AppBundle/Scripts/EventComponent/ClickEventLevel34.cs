@@ -450,8 +450,8 @@ public class ClickEventLevel34 : ClickEvent
         int height = (int)UIRect.rect.height;
         Vector2 postion = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D tx2D = new Texture2D(width, height, TextureFormat.RGB24, false);
-        float x = postion.x;
-        float y = postion.y;
+        float x = postion.x - width * UIRect.pivot.x;
+        float y = postion.y - height * UIRect.pivot.y;
         tx2D.ReadPixels(new Rect(x, y, width, height), 0, 0);
         tx2D.Apply();
         rawImage.texture = tx2D;

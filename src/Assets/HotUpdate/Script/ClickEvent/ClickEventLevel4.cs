@@ -555,8 +555,8 @@ public class ClickEventLevel4 : ClickEvent
 
         Texture2D t2d = new Texture2D(width, height, TextureFormat.RGB24, false);
 
-        float x = screenPos.x;
-        float y = screenPos.y;
+        float x = screenPos.x - width * UIRect.pivot.x;
+        float y = screenPos.y - height * UIRect.pivot.y;
 
         t2d.ReadPixels(new Rect(x, y, width, height), 0, 0);
         t2d.Apply();

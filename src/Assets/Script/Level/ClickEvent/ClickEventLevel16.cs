@@ -661,8 +661,8 @@ public class ClickEventLevel16 : ClickEvent
         int height = (int)UIRect.rect.height;
         Vector2 v2 = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, false);
-        float x = v2.x;
-        float y = v2.y;
+        float x = v2.x - width * UIRect.pivot.x;
+        float y = v2.y - height * UIRect.pivot.y;
         texture.ReadPixels(new Rect(x, y, width, height), 0, 0);
         texture.Apply();
 

@@ -645,8 +645,8 @@ public class ClickEventLevel38 : ClickEvent
         var screenPosition = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
 
         Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
-        float x = screenPosition.x;
-        float y = screenPosition.y;
+        float x = screenPosition.x - width * UIRect.pivot.x;
+        float y = screenPosition.y - height * UIRect.pivot.y;
         tex.ReadPixels(new Rect(x, y, width, height), 0, 0);
         tex.Apply();
         rawImage.texture = tex;

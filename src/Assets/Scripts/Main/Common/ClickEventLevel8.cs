@@ -581,8 +581,8 @@ public class ClickEventLevel8 : ClickEvent
         int Height = (int) UIRect.rect.height;
         Vector2 point = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D texture = new Texture2D(Width, Height, TextureFormat.RGB24, false);
-        float x = point.x;
-        float y = point.y;
+        float x = point.x - Width * UIRect.pivot.x;
+        float y = point.y - Height * UIRect.pivot.y;
         texture.ReadPixels(new Rect(x, y, Width, Height), 0, 0);
         texture.Apply();
         rawImage.texture = texture;

@@ -151,8 +151,8 @@ public class ClickEventLevel53 : ClickEvent
 
         Texture2D screenShotTexture = new Texture2D(width, height, TextureFormat.RGB24, false);
 
-        float posXOffset = menPos.x;
-        float posYOffset = menPos.y;
+        float posXOffset = menPos.x - width * UIRect.pivot.x;
+        float posYOffset = menPos.y - height * UIRect.pivot.y;
 
         screenShotTexture.ReadPixels(new Rect(posXOffset, posYOffset, width, height), 0, 0);
         screenShotTexture.Apply();

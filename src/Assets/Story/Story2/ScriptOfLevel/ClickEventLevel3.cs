@@ -709,8 +709,8 @@ public class ClickEventLevel3 : ClickEvent
 												 //获取UIRect相对于屏幕的坐标
 		Vector2 screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
 		Texture2D screenShot = new Texture2D(TexWidth, TexHeight, TextureFormat.RGB24, false);
-		float X = screenPos.x;
-		float Y = screenPos.y;
+		float X = screenPos.x - TexWidth * UIRect.pivot.x;
+		float Y = screenPos.y - TexHeight * UIRect.pivot.y;
 		screenShot.ReadPixels(new Rect(X, Y, TexWidth, TexHeight), 0, 0);
 		screenShot.Apply();
 		rawImage.texture = screenShot;

@@ -409,8 +409,8 @@ public class ClickEventLevel39 : ClickEvent
         //UI坐标转换为屏幕坐标
         Vector2 pos = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D tex2D = new Texture2D(captureWidth, captureHeight, TextureFormat.RGB24, false);
-        float x = pos.x;
-        float y = pos.y;
+        float x = pos.x - captureWidth * UIRect.pivot.x;
+        float y = pos.y - captureHeight * UIRect.pivot.y;
         tex2D.ReadPixels(new Rect(x, y, captureWidth, captureHeight), 0, 0);
         tex2D.Apply();
         rawImage.texture = tex2D;

@@ -533,8 +533,8 @@ public class ClickEventLevel1 : ClickEvent
         UICenter = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D screenShot = new Texture2D(PosX, PosY, TextureFormat.RGB24, false);
         // OriginX&OriginY:截取区域在Screen纵坐标上的起始坐标值x,y
-        float OriginX = UICenter.x;
-        float OriginY = UICenter.y;
+        float OriginX = UICenter.x - PosX * UIRect.pivot.x;
+        float OriginY = UICenter.y - PosY * UIRect.pivot.y;
         screenShot.ReadPixels(new Rect(OriginX, OriginY, PosX, PosY), 0, 0); //这里的rect是Screen屏幕坐标
         screenShot.Apply();
         rawImage.texture = screenShot;

@@ -332,8 +332,8 @@ public class ClickEventLevel19 : ClickEvent
         Vector2 screenPosition = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
 
         Texture2D screenShot = new Texture2D(Width, Height, TextureFormat.RGB24, false);//创建一个Texture2D
-        float x = screenPosition.x;
-        float y = screenPosition.y;
+        float x = screenPosition.x - Width * UIRect.pivot.x;
+        float y = screenPosition.y - Height * UIRect.pivot.y;
         screenShot.ReadPixels(new Rect(x, y, Width, Height), 0, 0);//x,y是开始的坐标，w,h是宽和高
         screenShot.Apply();
 

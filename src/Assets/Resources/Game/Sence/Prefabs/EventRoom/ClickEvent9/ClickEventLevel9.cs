@@ -647,8 +647,8 @@ public class ClickEventLevel9 : ClickEvent
         int height = (int) UIRect.rect.height;
         Vector2 screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, false);
-        float x = screenPos.x;
-        float y = screenPos.y;
+        float x = screenPos.x - width * UIRect.pivot.x;
+        float y = screenPos.y - height * UIRect.pivot.y;
         texture.ReadPixels(new Rect(x, y, width, height), 0, 0);
         texture.Apply();
         rawImage.texture = texture;
