@@ -305,9 +305,10 @@ public class ClickEventLevel47 : ClickEvent
         }
         if (num == "103")
         {
+            string waterSound = null;
             Util.PlayMusic("Pouring water", str =>
             {
-                currentSound = str;
+                waterSound = str;
             });
             obj.GetComponent<Button>().enabled = false;
             obj.transform.parent.Find("1_2").gameObject.SetActive(true);
@@ -317,10 +318,10 @@ public class ClickEventLevel47 : ClickEvent
             obj.transform.parent.parent.Find("104").Find("blue").GetComponent<Image>().DOFade(1, 3);
             obj.transform.DOLocalRotate(Vector3.zero, 3).OnComplete(() =>
             {
-                if (!string.IsNullOrEmpty(currentSound))
+                if (!string.IsNullOrEmpty(waterSound))
                 {
-                    AudioManager.Instance.StopMusicByGUID(currentSound);
-                    currentSound = null;
+                    AudioManager.Instance.StopMusicByGUID(waterSound);
+                    waterSound = null;
                 }
                 Util.PlaySoundName("Rusty Twist Open", 1f, 0f);
                 obj.GetComponent<Button>().enabled = true;
@@ -369,9 +370,10 @@ public class ClickEventLevel47 : ClickEvent
                     obj.transform.parent.Find("WaveRoom").GetChild(0).GetComponent<Image>().raycastTarget = false;
                     IEnumerator IET1()
                     {
+                        string bakeSound = null;
                         Util.PlayMusic("bake machine", str =>
                         {
-                            currentSound = str;
+                            bakeSound = str;
                         }); //bake machine 烘焙机1_1-6
                         obj.transform.GetComponent<Button>().enabled = false;
                         obj.transform.parent.Find("red").gameObject.SetActive(true);
@@ -383,10 +385,10 @@ public class ClickEventLevel47 : ClickEvent
                         obj.transform.parent.Find("red").gameObject.SetActive(false);
                         yield return new WaitForSeconds(0.5f);
 
-                        if (!string.IsNullOrEmpty(currentSound))
+                        if (!string.IsNullOrEmpty(bakeSound))
                         {
-                            AudioManager.Instance.StopMusicByGUID(currentSound);
-                            currentSound = null;
+                            AudioManager.Instance.StopMusicByGUID(bakeSound);
+                            bakeSound = null;
                         }
                         obj.transform.GetComponent<Button>().enabled = true;
                         obj.transform.parent.Find("open").gameObject.SetActive(true);
@@ -471,9 +473,10 @@ public class ClickEventLevel47 : ClickEvent
                 {
                     IEnumerator IET1()
                     {
+                        string bakeSound = null;
                         Util.PlayMusic("bake machine", str =>
                         {
-                            currentSound = str;
+                            bakeSound = str;
                         }); //bake machine 烘焙机1_1-6
                         obj.transform.GetComponent<Button>().enabled = false;
                         obj.transform.parent.Find("red").gameObject.SetActive(true);
@@ -485,10 +488,10 @@ public class ClickEventLevel47 : ClickEvent
                         obj.transform.parent.Find("red").gameObject.SetActive(false);
                         yield return new WaitForSeconds(0.5f);
                         obj.transform.GetComponent<Button>().enabled = true;
-                        if (!string.IsNullOrEmpty(currentSound))
+                        if (!string.IsNullOrEmpty(bakeSound))
                         {
-                            AudioManager.Instance.StopMusicByGUID(currentSound);
-                            currentSound = null;
+                            AudioManager.Instance.StopMusicByGUID(bakeSound);
+                            bakeSound = null;
                         }
                         obj.transform.SetSiblingIndex(0);
                         obj.transform.parent.Find("open").gameObject.SetActive(true);
@@ -543,9 +546,10 @@ public class ClickEventLevel47 : ClickEvent
                 {
                     IEnumerator IET1()
                     {
+                        string bakeSound = null;
                         Util.PlayMusic("bake machine", str =>
                         {
-                            currentSound = str;
+                            bakeSound = str;
                         }); //bake machine 烘焙机1_1-6
                         obj.transform.GetComponent<Button>().enabled = false;
                         obj.transform.parent.Find("red").gameObject.SetActive(true);
@@ -557,10 +561,10 @@ public class ClickEventLevel47 : ClickEvent
                         obj.transform.parent.Find("red").gameObject.SetActive(false);
                         yield return new WaitForSeconds(0.5f);
                         obj.transform.GetComponent<Button>().enabled = true;
-                        if (!string.IsNullOrEmpty(currentSound))
+                        if (!string.IsNullOrEmpty(bakeSound))
                         {
-                            AudioManager.Instance.StopMusicByGUID(currentSound);
-                            currentSound = null;
+                            AudioManager.Instance.StopMusicByGUID(bakeSound);
+                            bakeSound = null;
                         }
                         obj.transform.SetSiblingIndex(0);
                         obj.transform.parent.Find("open").gameObject.SetActive(true);
@@ -643,16 +647,17 @@ public class ClickEventLevel47 : ClickEvent
                 {
                     obj.GetComponent<Button>().enabled = false;
                     obj.transform.parent.Find("smoke").gameObject.SetActive(true);
+                    string mixerSound = null;
                     Util.PlayMusic("Food mixer 1", str =>
                     {
-                        currentSound = str;
+                        mixerSound = str;
                     });
                     obj.transform.parent.DOShakePosition(2, 5f, 10).OnComplete(() =>
                     {
-                        if (!string.IsNullOrEmpty(currentSound))
+                        if (!string.IsNullOrEmpty(mixerSound))
                         {
-                            AudioManager.Instance.StopMusicByGUID(currentSound);
-                            currentSound = null;
+                            AudioManager.Instance.StopMusicByGUID(mixerSound);
+                            mixerSound = null;
                         }
                         obj.GetComponent<Button>().enabled = true;
                         obj.transform.parent.Find("smoke").gameObject.SetActive(false);

@@ -77,6 +77,8 @@ namespace MAINAPP
                 playerTab.ChangeEyes(0);
                 Util.PlayMusic("snore", (a) =>
                 {
+                    if (!string.IsNullOrEmpty(audioID))
+                        AudioManager.Instance.StopMusicByGUID(audioID);
                     audioID = a;
                 }, 1f, true);
                 yield return new WaitForSeconds(.5f);

@@ -13,6 +13,7 @@ public class ClickEventLevel3 : ClickEvent
 	private string currentSound;
 	private string currentSound1;
 	private string currentSound2;
+	private string showerSound;
 
 	void Awake()
 	{
@@ -369,15 +370,15 @@ public class ClickEventLevel3 : ClickEvent
 				obj.transform.parent.Find("Pen").gameObject.SetActive(!_activeIn41);
 				if (_activeIn41)
 				{
-					if (!string.IsNullOrEmpty(currentSound))
+					if (!string.IsNullOrEmpty(showerSound))
 					{
-						AudioManager.Instance.StopMusicByGUID(currentSound);
-						currentSound = null;
+						AudioManager.Instance.StopMusicByGUID(showerSound);
+						showerSound = null;
 					}
 				}
 				else
 				{
-					Util.PlayMusic("16 - showerhead (花洒音效）", (str) => { currentSound = str; }, 1, true);
+					Util.PlayMusic("16 - showerhead (花洒音效）", (str) => { showerSound = str; }, 1, true);
 				}
 				SQLiteExtension.SQLite.Instance.SetValue(uiController.AppId, obj.transform.parent.name, !_activeIn41);
 				break;
