@@ -46,6 +46,7 @@ namespace MainApp.Script.Interact
                         }
                         else if (string.IsNullOrEmpty(_guid))
                         {
+                            _loadFinish = false;
                             Util.PlayMusic(_clip, guid =>
                         {
                             _guid = guid;
