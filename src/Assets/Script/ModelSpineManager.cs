@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Spine.Unity.AttachmentTools;
 using UnityEngine;
 using Spine.Unity;
@@ -229,11 +230,11 @@ public class ModelSpineManager : MonoBehaviour
         {
             if (boneList[i].id == (int)CreatePersonView.BoneEnum.skin)
             {
-                prop["fuse"] = "fuse_("+boneList[i].color.r + ", "+ boneList[i].color.g + ", "+ boneList[i].color.b+")";
+                prop["fuse"] = string.Format(CultureInfo.InvariantCulture, "fuse_({0}, {1}, {2})", boneList[i].color.r, boneList[i].color.g, boneList[i].color.b);
             }
             if (boneList[i].id == (int)CreatePersonView.BoneEnum.hair)
             {
-                prop["fase"] = "fase_(" + boneList[i].color.r + ", " + boneList[i].color.g + ", " + boneList[i].color.b + ")";
+                prop["fase"] = string.Format(CultureInfo.InvariantCulture, "fase_({0}, {1}, {2})", boneList[i].color.r, boneList[i].color.g, boneList[i].color.b);
             }
             var spt = boneList[i].save.Split('-');
             if (!string.IsNullOrEmpty(boneList[i].save) && spt.Length >= 2)

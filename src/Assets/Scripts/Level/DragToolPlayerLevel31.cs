@@ -1,3 +1,4 @@
+using System.Globalization;
 using DG.Tweening;
 using SQLiteExtension;
 using UnityEngine;
@@ -23,8 +24,8 @@ public class DragToolPlayerLevel31 : DragToolPlayer
         SetParentAction(nowParent);
 
         string[] nodes = msg["localPosition"].ToString().Split(",".ToCharArray());
-        transform.localPosition = new Vector3(float.Parse(nodes[0]),
-            float.Parse(nodes[1]), float.Parse(nodes[2]));
+        transform.localPosition = new Vector3(float.Parse(nodes[0], CultureInfo.InvariantCulture),
+            float.Parse(nodes[1], CultureInfo.InvariantCulture), float.Parse(nodes[2], CultureInfo.InvariantCulture));
 
         transform.SetSiblingIndex(int.Parse(msg["siblingIndex"].ToString()));
 
