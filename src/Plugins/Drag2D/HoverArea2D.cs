@@ -178,8 +178,8 @@ namespace MainApp.Script.Drag2D
             {
                 _collider.isTrigger = true;
                 _collider.size = rect.sizeDelta;
-                float offsetX = (rect.pivot.x - 0.5f) * rect.sizeDelta.x;
-                float offsetY = (rect.pivot.y - 0.5f) * rect.sizeDelta.y;
+                float offsetX = (0.5f - rect.pivot.x) * rect.sizeDelta.x;
+                float offsetY = (0.5f - rect.pivot.y) * rect.sizeDelta.y;
                 _collider.offset = new Vector2(offsetX, offsetY);
             }
         }

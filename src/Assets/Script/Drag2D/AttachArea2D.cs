@@ -296,7 +296,7 @@ namespace MainApp.Script.Drag2D
 			{
 				_collider.isTrigger = true;
 				_collider.size = rec.sizeDelta;
-				var offsetX = (rec.pivot.x - 0.5f) * rec.sizeDelta.x;
+				var offsetX = (0.5f - rec.pivot.x) * rec.sizeDelta.x;
 				var offsetY = (0.5f - rec.pivot.y) * rec.sizeDelta.y;
 				_collider.offset = new Vector2(offsetX, offsetY);
 			}
