@@ -37,7 +37,7 @@ namespace MAINAPP
             var area = obj.GetComponent<WaterArea_43>();
             if (obj != null && _floatingItem != null && area != null)
             {
-                _water.SetWaterColor(area.WaterColor);
+                Water.SetWaterColor(area.WaterColor);
                 _tweener?.Kill();
                 _tweener = _floatingItem.DOAnchorPosY(_originAnchorPos.y + _floatingOffset, _duration).SetEase(Ease.InOutSine)
                                         .SetLoops(-1, LoopType.Yoyo);

@@ -54,6 +54,7 @@ namespace MAINAPP.ElsaDex.Level36.Scripts
             yield return new WaitForSeconds(0.5f);
             if (_pillCoroutines.ContainsKey(pill))
                 _pillCoroutines.Remove(pill);
+            Destroy(pill.gameObject);
         }
         
         private IEnumerator PlayStomachCoroutine()
