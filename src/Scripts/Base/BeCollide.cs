@@ -44,7 +44,7 @@ public class BeCollideBase32 : MonoBehaviour
         //确定mChildrenList的index不为0
         if (mMaxNum > 0)
             mChildrenList = new List<Transform>(mMaxNum);
-        else if (mMaxNum < 0)
+        else
             mChildrenList = new List<Transform>();
     }
 

@@ -49,7 +49,7 @@ public class AnimFrame2 : MonoBehaviour
             {
                 transform.GetChild(i).gameObject.SetActive(false);
             }
-            transform.GetChild(0).gameObject.SetActive(true);
+            if (transform.childCount > 0) transform.GetChild(0).gameObject.SetActive(true);
         }
     }
 

@@ -265,7 +265,7 @@ public class SoundParamBase32
             return;
         }
 
-        if (mLoopObj.activeSelf == false)
+        if (mLoopObj != null && mLoopObj.activeSelf == false)
         {
             StopSound();
         }

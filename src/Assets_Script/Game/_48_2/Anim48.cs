@@ -45,7 +45,7 @@ public class Anim48 : MonoBehaviour
             {
                 transform.GetChild(i).gameObject.SetActive(false);
             }
-            transform.GetChild(0).gameObject.SetActive(true);
+            if (transform.childCount > 0) transform.GetChild(0).gameObject.SetActive(true);
         }
     }
     int index = 0;

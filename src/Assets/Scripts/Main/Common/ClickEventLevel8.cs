@@ -347,7 +347,7 @@ public class ClickEventLevel8 : ClickEvent
                         RenderTexture.active = previous;
                         RenderTexture.ReleaseTemporary(temporary);
 
-                        GameObject paper = obj.transform.parent.Find("Paper").gameObject;
+                        GameObject paper = null;
                         for (int i = 0; i < obj.transform.parent.Find("Paper").childCount; i++)
                         {
                             if (!obj.transform.parent.Find("Paper").GetChild(i).GetChild(0).gameObject.activeSelf)
@@ -357,6 +357,7 @@ public class ClickEventLevel8 : ClickEvent
                             }
                         }
 
+                        if (paper == null) return;
                         paper.transform.GetChild(0).gameObject.SetActive(true);
                         paper.GetComponent<UGUIDrag>().enabled = true;
                         paper.transform.GetChild(0).GetComponent<Image>().sprite = Sprite.Create(drawTexture,

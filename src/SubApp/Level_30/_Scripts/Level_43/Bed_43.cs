@@ -44,12 +44,12 @@ namespace MAINAPP
                
                 if(leftItem!=null)
                 {
-                    leftItem.transform.localRotation =new Quaternion(0, 0, 0, 0);
+                    leftItem.transform.localRotation = Quaternion.identity;
                     leftItem = null;
                 }
                 if(rightItem!=null)
                 {
-                    rightItem.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                    rightItem.transform.localRotation = Quaternion.identity;
                     rightItem = null;
                 }
                 Action<DragItem2D> onBeginDrag = null;
