@@ -164,11 +164,13 @@ namespace Game.Tests
             var again = new GameObject("common").transform;
             var one = new GameObject("1").transform;
             var two = new GameObject("2").transform;
+            var added = new GameObject("4").transform;   // not saved yet
+            added.SetParent(again, false);
             one.SetParent(again, false);
             two.SetParent(again, false);
             DataManager.LoadSibling(again);
             DataManager.LoadItem(two);
-            Assert.Same(two, again.GetChild(0));
+            Assert.Equal(new[] { two, one, added }, new[] { again.GetChild(0), again.GetChild(1), again.GetChild(2) });
             Assert.Equal(new Vector3(120, -80, 0), two.localPosition);
             Assert.Equal(-1f, two.localScale.x);
             Assert.Empty(EngineHost.Errors);

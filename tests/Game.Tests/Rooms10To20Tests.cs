@@ -122,7 +122,12 @@ namespace Game.Tests
             var water = Part("0", RoomParts.Rect("water", cup.transform, Vector2.zero, Vector2.zero), false);
             water.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
             cup.gameObject.SetActive(true);
+            var clock = RoomParts.Rect("Clock", room.Content, new Vector2(-300f, 300f), new Vector2(100f, 100f));
+            Part("1_1", clock, false);
+            var alarm = Tap("btn", clock, Vector2.zero, "20");
             room.Open();
+            EngineHost.Tap(alarm);
+            Assert.Contains("clock alarm", Audio.music.Values);
 
             EngineHost.DragObject(cup.gameObject, At(cupRoom.transform), 8);
             Assert.Equal(cupRoom.transform, cup.transform.parent);
@@ -138,6 +143,8 @@ namespace Game.Tests
             Assert.True(cup.drag.enabled);
             EngineHost.Seconds(2f);
             Assert.Equal(1f, water.GetComponent<Image>().color.a, 2);
+            EngineHost.Tap(alarm);
+            Assert.DoesNotContain("clock alarm", Audio.music.Values);
             Assert.Empty(EngineHost.Errors);
         }
 
@@ -209,6 +216,13 @@ namespace Game.Tests
             person.gameObject.AddComponent<MAINAPP.DragtoolPlayer_Level16>();
             person.gameObject.SetActive(true);
             cup.gameObject.SetActive(true);
+            var pool = RoomParts.Area("Pool", room.Content, new Vector2(-300f, -500f), new Vector2(600f, 100f));
+            pool.isTrigger = true;
+            pool.gameObject.AddComponent<Collider2DTool>().colLayer = "99";
+            var ripple = RoomParts.Rect("sw", room.GameUI, Vector2.zero, Vector2.zero);
+            RoomParts.Rect("1", ripple, Vector2.zero, Vector2.zero);
+            RoomParts.Rect("line", ripple, Vector2.zero, Vector2.zero);
+            EngineHost.RegisterBundleAsset("mainapp/mainapp_common_particles.unity3d", "WaterSurfaceSplash", new GameObject("WaterSurfaceSplash"));
             room.Open();
 
             EngineHost.Tap(button);
@@ -229,6 +243,15 @@ namespace Game.Tests
             Assert.Equal(room.Content, cup.transform.parent);
             Assert.True(cup.rb.simulated);
             Assert.Equal(Vector3.one * 0.9f, person.transform.localScale);
+
+            Assert.True(EngineHost.Until(() => cup.transform.Find("sw"), 3f));   // it falls into the pool and floats
+            EngineHost.Seconds(1f);
+            Vector2 from = At(cup.transform), to = from + new Vector2(0f, 300f);
+            EngineHost.PointerDown(from);
+            EngineHost.PointerMove(to);
+            EngineHost.Seconds(0.5f);
+            Assert.Equal(to.y, At(cup.transform).y, 0);
+            EngineHost.PointerUp(to);
             Assert.Empty(EngineHost.Errors);
         }
 

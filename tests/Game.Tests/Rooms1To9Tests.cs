@@ -119,6 +119,11 @@ namespace Game.Tests
             Assert.Equal(Vector3.zero, cake.transform.localScale);
             Assert.False(Playing("eat_cream"));
             Assert.False(person.isLocked);
+
+            EngineHost.Seconds(10f);
+            Assert.Equal(Vector3.one, cake.transform.localScale);
+            EngineHost.DragObject(cake.gameObject, head.position, 8);
+            Assert.True(person.isLocked);
             Assert.Empty(EngineHost.Errors);
         }
 
@@ -200,6 +205,7 @@ namespace Game.Tests
                 Area("CupRoom", dispenser, new Vector2(0, -100), new Vector2(100, 100), false);
                 cup = Item<DragToolLevel2>("Cup", content, new Vector2(-400, -200));
                 OlderRoom.Image("water", cup.transform, Vector2.zero, 60).GetComponent<Image>().color = new Color(1, 1, 1, 0);
+                OlderRoom.Image("coffee", cup.transform, Vector2.zero, 60);   // coffee left from the coffee machine
             });
             var cupRoom = dispenser.Find("CupRoom");
 
@@ -213,6 +219,7 @@ namespace Game.Tests
             Assert.True(Asked("watering plant"));
             EngineHost.Seconds(2.1f);
             Assert.Equal(1f, cup.transform.Find("water").GetComponent<Image>().color.a, 3);
+            Assert.Equal(0f, cup.transform.Find("coffee").GetComponent<Image>().color.a);
             Assert.Empty(EngineHost.Errors);
         }
 
@@ -429,6 +436,38 @@ namespace Game.Tests
             Assert.All(materials, m => Assert.True(m == null));
             Assert.Equal(0, machine.flag);
             Assert.True(machine.screen1.activeSelf);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        // Room 5: the shaker (its Trigger, TriggerToolLevel5 type 3) put on a person's body shakes the person, with its two looping
+        // sounds, until it is taken off.
+        [Fact]
+        public void Room5ShakerOnAPersonsBodyShakesItUntilTakenOff()
+        {
+            PlayerPrefs.SetString("create_model_0_age", "adult");
+            DragToolLevel5 shaker = null;
+            var ui = OlderRoom.Build<ClickEventLevel5>(5, content =>
+            {
+                var bed = OlderRoom.Rect("063_bed", content, new Vector2(0, -500), new Vector2(400, 100));
+                OlderRoom.Rect("screen", bed, Vector2.zero, Vector2.zero);
+                Seat(content, new Vector2(-300, 0));
+                shaker = Item<DragToolLevel5>("031_shaker", content, new Vector2(400, 300), s => s.type = 2);
+                var trigger = RoomParts.Loaded(Area("Trigger", shaker.transform, Vector2.zero, new Vector2(40, 40)).gameObject.AddComponent<TriggerToolLevel5>());
+                trigger.type = 3;
+                trigger.gameObjects = new[] { bed.gameObject };
+            });
+            var person = DragPersonOut(ui, ui.cont.Find("sitroom"));
+
+            EngineHost.DragObject(shaker.gameObject, person.transform.Find("body").position, 8);
+            EngineHost.Frames(2);
+            Assert.True(Playing("electric shock") && Playing(" heartbeattest3"));
+            EngineHost.Seconds(1.2f);
+            Assert.NotEqual(0f, person.transform.localEulerAngles.z);
+
+            EngineHost.DragObject(shaker.gameObject, new Vector2(1600, 1200), 8);
+            EngineHost.Frames(2);
+            Assert.False(Playing("electric shock") || Playing(" heartbeattest3"));
+            Assert.Equal(0f, person.transform.localEulerAngles.z);
             Assert.Empty(EngineHost.Errors);
         }
 
