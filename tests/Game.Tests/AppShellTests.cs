@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 11: the app shell: loading page, map of rooms, pop-ups, settings, languages, reset, character creation and decoration.
+    // The app shell: loading page, map of rooms, pop-ups, settings, languages, reset, character creation and decoration.
     public class AppShellTests : EngineTest
     {
         const string LoadingScene = "MainApp_LoadingPage", MapSceneName = "MainApp_MainPage";

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 6: the Drag2D framework of the newer rooms (DragItem2D, DragArea2D, AttachArea2D, HoverArea2D) and the room items built on it.
+    // The Drag2D framework of the newer rooms (DragItem2D, DragArea2D, AttachArea2D, HoverArea2D) and the room items built on it.
     public class Drag2DTests : EngineTest
     {
         static readonly Vector2 ItemSize = new Vector2(100f, 120f);

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 5: items dragged with the pointer (UGUIDrag) and what their rooms do with them.
+    // Items dragged with the pointer (UGUIDrag) and what their rooms do with them.
     public class DragToolTests : EngineTest
     {
         // The scene's canvas: laid out in screen pixels, centred on the screen.

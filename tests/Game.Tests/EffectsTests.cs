@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 18: ropes drawn between two ends, frame animations, the blinking light and the colour that swings between two colours.
+    // Ropes drawn between two ends, frame animations, the blinking light and the colour that swings between two colours.
     public class EffectsTests : EngineTest
     {
         static Transform Point(string name, Vector3 at)

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 2: behaviours driven by the frame loop through coroutines, tweens and the timers of AppMgr's TimeMgr.
+    // Behaviours driven by the frame loop through coroutines, tweens and the timers of AppMgr's TimeMgr.
     public class FoundationTests : EngineTest
     {
         static Transform Node(string name, Transform parent, bool active = true)

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 7: the interact chains of the newer rooms (pre-interacts, own step, post-interacts, conditions, stops) and their room items.
+    // The interact chains of the newer rooms (pre-interacts, own step, post-interacts, conditions, stops) and their room items.
     public class InteractTests : EngineTest
     {
         GameObject room;

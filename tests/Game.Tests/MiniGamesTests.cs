@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 18: the Level42 piano and drum, the shared limit of the item generators, the picross decoration board, the screen capture.
+    // The Level42 piano and drum, the shared limit of the item generators, the picross decoration board, the screen capture.
     public class MiniGamesTests : EngineTest
     {
         GameObject room;

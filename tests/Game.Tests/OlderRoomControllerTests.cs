@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 10: the older rooms' controller (UIController on "GameUI"), the taps it hands to the room's ClickEvent, the rate-the-game panel.
+    // The older rooms' controller (UIController on "GameUI"), the taps it hands to the room's ClickEvent, the rate-the-game panel.
     public class OlderRoomControllerTests : EngineTest
     {
         // Room 2's cup, a drag item of the room (DragToolLevel2) on its table.
@@ -159,7 +159,7 @@ namespace Game.Tests
             Assert.Empty(EngineHost.Errors);
         }
 
-        // Issue 11: a face of the expression side bar (DragToolEmoji on the bar's item, as the menu prefab holds it) dropped on a
+        // A face of the expression side bar (DragToolEmoji on the bar's item, as the menu prefab holds it) dropped on a
         // character's head in the room shows that face on the character (its "hidden" face slot, the bone's save record).
         [Fact]
         public void AFaceDraggedOntoACharactersHeadShowsThatEmotion()

@@ -12,7 +12,7 @@ using CharacterController = HotFix.Common.CharacterController;
 
 namespace Game.Tests
 {
-    // Issue 9: the newer rooms' characters (HotFix.Common.CharacterController), their holders and clothes, the room (RoomController) and its saving (RoomSaveManager).
+    // The newer rooms' characters (HotFix.Common.CharacterController), their holders and clothes, the room (RoomController) and its saving (RoomSaveManager).
     public class RoomCharacterTests : RoomTest
     {
         [Fact]

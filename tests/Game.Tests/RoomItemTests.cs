@@ -11,7 +11,7 @@ using CharacterController = HotFix.Common.CharacterController;
 
 namespace Game.Tests
 {
-    // Issue 9: the newer rooms' items that work on their people (machines, beds, pools, gifts...), each by its own rule.
+    // The newer rooms' items that work on their people (machines, beds, pools, gifts...), each by its own rule.
     public class RoomItemTests : RoomTest
     {
         static Vector2 At(CharacterController person, string holder)

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 15: the older rooms 10 to 19 (rooms 13, 14, 15 and 20 have no ClickEvent or DragTool of their own): a tap through
+    // The older rooms 10 to 19 (rooms 13, 14, 15 and 20 have no ClickEvent or DragTool of their own): a tap through
     // ClickButton reaches the room's ClickEvent, an item dragged with the pointer onto its target gives the room's result.
     public class Rooms10To20Tests : EngineTest
     {

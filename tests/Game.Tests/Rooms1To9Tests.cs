@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 14: the older rooms of levels 1 to 9, each through its own ClickEventLevelN (taps on ClickButtons), DragToolLevelN
+    // The older rooms of levels 1 to 9, each through its own ClickEventLevelN (taps on ClickButtons), DragToolLevelN
     // (items dropped with the pointer) and players, as UIController joins them.
     public class Rooms1To9Tests : EngineTest
     {

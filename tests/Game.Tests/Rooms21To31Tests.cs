@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 15, levels 21 to 31: the older rooms 21 (the mall: ClickEventLevel21, DragToolLevel21, Baby_Level21) and 31 (the hospital:
+    // Levels 21 to 31: the older rooms 21 (the mall: ClickEventLevel21, DragToolLevel21, Baby_Level21) and 31 (the hospital:
     // ClickBtnHK, DragToolLevel31, DragToolPlayerLevel31). Levels 22 to 30 have no classes of their own in the project.
     public class Rooms21To31Tests : EngineTest
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 16: the older rooms of levels 32 to 45 (32, 33, 34, 38, 39 and 45: the other levels of that range are not older rooms),
+    // The older rooms of levels 32 to 45 (32, 33, 34, 38, 39 and 45: the other levels of that range are not older rooms),
     // each room's taps (its ClickEvent through ClickButton, or room 32's own click buttons), drops (its DragTool) and players.
     public class Rooms32To45Tests : EngineTest
     {

@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    // Issue 17: the older rooms 46 to 53 (49 and 50 have no classes of their own), each built as its scene holds it (OlderRoom.Build):
+    // The older rooms 46 to 53 (49 and 50 have no classes of their own), each built as its scene holds it (OlderRoom.Build):
     // a tap through a ClickButton (or room 46's press buttons) and a drop through the pointer, as the room's own classes answer them.
     public class Rooms46To53Tests : EngineTest
     {

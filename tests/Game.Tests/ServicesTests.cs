@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 4: project classes that load their art from asset bundles through AssetBundleManager, and read the app's room list (DetailConfig).
+    // Project classes that load their art from asset bundles through AssetBundleManager, and read the app's room list (DetailConfig).
     public class ServicesTests : EngineTest
     {
         const string HairBundle = "level17/level17_person_texture.unity3d";

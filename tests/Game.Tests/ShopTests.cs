@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 12: the shop (InAppPurchase started by MainAppUtil, the subscription page the program opens, a room's SceneLock, IapScene) over the billing stand-in, which answers unpaid.
+    // The shop (InAppPurchase started by MainAppUtil, the subscription page the program opens, a room's SceneLock, IapScene) over the billing stand-in, which answers unpaid.
     public class ShopTests : EngineTest
     {
         const string SubscriptionBundle = "mainapp/mainapp_subscription.unity3d";

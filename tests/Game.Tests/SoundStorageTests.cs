@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 3: room objects ask for sounds by name through Util and stop their music through AudioManager,
+    // Room objects ask for sounds by name through Util and stop their music through AudioManager,
     // and keep their state through SQLiteExtension.SQLite.
     public class SoundStorageTests : EngineTest
     {
