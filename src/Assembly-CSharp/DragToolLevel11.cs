@@ -646,7 +646,7 @@ public class DragToolLevel11 : DragTool
     }
     IEnumerator EatWater(Collider2D[] colls, int i)
     {
-        ((Graphic)image).raycastTarget = false;
+        image.raycastTarget = false;
         nowCollider = cont;
         isMiddle = false;
         colls[i].transform.GetComponent<BoxCollider2D>().enabled = false;
@@ -722,7 +722,7 @@ public class DragToolLevel11 : DragTool
         dragToolPlayer.PlayEatAnim(false);
         dragToolPlayer.drag.enabled = true;
         dragToolPlayer.isLocked = false;
-        ((Graphic)image).raycastTarget = true;
+        image.raycastTarget = true;
         colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
         if (canEat && !transform.Find("water"))
         {

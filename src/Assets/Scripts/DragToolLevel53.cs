@@ -45,7 +45,7 @@ public class DragToolLevel53 : DragTool
     void Start()
     {
         uiController = GameObject.Find("GameUI").GetComponent<UIController>();
-        if (SQLite.Instance.GetValue(uiController.AppId, ((UnityEngine.Object)this.transform).name + "_drag", false))
+        if (SQLite.Instance.GetValue(uiController.AppId, this.transform.name + "_drag", false))
         {
             LoadPosition();
         }
@@ -56,9 +56,9 @@ public class DragToolLevel53 : DragTool
     {
         if (canEat)
         {
-            if (((UnityEngine.Object)transform).name != "22" && !((UnityEngine.Object)transform).name.StartsWith("2_") && !((UnityEngine.Object)transform).name.StartsWith("32_") && !((UnityEngine.Object)transform).name.StartsWith("51_"))
+            if (transform.name != "22" && !transform.name.StartsWith("2_") && !transform.name.StartsWith("32_") && !transform.name.StartsWith("51_"))
             {
-                if (((UnityEngine.Object)transform.parent).name == "PlateRoom")
+                if (transform.parent.name == "PlateRoom")
                 {
                     if (transform.GetComponent<RectTransform>().rect.height >= 80)
                     {
@@ -70,7 +70,7 @@ public class DragToolLevel53 : DragTool
 
         if (this.canEat || this.transform.Find("PackCandy"))
         {
-            if (((UnityEngine.Object)transform).name != "22" && ((UnityEngine.Object)transform.parent).name == "BasketRoom1")
+            if (transform.name != "22" && transform.parent.name == "BasketRoom1")
             {
                 if (transform.GetComponent<RectTransform>().rect.height <= 50 || transform.Find("PackCandy"))
                 {
@@ -184,11 +184,11 @@ public class DragToolLevel53 : DragTool
                 ieCallBack();
             }
         }
-        if (((UnityEngine.Object)transform).name.StartsWith("32_"))
+        if (transform.name.StartsWith("32_"))
         {
             this.transform.GetChild(0).DOLocalRotate(new Vector3(0, 0, 0), 0.1f);
         }
-        if (((UnityEngine.Object)transform).name == "54_2")
+        if (transform.name == "54_2")
         {
             if (preParent.Find("54_3") && preParent.Find("54_3").localPosition == new Vector3(30, 99, 0))
             {
@@ -201,7 +201,7 @@ public class DragToolLevel53 : DragTool
                 dt.gameObject.layer = LayerMask.NameToLayer("DragLayer");
             }
         }
-        if (((UnityEngine.Object)transform).name == "55_2")
+        if (transform.name == "55_2")
         {
             if (preParent.Find("55_3") && preParent.Find("55_3").localPosition == new Vector3(167, 91, 0))
             {
@@ -231,7 +231,7 @@ public class DragToolLevel53 : DragTool
         {
             if (colls[i] && colls[i].transform.parent.gameObject)
             {
-                if (((UnityEngine.Object)transform).name.StartsWith("51_") && !transform.Find("water").GetChild(0).gameObject.activeSelf && ((UnityEngine.Object)colls[i].transform).name == "PopCol")
+                if (transform.name.StartsWith("51_") && !transform.Find("water").GetChild(0).gameObject.activeSelf && colls[i].transform.name == "PopCol")
                 {
                     if ((transform.Find("PopRoom1") && transform.Find("PopRoom1").childCount != 0) || (transform.Find("PopRoom2") && transform.Find("PopRoom2").childCount != 0) || (transform.Find("PopRoom3") && transform.Find("PopRoom3").childCount != 0))
                         return;
@@ -240,7 +240,7 @@ public class DragToolLevel53 : DragTool
                     transform.Find("water").GetChild(0).GetComponent<Image>().DOFade(1, 2);
                     return;
                 }
-                if (((UnityEngine.Object)transform).name.StartsWith("61_") && ((UnityEngine.Object)colls[i].transform).name == "IceCol2")
+                if (transform.name.StartsWith("61_") && colls[i].transform.name == "IceCol2")
                 {
                     for (int j = 0; j < transform.Find("ice").childCount; j++)
                     {
@@ -255,7 +255,7 @@ public class DragToolLevel53 : DragTool
                     transform.Find("ice").GetChild(random).GetComponent<Image>().DOFade(1, 2);
                     return;
                 }
-                if (((UnityEngine.Object)transform).name.StartsWith("61_") && ((UnityEngine.Object)colls[i].transform).name == "IceCol1")
+                if (transform.name.StartsWith("61_") && colls[i].transform.name == "IceCol1")
                 {
                     if (!transform.Find("ice").GetChild(0).gameObject.activeSelf && !transform.Find("ice").GetChild(1).gameObject.activeSelf && !transform.Find("ice").GetChild(2).gameObject.activeSelf && !transform.Find("ice").GetChild(3).gameObject.activeSelf)
                     {
@@ -309,7 +309,7 @@ public class DragToolLevel53 : DragTool
                 if (canHand)
                 {
                     //手部
-                    if (((UnityEngine.Object)colls[i].transform).name == "HandL" || ((UnityEngine.Object)colls[i].transform).name == "HandR")
+                    if (colls[i].transform.name == "HandL" || colls[i].transform.name == "HandR")
                     {
                         DragToolPlayer player = colls[i].transform.parent.GetComponent<DragToolPlayer>();
                         if (colls[i].transform.childCount == 1)
@@ -343,7 +343,7 @@ public class DragToolLevel53 : DragTool
                         owner = player;
                         if (player.state == "sit")
                         {
-                            if (((UnityEngine.Object)colls[i].transform).name == "HandL")
+                            if (colls[i].transform.name == "HandL")
                             {
                                 if (player.handR.childCount == 0)
                                 {
@@ -368,7 +368,7 @@ public class DragToolLevel53 : DragTool
                         }
                         else
                         {
-                            if (((UnityEngine.Object)colls[i].transform).name == "HandL")
+                            if (colls[i].transform.name == "HandL")
                             {
                                 if (player.handR.childCount == 0)
                                 {
@@ -396,7 +396,7 @@ public class DragToolLevel53 : DragTool
                 }
                 if (canEat || canDrink)
                 {
-                    if (((UnityEngine.Object)colls[i].transform).name == "Head")
+                    if (colls[i].transform.name == "Head")
                     {
                         if (transform.Find("water"))
                         {
@@ -421,7 +421,7 @@ public class DragToolLevel53 : DragTool
                         return;
                     }
                 }
-                if (((UnityEngine.Object)transform).name.StartsWith("2_") && ((UnityEngine.Object)colls[i].transform).name.StartsWith("CandyRoom"))
+                if (transform.name.StartsWith("2_") && colls[i].transform.name.StartsWith("CandyRoom"))
                 {
                     if (colls[i].transform.childCount != 0)
                     {
@@ -430,7 +430,7 @@ public class DragToolLevel53 : DragTool
                     nowCollider = colls[i].transform;
                     return;
                 }
-                if (((UnityEngine.Object)transform).name.StartsWith("11_") && ((UnityEngine.Object)colls[i].transform).name.StartsWith("flower"))
+                if (transform.name.StartsWith("11_") && colls[i].transform.name.StartsWith("flower"))
                 {
                     if (colls[i].transform.childCount != 0)
                     {
@@ -439,7 +439,7 @@ public class DragToolLevel53 : DragTool
                     nowCollider = colls[i].transform;
                     return;
                 }
-                if (((UnityEngine.Object)colls[i].transform).name == "trash")
+                if (colls[i].transform.name == "trash")
                 {
                     drag.enabled = false;//禁用拖拽
                     nowCollider = colls[i].transform;
@@ -451,22 +451,22 @@ public class DragToolLevel53 : DragTool
                     //垃圾桶开门音
                     Util.PlaySoundName("Open trash bin");
                 }
-                if (((UnityEngine.Object)transform).name.StartsWith("32_") && ((UnityEngine.Object)colls[i].transform).name.StartsWith("ShelfRoom"))
+                if (transform.name.StartsWith("32_") && colls[i].transform.name.StartsWith("ShelfRoom"))
                 {
                     if (colls[i].transform.childCount != 0)
                     {
                         return;
                     }
                     nowCollider = colls[i].transform;
-                    if (((UnityEngine.Object)colls[i].transform).name == "ShelfRoom1" || ((UnityEngine.Object)colls[i].transform).name == "ShelfRoom3" || ((UnityEngine.Object)colls[i].transform).name == "ShelfRoom5")
+                    if (colls[i].transform.name == "ShelfRoom1" || colls[i].transform.name == "ShelfRoom3" || colls[i].transform.name == "ShelfRoom5")
                     {
                         this.transform.GetChild(0).DOLocalRotate(new Vector3(0, 0, -60), 0.1f);
                     }
                     return;
                 }
-                if (((UnityEngine.Object)transform).name.StartsWith("28_") || ((UnityEngine.Object)transform).name.StartsWith("54_") || ((UnityEngine.Object)transform).name.StartsWith("55_"))
+                if (transform.name.StartsWith("28_") || transform.name.StartsWith("54_") || transform.name.StartsWith("55_"))
                 {
-                    if (((UnityEngine.Object)colls[i].transform).name.StartsWith("MachineRoom"))
+                    if (colls[i].transform.name.StartsWith("MachineRoom"))
                     {
                         if (colls[i].transform.childCount != 0)
                         {
@@ -474,7 +474,7 @@ public class DragToolLevel53 : DragTool
                         }
                         nowCollider = colls[i].transform;
                         drag.enabled = false;//禁用拖拽
-                        var temp = ((UnityEngine.Object)colls[i].transform).name.Substring(11, 1);
+                        var temp = colls[i].transform.name.Substring(11, 1);
                         int temp1 = int.Parse(temp);
                         Util.PlaySoundName("Pour Cereal");
                         if (transform.Find("up"))
@@ -503,7 +503,7 @@ public class DragToolLevel53 : DragTool
                         return;
                     }
                 }
-                if (((UnityEngine.Object)transform).name.StartsWith("43_") && ((UnityEngine.Object)colls[i].transform).name.StartsWith("BonbonRoom"))
+                if (transform.name.StartsWith("43_") && colls[i].transform.name.StartsWith("BonbonRoom"))
                 {
                     if (colls[i].transform.childCount != 0)
                     {
@@ -512,7 +512,7 @@ public class DragToolLevel53 : DragTool
                     nowCollider = colls[i].transform;
                     return;
                 }
-                if (((UnityEngine.Object)transform).name == "51_1" && (((UnityEngine.Object)colls[i].transform).name == "PopRoom2" || ((UnityEngine.Object)colls[i].transform).name == "PopRoom3"))
+                if (transform.name == "51_1" && (colls[i].transform.name == "PopRoom2" || colls[i].transform.name == "PopRoom3"))
                 {
                     if (colls[i].transform.childCount != 0)
                     {
@@ -526,7 +526,7 @@ public class DragToolLevel53 : DragTool
                     StartCoroutine(GetPopByNewal());
                     return;
                 }
-                if (((UnityEngine.Object)transform).name == "51_2" && (((UnityEngine.Object)colls[i].transform).name == "PopRoom1" || ((UnityEngine.Object)colls[i].transform).name == "PopRoom3"))
+                if (transform.name == "51_2" && (colls[i].transform.name == "PopRoom1" || colls[i].transform.name == "PopRoom3"))
                 {
                     if (colls[i].transform.childCount != 0)
                     {
@@ -540,7 +540,7 @@ public class DragToolLevel53 : DragTool
                     StartCoroutine(GetPopByBigTall());
                     return;
                 }
-                if (((UnityEngine.Object)transform).name == "51_3" && (((UnityEngine.Object)colls[i].transform).name == "PopRoom1" || ((UnityEngine.Object)colls[i].transform).name == "PopRoom2"))
+                if (transform.name == "51_3" && (colls[i].transform.name == "PopRoom1" || colls[i].transform.name == "PopRoom2"))
                 {
                     if (colls[i].transform.childCount != 0)
                     {
@@ -554,7 +554,7 @@ public class DragToolLevel53 : DragTool
                     StartCoroutine(GetPopByBox());
                     return;
                 }
-                if (((UnityEngine.Object)transform).name.StartsWith("53_") && ((UnityEngine.Object)colls[i].transform).name.StartsWith("JuiceRoom"))
+                if (transform.name.StartsWith("53_") && colls[i].transform.name.StartsWith("JuiceRoom"))
                 {
                     if (colls[i].transform.childCount != 0)
                     {
@@ -571,9 +571,9 @@ public class DragToolLevel53 : DragTool
                     StartCoroutine(MakeJuice(colls[i].transform));
                     return;
                 }
-                if (((UnityEngine.Object)transform).name == "37_1" || ((UnityEngine.Object)transform).name == "37_2")
+                if (transform.name == "37_1" || transform.name == "37_2")
                 {
-                    if (((UnityEngine.Object)colls[i].transform).name == "CardRoom")
+                    if (colls[i].transform.name == "CardRoom")
                     {
                         if (colls[i].transform.childCount != 0)
                         {
@@ -602,7 +602,7 @@ public class DragToolLevel53 : DragTool
                         return;
                     }
                 }
-                if (canEat && ((UnityEngine.Object)transform).name != "22" && ((UnityEngine.Object)colls[i].transform).name == "BasketRoom")
+                if (canEat && transform.name != "22" && colls[i].transform.name == "BasketRoom")
                 {
                     if (colls[i].transform.childCount >= 5)
                     {
@@ -611,9 +611,9 @@ public class DragToolLevel53 : DragTool
                     nowCollider = colls[i].transform;
                     return;
                 }
-                if (canEat && ((UnityEngine.Object)transform).name != "22" && !((UnityEngine.Object)transform).name.StartsWith("2_") && !((UnityEngine.Object)transform).name.StartsWith("32_") && !((UnityEngine.Object)transform).name.StartsWith("51_"))
+                if (canEat && transform.name != "22" && !transform.name.StartsWith("2_") && !transform.name.StartsWith("32_") && !transform.name.StartsWith("51_"))
                 {
-                    if (((UnityEngine.Object)colls[i].transform).name == "PlateRoom")
+                    if (colls[i].transform.name == "PlateRoom")
                     {
                         if (colls[i].transform.childCount >= 5)
                         {
@@ -627,7 +627,7 @@ public class DragToolLevel53 : DragTool
                         return;
                     }
                 }
-                if (((UnityEngine.Object)preParent).name == "BoxRoom" && ((UnityEngine.Object)colls[i].transform).name == "BoxRoom")
+                if (preParent.name == "BoxRoom" && colls[i].transform.name == "BoxRoom")
                 {
                     if (colls[i].transform.childCount >= 5)
                     {
@@ -638,7 +638,7 @@ public class DragToolLevel53 : DragTool
                 }
                 if (canEat || transform.Find("PackCandy"))
                 {
-                    if (((UnityEngine.Object)transform).name != "22" && ((UnityEngine.Object)colls[i].transform).name == "BasketRoom1")
+                    if (transform.name != "22" && colls[i].transform.name == "BasketRoom1")
                     {
                         if (colls[i].transform.childCount >= 5)
                         {
@@ -660,14 +660,14 @@ public class DragToolLevel53 : DragTool
                         return;
                     }
                 }
-                if (((UnityEngine.Object)transform).name.StartsWith("27_") && ((UnityEngine.Object)colls[i].transform).name == "PackCandy")
+                if (transform.name.StartsWith("27_") && colls[i].transform.name == "PackCandy")
                 {
                     nowCollider = colls[i].transform;
                     return;
                 }
                 if (colls[i].transform == preParent) // 说明拖拽物没有走到别的合适的物体上
                 {
-                    if (((UnityEngine.Object)transform).name.StartsWith("51_"))
+                    if (transform.name.StartsWith("51_"))
                     {
                         return;
                     }
@@ -720,11 +720,11 @@ public class DragToolLevel53 : DragTool
             {
                 transform.position = new Vector3(uiController.checkL.position.x, transform.position.y, transform.position.z);
             }
-            if (transform.position.x > uiController.checkR.position.x && ((UnityEngine.Object)preParent).name != "open_1")
+            if (transform.position.x > uiController.checkR.position.x && preParent.name != "open_1")
             {
                 transform.position = new Vector3(uiController.checkR.position.x, transform.position.y, transform.position.z);
             }
-            if (transform.position.x > uiController.checkR.position.x + 0.7f && ((UnityEngine.Object)preParent).name == "open_1")
+            if (transform.position.x > uiController.checkR.position.x + 0.7f && preParent.name == "open_1")
             {
                 transform.position = new Vector3(uiController.checkR.position.x + 0.7f, transform.position.y, transform.position.z);
             }
@@ -829,14 +829,14 @@ public class DragToolLevel53 : DragTool
         }
         isJump = true;
         transform.localEulerAngles = Vector3.zero;
-        if (((UnityEngine.Object)transform).name.StartsWith("61_"))
+        if (transform.name.StartsWith("61_"))
         {
             foreach (Rigidbody2D cr in GetComponentsInChildren<Rigidbody2D>())
             {
                 cr.simulated = false;
             }
         }
-        if (((UnityEngine.Object)transform).name.StartsWith("51_"))
+        if (transform.name.StartsWith("51_"))
         {
             foreach (Rigidbody2D cr in GetComponentsInChildren<Rigidbody2D>())
             {
@@ -852,7 +852,7 @@ public class DragToolLevel53 : DragTool
                    transform.DOLocalMoveY(-15, 0.15f).SetRelative().OnComplete(() =>
                    {
                        isJump = false;
-                       if (((UnityEngine.Object)transform).name.StartsWith("61_"))
+                       if (transform.name.StartsWith("61_"))
                        {
                            Rigidbody2D[] rs = GetComponentsInChildren<Rigidbody2D>();
                            for (int idx = 0; idx < rs.Length; idx++)
@@ -861,7 +861,7 @@ public class DragToolLevel53 : DragTool
                                rs[idx].constraints = RigidbodyConstraints2D.FreezeAll;
                            }
                        }
-                       if (((UnityEngine.Object)transform).name.StartsWith("51_"))
+                       if (transform.name.StartsWith("51_"))
                        {
                            Rigidbody2D[] rs = GetComponentsInChildren<Rigidbody2D>();
                            for (int idx = 0; idx < rs.Length; idx++)
@@ -914,7 +914,7 @@ public class DragToolLevel53 : DragTool
         player.PlayEatAnim(true);
         if (canEat)
         {
-            if (!transform.Find("water") || ((UnityEngine.Object)transform).name.StartsWith("51_"))
+            if (!transform.Find("water") || transform.name.StartsWith("51_"))
             {
                 Util.PlayMusic("eat_cream", delegate (string str)
                 {
@@ -987,7 +987,7 @@ public class DragToolLevel53 : DragTool
         image.raycastTarget = true;
         head.GetComponent<BoxCollider2D>().enabled = true;
 
-        if (canEat && !transform.Find("water") && !((UnityEngine.Object)transform).name.EndsWith("(Clone)"))
+        if (canEat && !transform.Find("water") && !transform.name.EndsWith("(Clone)"))
         {
             yield return new WaitForSeconds(6);
             transform.SetParent(preParent);
@@ -996,21 +996,21 @@ public class DragToolLevel53 : DragTool
             transform.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
             transform.GetComponent<Rigidbody2D>().simulated = false;
             drag.enabled = true;
-            if (((UnityEngine.Object)transform).name.StartsWith("32_"))
+            if (transform.name.StartsWith("32_"))
             {
-                if (((UnityEngine.Object)transform.parent).name == "ShelfRoom1" || ((UnityEngine.Object)transform.parent).name == "ShelfRoom3" || ((UnityEngine.Object)transform.parent).name == "ShelfRoom5")
+                if (transform.parent.name == "ShelfRoom1" || transform.parent.name == "ShelfRoom3" || transform.parent.name == "ShelfRoom5")
                 {
                     this.transform.GetChild(0).eulerAngles = new Vector3(0, 0, -60);
                 }
             }
-            if (((UnityEngine.Object)transform).name.StartsWith("32_"))
+            if (transform.name.StartsWith("32_"))
             {
-                if (((UnityEngine.Object)transform.parent).name == "ShelfRoom2" || ((UnityEngine.Object)transform.parent).name == "ShelfRoom4" || ((UnityEngine.Object)transform.parent).name == "ShelfRoom6")
+                if (transform.parent.name == "ShelfRoom2" || transform.parent.name == "ShelfRoom4" || transform.parent.name == "ShelfRoom6")
                 {
                     this.transform.GetChild(0).eulerAngles = new Vector3(0, 0, 0);
                 }
             }
-            if (((UnityEngine.Object)transform).name.StartsWith("61_"))
+            if (transform.name.StartsWith("61_"))
             {
                 for (int j = 0; j < transform.Find("ice").childCount; j++)
                 {
@@ -1037,7 +1037,7 @@ public class DragToolLevel53 : DragTool
             rb.simulated = true;
             col.enabled = true;
             Util.PlaySoundName("Drag2");
-            if (((UnityEngine.Object)transform).name == "9_1" || ((UnityEngine.Object)transform).name == "9_2")
+            if (transform.name == "9_1" || transform.name == "9_2")
             {
                 yield return new WaitForSeconds(6);
                 transform.Find("water").GetChild(0).gameObject.SetActive(true);
@@ -1070,17 +1070,17 @@ public class DragToolLevel53 : DragTool
         {
             currentSound1 = str;
         });
-        if (((UnityEngine.Object)juiceRoom).name == "JuiceRoom1")
+        if (juiceRoom.name == "JuiceRoom1")
         {
             transform.Find("water").Find("1").gameObject.SetActive(true);
             transform.Find("water").Find("1").GetComponent<Image>().DOFade(1, 2);
         }
-        if (((UnityEngine.Object)juiceRoom).name == "JuiceRoom2")
+        if (juiceRoom.name == "JuiceRoom2")
         {
             transform.Find("water").Find("2").gameObject.SetActive(true);
             transform.Find("water").Find("2").GetComponent<Image>().DOFade(1, 2);
         }
-        if (((UnityEngine.Object)juiceRoom).name == "JuiceRoom3")
+        if (juiceRoom.name == "JuiceRoom3")
         {
             transform.Find("water").Find("3").gameObject.SetActive(true);
             transform.Find("water").Find("3").GetComponent<Image>().DOFade(1, 2);
@@ -1139,7 +1139,7 @@ public class DragToolLevel53 : DragTool
             transform.Find("pDrop").gameObject.SetActive(false);
         }
         Transform tempParent = tran == null ? transform.parent : tran.parent;
-        if (((UnityEngine.Object)transform).name == "101" && ((UnityEngine.Object)tempParent).name == "xue")//puding x-mas
+        if (transform.name == "101" && tempParent.name == "xue")//puding x-mas
         {
             transform.Find("sp").gameObject.SetActive(true);
         }
@@ -1148,16 +1148,16 @@ public class DragToolLevel53 : DragTool
     private IEnumerator ResetShelfRotation()
     {
         yield return new WaitForSeconds(0.2f);
-        if (((UnityEngine.Object)transform).name.StartsWith("32_"))
+        if (transform.name.StartsWith("32_"))
         {
-            if (((UnityEngine.Object)transform.parent).name == "ShelfRoom1" || ((UnityEngine.Object)transform.parent).name == "ShelfRoom3" || ((UnityEngine.Object)transform.parent).name == "ShelfRoom5")
+            if (transform.parent.name == "ShelfRoom1" || transform.parent.name == "ShelfRoom3" || transform.parent.name == "ShelfRoom5")
             {
                 this.transform.GetChild(0).eulerAngles = new Vector3(0, 0, -60);
             }
         }
-        if (((UnityEngine.Object)transform).name.StartsWith("32_"))
+        if (transform.name.StartsWith("32_"))
         {
-            if (((UnityEngine.Object)transform.parent).name == "ShelfRoom2" || ((UnityEngine.Object)transform.parent).name == "ShelfRoom4" || ((UnityEngine.Object)transform.parent).name == "ShelfRoom6")
+            if (transform.parent.name == "ShelfRoom2" || transform.parent.name == "ShelfRoom4" || transform.parent.name == "ShelfRoom6")
             {
                 this.transform.GetChild(0).eulerAngles = new Vector3(0, 0, 0);
             }

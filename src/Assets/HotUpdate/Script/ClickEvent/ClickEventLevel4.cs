@@ -234,7 +234,7 @@ public class ClickEventLevel4 : ClickEvent
                 Util.PlaySoundName("button switch", 1f, 0f, null);
                 if (obj.transform.parent.Find("RunRoom").childCount != 0)
                 {
-                    obj.transform.parent.Find("RunRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim((int)AnimaitonEnum.StandNormalLoop.GetHashCode(), true);
+                    obj.transform.parent.Find("RunRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim(AnimaitonEnum.StandNormalLoop.GetHashCode(), true);
                     Util.PlaySoundName("Walk 2 Loop", 1f, 0f, null);
                     obj.transform.parent.Find("Mask").Find("1").gameObject.SetActive(true);
                     obj.transform.parent.Find("Mask").Find("2").gameObject.SetActive(false);
@@ -246,7 +246,7 @@ public class ClickEventLevel4 : ClickEvent
                 Util.PlaySoundName("button switch", 1f, 0f, null);
                 if (obj.transform.parent.Find("RunRoom").childCount != 0)
                 {
-                    obj.transform.parent.Find("RunRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim((int)AnimaitonEnum.StepRightLoop.GetHashCode(), true);
+                    obj.transform.parent.Find("RunRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim(AnimaitonEnum.StepRightLoop.GetHashCode(), true);
                     Util.PlaySoundName("14 - walk（人走动音效）", 1f, 0f, null);
                     obj.transform.parent.Find("Mask").Find("2").gameObject.SetActive(true);
                     obj.transform.parent.Find("Mask").Find("1").gameObject.SetActive(false);
@@ -258,7 +258,7 @@ public class ClickEventLevel4 : ClickEvent
                 Util.PlaySoundName("button switch", 1f, 0f, null);
                 if (obj.transform.parent.Find("RunRoom").childCount != 0)
                 {
-                    obj.transform.parent.Find("RunRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim((int)AnimaitonEnum.RunLoop.GetHashCode(), true);
+                    obj.transform.parent.Find("RunRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim(AnimaitonEnum.RunLoop.GetHashCode(), true);
                     Util.PlaySoundName("Run", 1f, 0f, null);
                     obj.transform.parent.Find("Mask").Find("3").gameObject.SetActive(true);
                     obj.transform.parent.Find("Mask").Find("1").gameObject.SetActive(false);
@@ -276,7 +276,7 @@ public class ClickEventLevel4 : ClickEvent
                 Util.PlaySoundName("button switch", 1f, 0f, null);
                 if (obj.transform.parent.Find("BikeRoom").childCount != 0)
                 {
-                    obj.transform.parent.Find("BikeRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim((int)AnimaitonEnum.RideLoop.GetHashCode(), true);
+                    obj.transform.parent.Find("BikeRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim(AnimaitonEnum.RideLoop.GetHashCode(), true);
                     Util.PlaySoundName("Riding bike", 1f, 0f, null);                    
                 }
                 
@@ -286,7 +286,7 @@ public class ClickEventLevel4 : ClickEvent
                 Util.PlaySoundName("button switch", 1f, 0f, null);
                 if (obj.transform.parent.Find("BikeRoom").childCount != 0)
                 {
-                    obj.transform.parent.Find("BikeRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim((int)AnimaitonEnum.Bike.GetHashCode(), true);
+                    obj.transform.parent.Find("BikeRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim(AnimaitonEnum.Bike.GetHashCode(), true);
                     Util.PlaySoundName("Bike", 1f, 0f, null);
                 }
             }
@@ -302,7 +302,7 @@ public class ClickEventLevel4 : ClickEvent
                 obj.transform.parent.Find("1_2").gameObject.SetActive(true);
                 if (obj.transform.parent.Find("YuJiaRoom").childCount != 0)
                 {
-                    obj.transform.parent.Find("YuJiaRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim((int)AnimaitonEnum.SearchLoop.GetHashCode(), true);
+                    obj.transform.parent.Find("YuJiaRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim(AnimaitonEnum.SearchLoop.GetHashCode(), true);
                 }
             }
             else if (obj.transform.parent.Find("1_2").gameObject.activeSelf)
@@ -312,7 +312,7 @@ public class ClickEventLevel4 : ClickEvent
                 obj.transform.parent.Find("1_3").gameObject.SetActive(true);
                 if (obj.transform.parent.Find("YuJiaRoom").childCount != 0)
                 {
-                    obj.transform.parent.Find("YuJiaRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim((int)AnimaitonEnum.MopLoop.GetHashCode(), true);
+                    obj.transform.parent.Find("YuJiaRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim(AnimaitonEnum.MopLoop.GetHashCode(), true);
                 }
             }
             else if (obj.transform.parent.Find("1_3").gameObject.activeSelf)
@@ -322,7 +322,7 @@ public class ClickEventLevel4 : ClickEvent
                 obj.transform.parent.Find("1_1").gameObject.SetActive(true);
                 if (obj.transform.parent.Find("YuJiaRoom").childCount != 0)
                 {
-                    obj.transform.parent.Find("YuJiaRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim((int)AnimaitonEnum.Hold.GetHashCode(), false);
+                    obj.transform.parent.Find("YuJiaRoom").GetChild(0).GetComponent<DragToolPlayer>().modelSpine.PlayAnim(AnimaitonEnum.Hold.GetHashCode(), false);
                 }
             }
         }

@@ -514,8 +514,8 @@ public class ClickEventLevel11 : ClickEvent
         int heigth = (int)(UIRect.rect.height);
         Vector2 UILocalPos = RectTransformUtility.WorldToScreenPoint(Camera.main, UIRect.transform.position);
         Texture2D t = new Texture2D(width, heigth, TextureFormat.RGB24, false);
-        float xPos = (float)(UILocalPos.x) - width * UIRect.pivot.x;
-        float yPos = (float)(UILocalPos.y) - heigth * UIRect.pivot.y;
+        float xPos = UILocalPos.x - width * UIRect.pivot.x;
+        float yPos = UILocalPos.y - heigth * UIRect.pivot.y;
         t.ReadPixels(new Rect(xPos, yPos, width, heigth), 0, 0);
         t.Apply();
         rawImage.texture = t;
