@@ -108,23 +108,23 @@ public class DragToolLevel47 : DragTool
 			}
 		}
 		state = null;
-		if ((bool)base.transform.Find("s"))
+		if (base.transform.Find("s"))
 		{
 			base.transform.Find("s").gameObject.SetActive(false);
 		}
-		if ((bool)base.transform.Find("sp"))
+		if (base.transform.Find("sp"))
 		{
 			base.transform.Find("sp").gameObject.SetActive(false);
 		}
-		if ((bool)base.transform.Find("sw"))
+		if (base.transform.Find("sw"))
 		{
 			base.transform.Find("sw").gameObject.SetActive(false);
 		}
-		if ((bool)base.transform.Find("dragEffect"))
+		if (base.transform.Find("dragEffect"))
 		{
 			base.transform.Find("dragEffect").gameObject.SetActive(true);
 		}
-		if ((bool)base.transform.Find("pao"))
+		if (base.transform.Find("pao"))
 		{
 			base.transform.Find("pao").gameObject.SetActive(false);
 		}
@@ -172,7 +172,7 @@ public class DragToolLevel47 : DragTool
 	{
 		for (int i = 0; i < colls.Length; i++)
 		{
-			if ((bool)colls[i] && (bool)colls[i].transform.parent.gameObject)
+			if (colls[i] && colls[i].transform.parent.gameObject)
 			{
 				if (base.transform.name == "32" && colls[i].transform.name == "SaoMiao")
 				{
@@ -374,11 +374,11 @@ public class DragToolLevel47 : DragTool
 			AudioManager.Instance.StopMusicByGUID(currentSound);
 			currentSound = null;
 		}
-		if ((bool)base.transform.Find("pDrop"))
+		if (base.transform.Find("pDrop"))
 		{
 			base.transform.Find("pDrop").gameObject.SetActive(false);
 		}
-		if ((bool)base.transform.Find("Smoke"))
+		if (base.transform.Find("Smoke"))
 		{
 			base.transform.Find("Smoke").gameObject.SetActive(false);
 		}
@@ -409,7 +409,7 @@ public class DragToolLevel47 : DragTool
 					{
 						base.transform.Find("1").DOLocalRotate(new Vector3(0f, 0f, -90f), 0.1f);
 						base.transform.Find("1").localPosition = new Vector3(-20f, -10f, 0f);
-						if ((bool)colls[i].transform.parent.Find("Anim").GetComponent<KidSpine>())
+						if (colls[i].transform.parent.Find("Anim").GetComponent<KidSpine>())
 						{
 							base.transform.Find("1").localPosition = new Vector3(-20f, -1f, 0f);
 						}
@@ -421,7 +421,7 @@ public class DragToolLevel47 : DragTool
 					{
 						base.transform.Find("1").DOLocalRotate(new Vector3(180f, 0f, 90f), 0.1f);
 						base.transform.Find("1").localPosition = new Vector3(20f, -10f, 0f);
-						if ((bool)colls[i].transform.parent.Find("Anim").GetComponent<KidSpine>())
+						if (colls[i].transform.parent.Find("Anim").GetComponent<KidSpine>())
 						{
 							base.transform.Find("1").localPosition = new Vector3(-20f, -1f, 0f);
 							base.transform.Find("1").localPosition = new Vector3(33f, -10f, 0f);
@@ -433,25 +433,25 @@ public class DragToolLevel47 : DragTool
 				{
 					Transform child = colls[i].transform.GetChild(0);
 					child.SetParent(cont);
-					if ((bool)child.GetComponent<DragTool>())
+					if (child.GetComponent<DragTool>())
 					{
-						DragTool component2 = child.GetComponent<DragTool>();
-						component2.rb.constraints = RigidbodyConstraints2D.None;
-						component2.col.enabled = true;
-						component2.rb.simulated = true;
-						component2.state = null;
-						component2.owner = null;
-						component2.nowCollider = null;
+						DragTool tool = child.GetComponent<DragTool>();
+						tool.rb.constraints = RigidbodyConstraints2D.None;
+						tool.col.enabled = true;
+						tool.rb.simulated = true;
+						tool.state = null;
+						tool.owner = null;
+						tool.nowCollider = null;
 					}
-					else if ((bool)child.GetComponent<DragToolDeco>())
+					else if (child.GetComponent<DragToolDeco>())
 					{
-						DragToolDeco component3 = child.GetComponent<DragToolDeco>();
-						component3.rb.constraints = RigidbodyConstraints2D.None;
-						component3.col.enabled = true;
-						component3.rb.simulated = true;
-						component3.state = null;
-						component3.owner = null;
-						component3.NowCollider = null;
+						DragToolDeco deco = child.GetComponent<DragToolDeco>();
+						deco.rb.constraints = RigidbodyConstraints2D.None;
+						deco.col.enabled = true;
+						deco.rb.simulated = true;
+						deco.state = null;
+						deco.owner = null;
+						deco.NowCollider = null;
 					}
 				}
 				nowCollider = colls[i].transform;
@@ -503,7 +503,7 @@ public class DragToolLevel47 : DragTool
 			}
 			if ((canEat || canDrink) && colls[i].transform.name == "Head")
 			{
-				if ((bool)base.transform.Find("water"))
+				if (base.transform.Find("water"))
 				{
 					int num;
 					for (num = 0; num < base.transform.Find("water").childCount && !base.transform.Find("water").GetChild(num).gameObject.activeSelf; num++)
@@ -522,19 +522,19 @@ public class DragToolLevel47 : DragTool
 					nowCollider = colls[i].transform;
 					isMiddle = false;
 					colls[i].transform.GetComponent<BoxCollider2D>().enabled = false;
-					DragToolPlayer component5 = colls[i].transform.parent.GetComponent<DragToolPlayer>();
-					component5.drag.enabled = false;
-					component5.isLocked = true;
+					DragToolPlayer player = colls[i].transform.parent.GetComponent<DragToolPlayer>();
+					player.drag.enabled = false;
+					player.isLocked = true;
 					Vector3 zero = Vector3.zero;
-					if ((bool)base.transform.Find("pos"))
+					if (base.transform.Find("pos"))
 					{
 						zero = base.transform.position - base.transform.Find("pos").position;
 					}
-					if (component5.state == "sit" && !(bool)colls[i].transform.parent.Find("Anim").GetComponent<BabySpine>())
+					if (player.state == "sit" && !colls[i].transform.parent.Find("Anim").GetComponent<BabySpine>())
 					{
 						zero += new Vector3(0f, -0.15f, 0f);
 					}
-					if ((bool)colls[i].transform.parent.Find("Anim").GetComponent<BabySpine>())
+					if (colls[i].transform.parent.Find("Anim").GetComponent<BabySpine>())
 					{
 						zero += new Vector3(0f, 0.18f, 0f);
 					}
@@ -542,7 +542,7 @@ public class DragToolLevel47 : DragTool
 					rb.simulated = false;
 					col.enabled = false;
 					drag.enabled = false;
-					component5.PlayEatAnim(true);
+					player.PlayEatAnim(true);
 					if (canEat)
 					{
 						if (!base.transform.Find("water") && base.transform.name != "91" && base.transform.name != "91_1" && base.transform.name != "92" && base.transform.name != "92_1" && base.transform.name != "93" && base.transform.name != "93_1" && base.transform.name != "27" && base.transform.name != "27_1" && base.transform.name != "27_2" && base.transform.name != "27_3" && base.transform.name != "27_4" && base.transform.name != "27_5")
@@ -559,7 +559,7 @@ public class DragToolLevel47 : DragTool
 								currentSound = str;
 							});
 						}
-						if ((bool)base.transform.Find("water"))
+						if (base.transform.Find("water"))
 						{
 							for (int iData = 0; iData < base.transform.Find("water").childCount; iData++)
 							{
@@ -585,7 +585,7 @@ public class DragToolLevel47 : DragTool
 						{
 							currentSound = str;
 						});
-						if ((bool)base.transform.Find("water") && base.transform.Find("water").GetChild(0).gameObject.activeSelf)
+						if (base.transform.Find("water") && base.transform.Find("water").GetChild(0).gameObject.activeSelf)
 						{
 							base.transform.Find("water").GetChild(0).GetComponent<Image>().DOFade(0f, 2f);
 							yield return new WaitForSeconds(2f);
@@ -596,7 +596,7 @@ public class DragToolLevel47 : DragTool
 					{
 						yield return new WaitForSeconds(2f);
 					}
-					component5.PlayEatAnim(false);
+					player.PlayEatAnim(false);
 					if (!string.IsNullOrEmpty(currentSound))
 					{
 						AudioManager.Instance.StopMusicByGUID(currentSound);
@@ -604,42 +604,42 @@ public class DragToolLevel47 : DragTool
 					}
 					if (preParent.name != "CoffeeRoom" && preParent.name != "Outside" && canEat && !base.transform.Find("Jiao") && !base.transform.Find("Change") && preParent.name != "First" && preParent.name != "Second" && preParent.name != "Third" && preParent.name != "Shelf1")
 					{
-						component5.PlayEmoji(1, true);
+						player.PlayEmoji(1, true);
 						yield return new WaitForSeconds(2f);
-						component5.PlayEmoji(0);
+						player.PlayEmoji(0);
 					}
 					else if (base.transform.Find("Jiao"))
 					{
 						if (!base.transform.Find("Jiao").gameObject.activeSelf)
 						{
-							component5.PlayEmoji(1, true);
+							player.PlayEmoji(1, true);
 							yield return new WaitForSeconds(2f);
-							component5.PlayEmoji(0);
+							player.PlayEmoji(0);
 						}
 						else
 						{
-							component5.PlayEmoji(11, true);
+							player.PlayEmoji(11, true);
 							yield return new WaitForSeconds(2f);
-							component5.PlayEmoji(0);
+							player.PlayEmoji(0);
 						}
 					}
-					else if ((bool)base.transform.Find("Change"))
+					else if (base.transform.Find("Change"))
 					{
 						if (base.transform.Find("State1").gameObject.activeSelf || base.transform.Find("State2").gameObject.activeSelf)
 						{
-							component5.PlayEmoji(1, true);
+							player.PlayEmoji(1, true);
 							yield return new WaitForSeconds(2f);
-							component5.PlayEmoji(0);
+							player.PlayEmoji(0);
 						}
 						else
 						{
-							component5.PlayEmoji(11, true);
+							player.PlayEmoji(11, true);
 							yield return new WaitForSeconds(2f);
-							component5.PlayEmoji(0);
+							player.PlayEmoji(0);
 						}
 					}
-					component5.drag.enabled = true;
-					component5.isLocked = false;
+					player.drag.enabled = true;
+					player.isLocked = false;
 					image.raycastTarget = true;
 					colls[i].transform.GetComponent<BoxCollider2D>().enabled = true;
 					if (canEat && !base.transform.Find("water") && preParent.name != "CoffeeRoom")
@@ -650,11 +650,11 @@ public class DragToolLevel47 : DragTool
 						base.transform.localScale = Vector3.one;
 						base.transform.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
 						drag.enabled = true;
-						if ((bool)base.transform.Find("Jiao"))
+						if (base.transform.Find("Jiao"))
 						{
 							base.transform.Find("Jiao").gameObject.SetActive(false);
 						}
-						if ((bool)base.transform.Find("Change"))
+						if (base.transform.Find("Change"))
 						{
 							for (int iChange = 0; iChange < base.transform.Find("Change").childCount; iChange++)
 							{
@@ -697,9 +697,9 @@ public class DragToolLevel47 : DragTool
 					{
 						if (preParent.name != "First" && preParent.name != "Second" && preParent.name != "Third" && preParent.name != "Shelf1")
 						{
-							component5.PlayEmoji(1, true);
+							player.PlayEmoji(1, true);
 							yield return new WaitForSeconds(2f);
-							component5.PlayEmoji(0);
+							player.PlayEmoji(0);
 						}
 					}
 				}
@@ -856,7 +856,7 @@ public class DragToolLevel47 : DragTool
 			if (colls[i].transform == preParent)
 			{
 				nowCollider = preParent;
-				if ((bool)base.transform.Find("MianRoom"))
+				if (base.transform.Find("MianRoom"))
 				{
 					rb.simulated = true;
 				}
@@ -881,7 +881,7 @@ public class DragToolLevel47 : DragTool
 			if (isMiddle)
 			{
 				base.transform.localPosition = Vector3.zero;
-				if (state == "get" && (bool)base.transform.Find("pos_1"))
+				if (state == "get" && base.transform.Find("pos_1"))
 				{
 					base.transform.localPosition += new Vector3(0f - base.transform.Find("pos_1").localPosition.x, 0f - base.transform.Find("pos_1").localPosition.y, 0f);
 				}
@@ -913,9 +913,9 @@ public class DragToolLevel47 : DragTool
 				base.transform.position = new Vector3(uiController.checkR.position.x, base.transform.position.y, base.transform.position.z);
 			}
 		}
-		if ((bool)base.transform.Find("dragEffect"))
+		if (base.transform.Find("dragEffect"))
 		{
-			if ((bool)base.transform.GetComponentInChildren<Particle2DUGUI>())
+			if (base.transform.GetComponentInChildren<Particle2DUGUI>())
 			{
 				base.transform.GetComponentInChildren<Particle2DUGUI>().Stop(true);
 			}
@@ -938,7 +938,7 @@ public class DragToolLevel47 : DragTool
 				base.transform.SetParent(tran.parent);
 				StopMove();
 				uiController.ShowWaterEffect(base.transform);
-				if ((bool)base.transform.Find("sw"))
+				if (base.transform.Find("sw"))
 				{
 					base.transform.Find("sw").gameObject.SetActive(value: true);
 				}
@@ -980,7 +980,7 @@ public class DragToolLevel47 : DragTool
 		rb.velocity = Vector3.zero;
 		rb.constraints = RigidbodyConstraints2D.FreezeAll;
 		col.enabled = false;
-		if ((bool)base.transform.Find("s"))
+		if (base.transform.Find("s"))
 		{
 			base.transform.Find("s").gameObject.SetActive(value: true);
 		}
@@ -1034,7 +1034,7 @@ public class DragToolLevel47 : DragTool
 		}
 		string text = gameObject.name;
 		Transform transform = base.transform.parent;
-		if ((bool)transform)
+		if (transform)
 		{
 			for (int i = 0; i < 20; i++)
 			{
@@ -1053,11 +1053,11 @@ public class DragToolLevel47 : DragTool
 
 	public override void CheckTriggerEvent(Transform tran = null)
 	{
-		if ((bool)base.transform.Find("pDrop"))
+		if (base.transform.Find("pDrop"))
 		{
 			base.transform.Find("pDrop").gameObject.SetActive(false);
 		}
-		if ((bool)base.transform.Find("Smoke"))
+		if (base.transform.Find("Smoke"))
 		{
 			base.transform.Find("Smoke").gameObject.SetActive(false);
 		}

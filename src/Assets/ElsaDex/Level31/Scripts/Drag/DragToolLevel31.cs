@@ -764,7 +764,7 @@ public class DragToolLevel31 : DragTool
                             Transform tempTran = colls[i].transform.GetChild(0);
                             tempTran.SetParent(cont);
                             tempTran.transform.localScale = Vector3.one;
-                            if ((bool)tempTran.GetComponent<DragTool>())
+                            if (tempTran.GetComponent<DragTool>())
                             {
                                 DragTool tempDT = tempTran.GetComponent<DragTool>();
                                 tempDT.rb.constraints = RigidbodyConstraints2D.None;
@@ -774,7 +774,7 @@ public class DragToolLevel31 : DragTool
                                 tempDT.owner = null;
                                 tempDT.nowCollider = null;
                             }
-                            else if ((bool)tempTran.GetComponent<DragToolDeco>())
+                            else if (tempTran.GetComponent<DragToolDeco>())
                             {
                                 DragToolDeco tempDT = tempTran.GetComponent<DragToolDeco>();
                                 tempDT.rb.constraints = RigidbodyConstraints2D.None;
