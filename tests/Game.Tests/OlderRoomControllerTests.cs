@@ -130,6 +130,12 @@ namespace Game.Tests
             Assert.True(bin.Find("open").gameObject.activeSelf);
             Assert.True(bin.Find("trash").gameObject.activeSelf);
             Assert.False(bin.Find("close").gameObject.activeSelf);
+
+            // A scene that leaves nowLevel at its default still keeps the room the map opened.
+            EngineHost.Setup(DataFolder);
+            ui = OlderRoom.Build<ClickEventLevel2>(2, Bin, c => c.nowLevel = 1);
+            Assert.Equal("Level2", ui.AppId);
+            Assert.True(ui.cont.Find("Bin/open").gameObject.activeSelf);
             Assert.Empty(EngineHost.Errors);
         }
 

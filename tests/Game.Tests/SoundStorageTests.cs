@@ -29,6 +29,7 @@ namespace Game.Tests
             var content = (RectTransform)Node("Content", Node("Viewport", Node("Scroll View", Node("BG", ui.transform))));
             var controller = ui.AddComponent<UIController>();
             controller.nowLevel = 48;
+            PlayerPrefs.SetInt("last_app_id", 48);  // as the map saves the room it opens
             controller.cont = content;
             ui.AddComponent<ClickEventLevel48>();
             cupboard = Node("Cupboard", content);

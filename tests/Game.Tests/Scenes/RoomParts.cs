@@ -34,6 +34,7 @@ namespace Game.Tests.Scenes
             room.Content = Rect("Content", port, Vector2.zero, bg.sizeDelta);
             room.DragParent = Rect("DragParent", room.GameUI, Vector2.zero, bg.sizeDelta);
             room.Controller.nowLevel = level;
+            PlayerPrefs.SetInt("last_app_id", level);  // as the map saves the room it opens
             room.Controller.cont = room.Content;
             room.Controller.checkL = Rect("checkL", room.GameUI, new Vector2(-Screen.width / 2f + 100f, 0f), Vector2.zero);
             room.Controller.checkR = Rect("checkR", room.GameUI, new Vector2(Screen.width / 2f - 100f, 0f), Vector2.zero);

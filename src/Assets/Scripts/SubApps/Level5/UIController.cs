@@ -94,12 +94,12 @@ public class UIController : MonoBehaviour
     private void Awake()
     {
 
-        AppId = "Level" + nowLevel;
-        replacement = AppId.Replace("Level", "room");
         if (!Application.isEditor)
         {
             nowLevel = PlayerPrefs.GetInt("last_app_id", 1);
         }
+        AppId = "Level" + nowLevel;
+        replacement = AppId.Replace("Level", "room");
         PlayerPrefs.SetInt(AppId + "_table", 1);
         eventSys = GameObject.Find("EventSystem");
         clickEvent = GetComponent<ClickEvent>();
