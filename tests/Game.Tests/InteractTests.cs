@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using HotFix.Common;
 using HotFix.Room1;
 using HotFix.Room2;
 using HotFix.Room3;
@@ -690,6 +691,29 @@ namespace Game.Tests
 
             EngineHost.DragObject(patient.gameObject, new Vector2(300, 300));
             Assert.True(push.IsInteractable());
+            Assert.Empty(EngineHost.Errors);
+        }
+        [Fact]
+        public void CharacterAreaRefreshedWithItemsInBothHandsLetsEitherGo()
+        {
+            var go = Thing("Hands", true);
+            go.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 300);
+            var area = go.AddComponent<CharacterAttachArea2D>();
+            go.GetComponent<BoxCollider2D>().size = new Vector2(300, 300);
+            var left = Thing("HandL", true, go.transform).transform;
+            var right = Thing("HandR", true, go.transform).transform;
+            right.localPosition = new Vector3(120, 0, 0);
+            Set(area, "_attachInteracts", new List<AttachArea2D.AttachInteract> {
+                new AttachArea2D.AttachInteract { Layer = 11, AttachPoint = left }, new AttachArea2D.AttachInteract { Layer = 12, AttachPoint = right } });
+            var cup = Item("Cup", left, 11);
+            Item("Toy", right, 12);
+            var released = new List<Transform>();
+            area.OnDetachItemEvent += released.Add;
+            Start();
+            area.Refresh();  // as RoomController does a second after the room opens
+
+            EngineHost.DragObject(cup.gameObject, new Vector2(300, 300));
+            Assert.Same(cup.AttachItem.transform, Assert.Single(released));
             Assert.Empty(EngineHost.Errors);
         }
         [Fact]

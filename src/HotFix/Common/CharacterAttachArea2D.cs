@@ -25,11 +25,11 @@ namespace HotFix.Common
             CharacterItemHolder characterHolder = GetComponent<CharacterItemHolder>();
             _colliderLayer.Clear();
             _attachCountDic.Clear();
+            _attachedItems.Clear();
             for (int i = 0; i < _attachInteracts.Count; i++)
             {
                 _colliderLayer.Add(_attachInteracts[i].Layer);
                 _attachCountDic.Add(_attachInteracts[i].Layer, 0);
-                _attachedItems.Clear();
                 Transform attachTf = _attachInteracts[i].AttachPoint;
                 if (attachTf != null)
                 {
