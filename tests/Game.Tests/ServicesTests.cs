@@ -64,6 +64,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DecorationImageHiddenTheFrameItsUrlIsSetLoadsWhenShownAgain()
+        {
+            // As DragToolDeco does: the url of its image "a" is set, then "a" is hidden for a folded cloth, and shown when it is hung.
+            var file = System.IO.Path.Combine(Application.persistentDataPath, "mainappraw/cloth/a.png");
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+            System.IO.File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
+            var image = Make<Image>("a");
+            var asset = image.gameObject.AddComponent<DynamicAsset>();
+            int inited = 0;
+            asset.onInited.AddListener(() => inited++);
+            asset.url = "/mainappraw/cloth/a.png";
+            image.gameObject.SetActive(false);
+            EngineHost.Frames(2);
+            image.gameObject.SetActive(true);
+            EngineHost.Frames(2);
+            Assert.NotNull(image.sprite);
+            Assert.Equal(1, inited);
+        }
+
+        [Fact]
         public void ClosingPopUpPutsUpTheBlockLayerFromItsBundleUntilItIsGone()
         {
             var blockPrefab = EngineHost.Prefab("BlockLayer", null, typeof(RectTransform), typeof(Image), typeof(BlockLayer));

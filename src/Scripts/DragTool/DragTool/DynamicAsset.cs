@@ -29,8 +29,8 @@ public class DynamicAsset : MonoBehaviour
 
     IEnumerator Load()
     {
-        m_Loaded = true;
         yield return null;
+        m_Loaded = true;
         Sprite sprite = string.IsNullOrEmpty(m_Url) ? null : MainAppUtil.LoadSprite(m_Url.TrimStart('/'));
         Image image = GetComponent<Image>();
         if (sprite != null && image != null) image.sprite = sprite;
