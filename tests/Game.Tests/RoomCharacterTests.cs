@@ -34,6 +34,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CommandBarScrollsWhenOneOfItsItemsIsSweptAlongIt()
+        {
+            // A bar of the characters' command panel (SlideDragBar): a horizontal scroll view whose items are dragged out of it upward.
+            var bar = Inactive("Bar");
+            var container = Rect("Container", bar.AddComponent<RectTransform>(), new Vector2(Screen.width / 2f, 300), new Vector2(600, 200));
+            var scroll = Rect("View", container, Vector2.zero, new Vector2(600, 200)).gameObject.AddComponent<ScrollRect>();
+            scroll.viewport = (RectTransform)scroll.transform;
+            scroll.content = Rect("Content", scroll.transform, Vector2.zero, new Vector2(1800, 200));
+            scroll.vertical = false;
+            var slide = bar.AddComponent<SlideDragBar>();
+            Set(slide, "_container", container);
+            Set(slide, "_content", scroll.content);
+            Set(slide, "_scrollRect", scroll);
+            for (int i = 0; i < 6; i++)
+            {
+                var item = Rect("Command" + i, scroll.content, new Vector2(300 * i - 750, 0), new Vector2(200, 200)).gameObject;
+                item.AddComponent<Image>();
+                Set(item.AddComponent<CharacterCommandDragItem>(), "_uguiDrag", item.AddComponent<UGUIDrag>());
+            }
+            bar.SetActive(true);
+            EngineHost.Frame();
+
+            var swept = scroll.content.Find("Command3");
+            EngineHost.DragObject(swept.gameObject, EngineHost.ScreenPoint(swept.gameObject) + new Vector2(-300, 0));
+            Assert.InRange(scroll.content.anchoredPosition.x, -300f, -250f);  // with the pointer from where the drag began
+            Assert.Equal(new Vector2(150, 0), ((RectTransform)swept).anchoredPosition);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
         public void AnItemGivenToAHandIsHeldAndLetGoWhenTakenAway()
         {
             DragArea2D floor = null;

@@ -40,6 +40,9 @@ public class UGUIDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
     public Action<UGUIDrag, Collider2D[]> OnDropColliderAction;
     // Asked before a drag begins: every listener must answer true.
     public event Func<PointerEventData, bool> DragValidCheckEvent;
+    // The drag steps and the end of a drag that the check refused, for whoever takes such drags instead (a scrolling bar...).
+    public event Action<PointerEventData> OnInvalidDragEvent;
+    public event Action<PointerEventData> OnInvalidEndDragEvent;
 
     public Transform dragTarget { get { return m_DragTarget != null ? m_DragTarget : transform; } set { m_DragTarget = value; } }
     public Transform prevParent { get; private set; }
@@ -50,7 +53,7 @@ public class UGUIDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
     Quaternion mPrevRotation;
     Transform mDragParent;
     Vector3 mGrabOffset;
-    bool mHovering;
+    bool mHovering, mInvalid;
     PointerEventData mLastData;
 
     public void OnPointerDown(PointerEventData eventData)
@@ -67,14 +70,18 @@ public class UGUIDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
 
     public void OnDrag(PointerEventData eventData)
     {
-        if (!isDragging) return;
+        if (!isDragging) { if (mInvalid) OnInvalidDragEvent?.Invoke(eventData); return; }
         mLastData = eventData;
         MoveTo(PointerTarget(eventData), OnDragAction, eventData);
         if (isDragging) Hover();
     }
 
     public void OnPointerUp(PointerEventData eventData) { EndDrag(eventData); }
-    public void OnEndDrag(PointerEventData eventData) { EndDrag(eventData); }
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        if (mInvalid) { mInvalid = false; OnInvalidEndDragEvent?.Invoke(eventData); }
+        EndDrag(eventData);
+    }
 
     // A drag cut short by switching the component off ends where the object is.
     void OnDisable() { EndDrag(mLastData); }
@@ -93,7 +100,8 @@ public class UGUIDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, I
     void BeginDrag(PointerEventData eventData)
     {
         if (isDragging || !canDrag) return;
-        if (DragValidCheckEvent != null && DragValidCheckEvent.GetInvocationList().Any(d => !((Func<PointerEventData, bool>)d)(eventData))) return;
+        mInvalid = DragValidCheckEvent != null && DragValidCheckEvent.GetInvocationList().Any(d => !((Func<PointerEventData, bool>)d)(eventData));
+        if (mInvalid) return;
         OnPrevBeginDragAction?.Invoke(this, eventData);
         var t = dragTarget;
         prevParent = t.parent;

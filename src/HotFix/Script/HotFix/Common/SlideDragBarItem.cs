@@ -17,6 +17,8 @@ namespace HotFix.Common
         private void Awake()
         {
             _uguiDrag.DragValidCheckEvent += HandleOnDragValidCheck;
+            _uguiDrag.OnInvalidDragEvent += HandleOnInvalidDragEvent;
+            _uguiDrag.OnInvalidEndDragEvent += HandleOnInvalidEndDragEvent;
         }
 
         private void HandleOnInvalidEndDragEvent(PointerEventData obj) 
